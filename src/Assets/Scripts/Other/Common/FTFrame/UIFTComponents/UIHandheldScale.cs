@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace LORVETRO
+{
+	public class UIHandheldScale : MonoBehaviour
+	{
+		private void Awake()
+		{
+			FTConfig.SetGoScale(base.transform);
+		}
+	}
+}

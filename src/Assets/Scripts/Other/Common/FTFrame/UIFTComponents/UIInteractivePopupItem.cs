@@ -1,0 +1,7 @@
+namespace LORVETRO
+{
+	public class UIInteractivePopupItem : UIInteractive
+	{
+		public UIFTPopup parentPopup;
+	}
+}

@@ -1,0 +1,25 @@
+using Framework;
+using Lang;
+using Stars;
+using UnityEngine;
+
+namespace LORVETRO
+{
+    public class Marco : NPC
+    {
+        protected override void SetParam()
+        {
+            base.SetParam();
+            headPos = new Vector3(0, 1.8f, 0);
+        }
+
+        protected override StateSequent CreateSequentState(ERoleState state)
+        {
+            if (state == ERoleState.闲置)
+            {
+                return new HyenaStateIdle(this, state);
+            }
+            return base.CreateSequentState(state);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace LORVETRO
+{
+    public class SegaStateRunning : StateRunning
+    {
+        public SegaStateRunning(RoleCharacter character, ERoleState roleState) : base(character, roleState)
+        {
+        }
+
+        public override void OnMotion()
+        {
+            EMotion motion = EMotion.None;
+            switch (roleCharacter.currentDirection)
+            {
+                case EDirection.上左:
+                case EDirection.上右:
+                    motion = EMotion.斜上奔跑;
+                    break;
+                case EDirection.下左:
+                case EDirection.下右:
+                    motion = EMotion.斜下奔跑;
+                    break;
+            }
+            if (motion != EMotion.None)
+            {
+                roleCharacter.PlayMotion(motion);
+            }
+        }
+    }
+}

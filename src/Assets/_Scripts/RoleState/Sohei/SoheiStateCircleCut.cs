@@ -1,0 +1,38 @@
+using UnityEngine;
+using Stars;
+
+namespace LORVETRO
+{
+    public class SoheiStateCircleCut : SoheiStateCombat
+    {
+        public SoheiStateCircleCut(RoleCharacter character, ERoleState roleState) : base(character, roleState)
+        {
+        }
+
+        public override void OnStart()
+        {
+            base.OnStart();
+            SingletonNewFirst<AudioSystem>.Get().PlayClipByVolumePercent((uint)EAudioId.Sohei_2_1, 1, false, EAudioType.音效);
+        }
+
+        public override void OnMotion()
+        {
+            EMotion motion = EMotion.None;
+            switch (roleCharacter.currentDirection)
+            {
+                case EDirection.上左:
+                case EDirection.上右:
+                    motion = EMotion.斜上技能2;
+                    break;
+                case EDirection.下左:
+                case EDirection.下右:
+                    motion = EMotion.斜下技能2;
+                    break;
+            }
+            if (motion != EMotion.None)
+            {
+                roleCharacter.PlayMotion(motion);
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using PureMVC.Interfaces;
+using PureMVC.Patterns.Command;
+using Stars;
+
+namespace LORVETRO
+{
+    public class NetNewsSendCommand : SimpleCommand
+    {
+        public override void Execute(INotification notification)
+        {
+        }
+    }
+}

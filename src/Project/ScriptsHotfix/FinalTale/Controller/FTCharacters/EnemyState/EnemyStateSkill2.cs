@@ -1,0 +1,41 @@
+namespace LORVETRO
+{
+    public class EnemyStateSkill2 : EnemyStateCombat
+    {
+        public EnemyStateSkill2(RoleCharacter character, ERoleState roleState) : base(character, roleState)
+        {
+        }
+
+        public override void OnMotion()
+        {
+            EMotion motion = EMotion.None;
+            switch (roleCharacter.currentDirection)
+            {
+                case EDirection.上左:
+                case EDirection.上右:
+                    motion = EMotion.斜上技能2;
+                    break;
+                case EDirection.下左:
+                case EDirection.下右:
+                    motion = EMotion.斜下技能2;
+                    break;
+                case EDirection.向上:
+                    motion = EMotion.正上技能2;
+                    break;
+                case EDirection.向下:
+                    motion = EMotion.正下技能2;
+                    break;
+                case EDirection.向左:
+                case EDirection.向右:
+                    motion = EMotion.左右技能2;
+                    break;
+                default:
+                    break;
+            }
+            if (motion != EMotion.None)
+            {
+                roleCharacter.PlayMotion(motion);
+            }
+        }
+    }
+}

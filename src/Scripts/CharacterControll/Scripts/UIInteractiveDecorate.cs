@@ -1,0 +1,15 @@
+using Resources2DDL.UI;
+using UnityEngine;
+
+namespace LORVETRO
+{
+    /// <summary>
+    /// 装饰用可交互
+    /// </summary>
+    public class UIInteractiveDecorate : UIInteractive
+    {
+        public EDecorateType decorateType;
+        
+        public ItemTable itemTable;
+    }
+}

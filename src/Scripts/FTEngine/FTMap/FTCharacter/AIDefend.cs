@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace LORVETRO
+{
+    public class AIDefend: AIBehaviour
+    {
+        public AIDefend(RoleCharacter roleCharacter)
+        {
+            behaviour = EAIState.防御;
+            aiRole = roleCharacter;
+            aiRole.AddAI(behaviour, this);
+        }
+    }
+}

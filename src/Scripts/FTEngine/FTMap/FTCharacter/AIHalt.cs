@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace LORVETRO
+{
+    public class AIHalt: AIBehaviour
+    {
+        public AIHalt(RoleCharacter roleCharacter)
+        {
+            behaviour = EAIState.停滞;
+            aiRole = roleCharacter;
+            aiRole.AddAI(behaviour, this);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace LORVETRO
+{
+    public class AIInvisible: AIBehaviour
+    {
+        public AIInvisible(RoleCharacter roleCharacter)
+        {
+            behaviour = EAIState.隐身;
+            aiRole = roleCharacter;
+            aiRole.AddAI(behaviour, this);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace LORVETRO
+{
+    public class AIWander : AIBehaviour
+    {
+        public AIWander(RoleCharacter roleCharacter) {
+            behaviour = EAIState.巡逻;
+            aiRole = roleCharacter;
+            aiRole.AddAI(behaviour, this);
+        }
+    }
+}

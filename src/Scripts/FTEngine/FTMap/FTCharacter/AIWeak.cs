@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace LORVETRO
+{
+    public class AIWeak: AIBehaviour
+    {
+        public AIWeak(RoleCharacter roleCharacter)
+        {
+            behaviour = EAIState.虚弱;
+            aiRole = roleCharacter;
+            aiRole.AddAI(behaviour, this);
+        }
+    }
+}

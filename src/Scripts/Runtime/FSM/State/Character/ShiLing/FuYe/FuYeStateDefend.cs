@@ -1,0 +1,61 @@
+using UnityEngine;
+
+namespace LORVETRO
+{
+    public class FuYeStateDefend : ShiLingStateCombat
+    {
+        FuYeKnife fuYeKnife;
+
+        public FuYeStateDefend(RoleCharacter character, ERoleState roleState) : base(character, roleState)
+        {
+            fuYeKnife = ((FuYe)character).FuYeKnife;
+        }
+
+        public override void OnStart()
+        {
+            if (!FTConfig.stopTimeFlag)
+            {
+                shiLing.FaceToCharacter(PlayerService.Instance.Hero);
+            }
+            base.OnStart();
+
+            roleCharacter.HeadWord(EHeadWord.滋啦);
+        }
+
+        public override void OnMotion()
+        {
+            EMotion motion = EMotion.None;
+            switch (roleCharacter.currentDirection)
+            {
+                case EDirection.上左:
+                case EDirection.上右:
+                    motion = EMotion.斜上技能5;
+                    break;
+                case EDirection.下左:
+                case EDirection.下右:
+                    motion = EMotion.斜下技能5;
+                    break;
+                case EDirection.向上:
+                    motion = EMotion.正上技能5;
+                    break;
+                case EDirection.向下:
+                    motion = EMotion.正下技能5;
+                    break;
+                case EDirection.向左:
+                case EDirection.向右:
+                    motion = EMotion.左右技能5;
+                    break;
+            }
+            if (motion != EMotion.None)
+            {
+                roleCharacter.PlayMotion(motion);
+            }
+        }
+
+        public override bool HandleHit()
+        {
+            fuYeKnife.SetSequentState(ERoleState.FuYeKnife2, attackData);
+            return false;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace LORVETRO
+{
+    public class MantaHumanStateDead : EnemyStateDead
+    {
+        public MantaHumanStateDead(RoleCharacter character, ERoleState roleState) : base(character, roleState)
+        {
+            reduceOrder = false;
+            colliderFlag = true;
+            showDustFlag = true;
+        }
+    }
+}
