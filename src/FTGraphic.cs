@@ -1,11 +1,7 @@
 using System;
 using Stars;
 using System.Collections.Generic;
-using SuperScrollView;
 using UnityEngine;
-using UnityEngine.XR;
-using XCharts.Runtime;
-using FTShop;
 
 namespace LORVETRO
 {

@@ -1,9 +1,5 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
-using UnityEngine.SceneManagement;
 #if UNITY_PS4
-using Sony.NP;
-using ScePlatformServicesPS4;
 #endif
 
 namespace LORVETRO

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
-using UnityEngine.SceneManagement;
 
 namespace LORVETRO
 {

@@ -1,4 +1,3 @@
-using Skyunion;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Stars;
-using Resources2DDL;
 using System.Collections.Generic;
 using System;
 

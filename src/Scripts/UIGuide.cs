@@ -1,5 +1,4 @@
 using PureMVC.Interfaces;
-using PureMVC.Patterns;
 using Stars;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using FSM;
-using Spine.Unity;
 using Stars;
 using Cinemachine;
 

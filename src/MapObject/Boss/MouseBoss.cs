@@ -1,7 +1,4 @@
 using UnityEngine;
-using FSM;
-using Spine;
-using Spine.Unity;
 using Stars;
 using Cinemachine;
 

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using FSM;
-using Spine;
-using Spine.Unity;
 using Stars;
-using DG.Tweening;
-using XCharts.Runtime;
 using Cinemachine;
 
 namespace LORVETRO

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using FSM;
-using Spine;
-using Spine.Unity;
 using System.Collections;
 using Stars;
-using DG.Tweening;
 
 namespace LORVETRO
 {

@@ -1,6 +1,5 @@
 namespace LORVETRO
 {
-	using Core;
 	using Stars;
 	using System;
 	using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Stars;
-using Stars.Pooling.Pool;
 
 namespace LORVETRO
 {

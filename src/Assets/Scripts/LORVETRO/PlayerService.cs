@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Stars;
 using System;
-using XCharts.Runtime;
-using UnityEngine.SceneManagement;
 
 namespace LORVETRO
 {

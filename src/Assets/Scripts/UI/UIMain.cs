@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Stars;
-using Tables;
 using UnityEngine;
 
 namespace LORVETRO

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Stars;
-using Tables;
 using UnityEngine;
 using static LORVETRO.MapMgr;
 

@@ -1,7 +1,6 @@
 using Cinemachine;
 using System.Collections.Generic;
 using Stars;
-using XCharts;
 
 namespace LORVETRO
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Resources2DDL;
-using FT.Movie;
-using SysUtils;
 
 namespace LORVETRO
 {

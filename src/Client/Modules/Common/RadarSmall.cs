@@ -1,7 +1,6 @@
 using LORVETRO;
 using Stars;
 using UnityEngine;
-using XCharts.Runtime;
 
 namespace LORVETRO
 {

@@ -1,12 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using LORVETRO.Bito;
-using PureMVC.Patterns;
 using Stars;
-using LORVETRO.Magician;
-using LORVETRO.Swordman;
-using LORVETRO.Gangster;
-using LORVETRO.Smuggle;
 
 namespace LORVETRO
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using FancyScrollView;
-using HedgehogTeam.EasyTouch;
 using PureMVC.Interfaces;
 using PureMVC.Patterns.Mediator;
-using RapidGUI;
 using Stars;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,11 +1,6 @@
 using System.Security.Policy;
-using AnimData;
-using FancyScrollView;
-using HedgehogTeam.EasyTouch;
-using Resources2DDL.UI;
 using PureMVC.Interfaces;
 using PureMVC.Patterns.Mediator;
-using SonyPS4SaveData;
 using UnityEngine;
 using UnityEngine.UI;
 using Stars;

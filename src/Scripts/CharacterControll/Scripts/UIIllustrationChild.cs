@@ -1,5 +1,3 @@
-using FancyScrollView;
-using HedgehogTeam.EasyTouch;
 using PureMVC.Interfaces;
 using PureMVC.Patterns.Mediator;
 using Stars;

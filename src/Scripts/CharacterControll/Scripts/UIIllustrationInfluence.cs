@@ -1,7 +1,4 @@
 using System;
-using FancyScrollView;
-using HedgehogTeam.EasyTouch;
-using Resources2DDL.UI;
 using PureMVC.Interfaces;
 using PureMVC.Patterns.Mediator;
 using UnityEngine;

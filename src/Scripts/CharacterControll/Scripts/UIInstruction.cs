@@ -1,10 +1,5 @@
-using AnimData;
-using HedgehogTeam.EasyTouch;
 using PureMVC.Interfaces;
 using PureMVC.Patterns.Mediator;
-using SonyPS4SaveData;
-using Spine.Unity;
-using Story;
 using Stars;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Resources2DDL.UI;
 using UnityEngine;
 
 namespace LORVETRO

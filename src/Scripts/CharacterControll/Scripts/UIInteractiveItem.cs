@@ -1,5 +1,3 @@
-using LuaInterface;
-using Resources2DDL.UI;
 
 namespace LORVETRO
 {

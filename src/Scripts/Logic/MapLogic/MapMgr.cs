@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FTFrame.Motion;
-using ProjectLT;
-using Resources2DDL;
 using Stars;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using FT.FEvent;
 using System.Collections.Generic;
 using Stars;
 

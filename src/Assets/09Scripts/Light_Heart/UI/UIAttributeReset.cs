@@ -1,4 +1,3 @@
-using FxServices;
 using UnityEngine;
 
 namespace LORVETRO

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using FxServices;
 using PureMVC.Interfaces;
 using PureMVC.Patterns.Mediator;
  

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FxServices;
 using PureMVC.Interfaces;
 using PureMVC.Patterns.Mediator;
  

@@ -1,4 +1,3 @@
-using XCharts.Runtime;
 using UnityEngine;
 using System.Collections.Generic;
 using Stars;

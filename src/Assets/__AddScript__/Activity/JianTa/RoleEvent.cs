@@ -1,5 +1,4 @@
 using UnityEngine;
-using FT.Movie;
 using Stars;
 
 namespace LORVETRO

@@ -1,7 +1,5 @@
 using UnityEngine;
-using FT.Movie;
 using Stars;
-using SysUtils;
 
 namespace LORVETRO
 {

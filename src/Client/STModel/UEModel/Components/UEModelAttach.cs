@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ST.Debug;
-using ST.Resource;
-using ST.Util;
 using UnityEngine;
 
 namespace Stars

@@ -1,4 +1,3 @@
-using ST.Util;
 using UnityEngine;
 
 namespace Stars

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ST.Debug;
-using ST.Util;
 using UnityEngine;
 
 namespace Stars

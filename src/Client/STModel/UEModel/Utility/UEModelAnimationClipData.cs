@@ -1,5 +1,3 @@
-using ST.Debug;
-using ST.Util;
 using UnityEngine;
 
 namespace Stars

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using PureMVC.Patterns.Mediator;
 using Stars;
 using System;

@@ -1,5 +1,4 @@
 // file UIKeyMapPopup.cs
-using Core;
 using Stars;
 
 namespace LORVETRO

@@ -1,7 +1,6 @@
 using Stars;
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.Internal;
 
 namespace LORVETRO
 {

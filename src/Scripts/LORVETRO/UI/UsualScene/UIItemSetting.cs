@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Stars;
 using System;
 using System.Collections.Generic;

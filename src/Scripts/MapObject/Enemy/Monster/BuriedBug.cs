@@ -1,5 +1,3 @@
-using FSM;
-using Spine.Unity;
 using Stars;
 using UnityEngine;
 

@@ -1,6 +1,3 @@
-using FSM;
-using Spine;
-using Spine.Unity;
 using Stars;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDefine;
-using Stars.AssetBundles;
 
 namespace LORVETRO
 {

@@ -1,6 +1,4 @@
 using System.Collections;
-using GameDefine;
-using Stars.AssetBundles;
 using UnityEngine;
 
 namespace LORVETRO

@@ -1,5 +1,3 @@
-using GameDefine;
-using Stars.AssetBundles;
 using UnityEngine;
 
 namespace LORVETRO

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameDefine;
-using Stars.AssetBundles;
 
 namespace LORVETRO
 {

@@ -1,10 +1,8 @@
-using FT.Base;
 using Stars;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using XCharts.Runtime;
 
 namespace LORVETRO
 {

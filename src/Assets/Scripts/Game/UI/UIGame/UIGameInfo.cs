@@ -1,4 +1,3 @@
-using Cross;
 using Stars;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Steamworks;
 using Stars;
 using UnityEngine;
-using SonyPS4SaveData;
 
 namespace LORVETRO
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Data;
 using Stars;
 namespace LORVETRO
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Stars;
 using System;
-using LitJson;
 
 namespace LORVETRO
 {

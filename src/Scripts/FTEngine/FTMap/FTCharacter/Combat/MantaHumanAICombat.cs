@@ -1,4 +1,3 @@
-using Spine;
 
 namespace LORVETRO
 {

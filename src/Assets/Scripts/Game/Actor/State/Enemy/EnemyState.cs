@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using FT.Story;
 using UnityEngine;
 
 namespace LORVETRO

@@ -1,4 +1,3 @@
-using FTBTEditor;
 using Stars;
 using UnityEngine;
 

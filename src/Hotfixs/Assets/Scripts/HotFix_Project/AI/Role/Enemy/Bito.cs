@@ -1,4 +1,3 @@
-using FTC;
 using Stars;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Cinemachine;
-using FTC;
 using Stars;
 using System.Collections;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Framework;
-using Lang;
 using Stars;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using Framework;
-using Lang;
 using Stars;
 using UnityEngine;
 
