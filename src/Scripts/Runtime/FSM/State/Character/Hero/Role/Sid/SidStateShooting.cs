@@ -1,5 +1,6 @@
 using Cinemachine;
 using System.Collections;
+using Stars;
 using UnityEngine;
 
 namespace LORVETRO

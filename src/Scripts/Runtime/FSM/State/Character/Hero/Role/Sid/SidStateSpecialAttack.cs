@@ -1,4 +1,5 @@
 using System.Collections;
+using Stars;
 using UnityEngine;
 
 namespace LORVETRO

@@ -1,0 +1,31 @@
+namespace Stars
+{
+    // 以状态机 fsm_ 驱动游戏流程的子系统（GameStateSystem 的基类）
+    public class GameLogic : IGameSubSystem
+    {
+        protected FSM_C fsm_;
+
+        public virtual void init()
+        {
+        }
+
+        public virtual void update(float deltaTime)
+        {
+            fsm_.update(deltaTime);
+        }
+
+        public void postEvt(FSMEvent_C evt)
+        {
+            fsm_.postEvt(evt);
+        }
+
+        public virtual void fixUpdate(float deltaTime) { }
+        public virtual void lateUpdate(float deltaTime) { }
+        public virtual void regEvent() { }
+        public virtual void removeEvent() { }
+        public virtual void onPause() { }
+        public virtual void onResume() { }
+        public virtual void resetWhenBackToLogin() { }
+        public virtual void shutdown() { }
+    }
+}

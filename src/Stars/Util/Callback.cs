@@ -1,0 +1,4 @@
+namespace LORVETRO
+{
+    public delegate void Callback();
+}

@@ -1,0 +1,43 @@
+// Stand-in for NGUI's TweenPosition: moves the object from one position to another.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+    public bool worldSpace;
+
+    Vector3 value
+    {
+        get { return worldSpace ? transform.position : transform.localPosition; }
+        set
+        {
+            if (worldSpace)
+            {
+                transform.position = value;
+            }
+            else
+            {
+                transform.localPosition = value;
+            }
+        }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = from * (1f - factor) + to * factor;
+    }
+
+    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+    {
+        TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
+        comp.from = comp.value;
+        comp.to = pos;
+        if (duration <= 0f)
+        {
+            comp.OnUpdate(1f, true);
+            comp.enabled = false;
+        }
+        return comp;
+    }
+}

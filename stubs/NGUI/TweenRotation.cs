@@ -1,0 +1,16 @@
+// Stand-in for NGUI's TweenRotation: turns the object from one set of Euler angles to another.
+using UnityEngine;
+
+public class TweenRotation : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        transform.localRotation = Quaternion.Euler(new Vector3(
+            Mathf.Lerp(from.x, to.x, factor),
+            Mathf.Lerp(from.y, to.y, factor),
+            Mathf.Lerp(from.z, to.z, factor)));
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for PureMVC C# Standard 2.x: PureMVC.Core.Model (the proxies by name).
+using System;
+using System.Collections.Generic;
+using PureMVC.Interfaces;
+
+namespace PureMVC.Core
+{
+    public class Model : IModel
+    {
+        protected static IModel instance;
+        protected readonly Dictionary<string, IProxy> proxyMap = new Dictionary<string, IProxy>();
+
+        public Model()
+        {
+            InitializeModel();
+        }
+
+        protected virtual void InitializeModel()
+        {
+        }
+
+        public static IModel GetInstance(Func<IModel> modelFunc)
+        {
+            if (instance == null)
+            {
+                instance = modelFunc();
+            }
+            return instance;
+        }
+
+        public virtual void RegisterProxy(IProxy proxy)
+        {
+            proxyMap[proxy.ProxyName] = proxy;
+            proxy.OnRegister();
+        }
+
+        public virtual IProxy RetrieveProxy(string proxyName)
+        {
+            return proxyMap.TryGetValue(proxyName, out IProxy proxy) ? proxy : null;
+        }
+
+        public virtual IProxy RemoveProxy(string proxyName)
+        {
+            if (proxyMap.Remove(proxyName, out IProxy proxy))
+            {
+                proxy.OnRemove();
+                return proxy;
+            }
+            return null;
+        }
+
+        public virtual bool HasProxy(string proxyName)
+        {
+            return proxyMap.ContainsKey(proxyName);
+        }
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in for UnityEngine.Input: keys pressed by the host (Host.PressKey); no mouse movement and no touches.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Touch
+    {
+        public Vector2 position { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+        static readonly List<KeyCode> s_Pending = new List<KeyCode>();
+        static readonly List<KeyCode> s_ReleaseNext = new List<KeyCode>();
+
+        public static bool GetKey(KeyCode key)
+        {
+            return s_Held.Contains(key);
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return s_Down.Contains(key);
+        }
+
+        public static bool GetKeyUp(KeyCode key)
+        {
+            return s_Up.Contains(key);
+        }
+
+        public static bool anyKeyDown
+        {
+            get { return s_Down.Count > 0; }
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return GetKey(KeyCode.Mouse0 + button);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return GetKeyDown(KeyCode.Mouse0 + button);
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return GetKeyUp(KeyCode.Mouse0 + button);
+        }
+
+        public static Vector3 mousePosition
+        {
+            get { return new Vector3(0f, 0f, 0f); }
+        }
+
+        public static int touchCount
+        {
+            get { return 0; }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return new Touch();
+        }
+
+        internal static void Press(KeyCode key)
+        {
+            s_Pending.Add(key);
+        }
+
+        // Frame start: last frame's keys come up, the pressed ones go down and are held for this frame.
+        internal static void BeginFrame()
+        {
+            s_Down.Clear();
+            s_Up.Clear();
+            foreach (KeyCode k in s_ReleaseNext)
+            {
+                s_Held.Remove(k);
+                s_Up.Add(k);
+            }
+            s_ReleaseNext.Clear();
+            foreach (KeyCode k in s_Pending)
+            {
+                s_Down.Add(k);
+                s_Held.Add(k);
+                s_ReleaseNext.Add(k);
+            }
+            s_Pending.Clear();
+        }
+
+        internal static void Reset()
+        {
+            s_Held.Clear();
+            s_Down.Clear();
+            s_Up.Clear();
+            s_Pending.Clear();
+            s_ReleaseNext.Clear();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.Gizmos: editor drawing, nothing is drawn.
+namespace UnityEngine
+{
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+
+        public static void DrawSphere(Vector3 center, float radius)
+        {
+        }
+
+        public static void DrawLine(Vector3 from, Vector3 to)
+        {
+        }
+
+        public static void DrawIcon(Vector3 center, string name)
+        {
+        }
+    }
+}
