@@ -10,7 +10,10 @@ namespace LORVETRO
         // 存档目录：persistentDataPath/SaveDir
         private static string SaveDir
         {
-            get { return Path.Combine(Application.persistentDataPath, "SaveDir"); }
+            get
+            {
+                return Path.Combine(Application.persistentDataPath, "SaveDir");
+            }
         }
 
         /// <summary>

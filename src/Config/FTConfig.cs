@@ -76,7 +76,10 @@ namespace LORVETRO
         // 已进入游戏场景（淡入淡出用地图颜色）
         public static bool gameStarted
         {
-            get { return GameFacade.Get() != null; }
+            get
+            {
+                return GameFacade.Get() != null;
+            }
         }
         #endregion
 
@@ -181,7 +184,10 @@ namespace LORVETRO
         // 全屏分辨率：显示器分辨率
         public static int[] fullScreenSize
         {
-            get { return new int[] { Screen.currentResolution.width, Screen.currentResolution.height }; }
+            get
+            {
+                return new int[] { Screen.currentResolution.width, Screen.currentResolution.height };
+            }
         }
         #endregion
 

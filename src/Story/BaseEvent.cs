@@ -29,7 +29,7 @@ namespace LORVETRO
         public float RunTime;
 
         /// <summary>
-        /// 开关：[0] 编辑器展开，[1] 选中播放（playSelected 时只播放选中的事件），[2] 顺序执行（等延迟和运行时间结束才执行下一个，否则另开协程延迟执行）
+        /// 开关：[0] 编辑器使用，[1] 选中播放（playSelected 时只播放选中的事件），[2] 顺序执行（等延迟和运行时间结束才执行下一个，否则另开协程延迟执行）
         /// </summary>
         public bool[] bools = new bool[3];
 

@@ -138,7 +138,7 @@ namespace LORVETRO
         public uint playerId;
         // 1开放
         public int open;
-        public int level;
+        public uint level;
         public int slot;
         // 1技能 2属性
         public int nodeType;

@@ -15,7 +15,7 @@ namespace LORVETRO
   /// <summary>
   /// 游戏工具的静态函数类;
   /// </summary>
-  public class FTHelper
+  public static class FTHelper
   {
 
     #region 设置节点
@@ -26,7 +26,7 @@ namespace LORVETRO
     /// <param name="goParent"></param>
     /// <param name="childName"></param>
     /// <returns></returns>
-    public static Transform FindChildNode(GameObject goParent, string childName)
+    public static Transform FindChildNode(this GameObject goParent, string childName)
     {
       Transform findChild = null;
       if (goParent != null)
@@ -54,7 +54,7 @@ namespace LORVETRO
     /// <param name="goParent"></param>
     /// <param name="childName"></param>
     /// <returns></returns>
-    public static T FindChildNodeComponent<T>(GameObject goParent, string childName) where T : Component
+    public static T FindChildNodeComponent<T>(this GameObject goParent, string childName) where T : Component
     {
       Transform findChild = null;
       findChild = FindChildNode(goParent, childName);
@@ -85,7 +85,7 @@ namespace LORVETRO
     /// 清除自节点；
     /// </summary>
     /// <param name="t"></param>
-    public static void DestroyChildrenImmediate(Transform t)
+    public static void DestroyChildrenImmediate(this Transform t)
     {
       while (t.childCount != 0)
         Object.DestroyImmediate(t.GetChild(0).gameObject);
@@ -372,7 +372,7 @@ namespace LORVETRO
     /// <summary>
     /// 转换坐标字符串
     /// </summary>
-    public static Vector3 TranslatePosString(string posStr, float directionX)
+    public static Vector3 TranslatePosString(this string posStr, float directionX)
     {
       Vector3 ret = Vector3.zero;
       if (!string.IsNullOrEmpty(posStr))
@@ -427,7 +427,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="text"></param>
     /// <returns></returns>
-    public static string WrapLine(string text)
+    public static string WrapLine(this string text)
     {
       if (!string.IsNullOrEmpty(text))
         return text.Replace("<n>", "\n");
@@ -444,7 +444,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="text"></param>
     /// <returns></returns>
-    public static string BoldText(string text)
+    public static string BoldText(this string text)
     {
       if (!string.IsNullOrEmpty(text))
         return "[b]" + text + "[/b]";
@@ -469,7 +469,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="text"></param>
     /// <returns></returns>
-    public static string TrimText(string text)
+    public static string TrimText(this string text)
     {
       if (!string.IsNullOrEmpty(text))
         return text.Trim().Replace("\n", "");
@@ -599,7 +599,7 @@ namespace LORVETRO
 
     #region 路径查询
 
-    public static Vector3 GetPosWithOffset(Vector3 targetPos, float range = 0.02f)
+    public static Vector3 GetPosWithOffset(this Vector3 targetPos, float range = 0.02f)
     {
       int index1 = UnityEngine.Random.Range(-10, 10) > 0 ? 1 : -1;
       float offset1 = UnityEngine.Random.Range(10, 15) * range * index1;
@@ -749,7 +749,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="eid"></param>
     /// <returns></returns>
-    public static string GetCharacterName(int eid)
+    public static string GetCharacterName(this int eid)
     {
       string name = eid + "";
       if (eid == 0)
@@ -920,7 +920,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="eid"></param>
     /// <returns></returns>
-    public static bool IsTimeSoul(int eid)
+    public static bool IsTimeSoul(this int eid)
     {
       return eid == 2 || eid > 50 && eid <= 80;
     }
@@ -940,7 +940,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="eid"></param>
     /// <returns></returns>
-    public static bool IsHero(int eid)
+    public static bool IsHero(this int eid)
     {
       if (eid == 2)
         return false;
@@ -963,7 +963,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="eid"></param>
     /// <returns></returns>
-    public static bool IsTeammate(int eid)
+    public static bool IsTeammate(this int eid)
     {
       return eid > 40 && eid <= 50;
     }
@@ -973,7 +973,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="eid"></param>
     /// <returns></returns>
-    public static bool IsPlayer(int eid)
+    public static bool IsPlayer(this int eid)
     {
       return eid > 0 && eid < 100;
     }
@@ -1033,7 +1033,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="eid"></param>
     /// <returns></returns>
-    public static bool IsEnemy(int eid)
+    public static bool IsEnemy(this int eid)
     {
       return eid >= 1000 && eid < 3000;
     }
@@ -1043,7 +1043,7 @@ namespace LORVETRO
     /// </summary>
     /// <param name="eid"></param>
     /// <returns></returns>
-    public static bool IsRole(int eid)
+    public static bool IsRole(this int eid)
     {
       return eid > 0 && eid < 3000;
     }

@@ -1,0 +1,46 @@
+// 启动：代替 Unity 的启动场景，创建根对象并登记其它场景的根对象
+using System;
+using System.Text;
+using UnityEngine;
+using LORVETRO;
+
+public static class Boot
+{
+    // 启动场景：Audio、GoCache 以及挂着 FTMain 和 FTGame 的主对象
+    public static void Start()
+    {
+        Host.RegisterScene("GameScene", () => new GameObject("GameFacade").AddComponent<GameFacade>());
+        Host.RegisterScene("MainScene", () => { });
+
+        GameObject audio = new GameObject("Audio");
+        GameObject goCache = new GameObject("GoCache");
+        UnityEngine.Object.DontDestroyOnLoad(audio);
+        UnityEngine.Object.DontDestroyOnLoad(goCache);
+
+        GameObject main = new GameObject("Main");
+        main.AddComponent<FTMain>();
+        main.AddComponent<FTGame>();
+    }
+
+    // 屏幕：活动对象的树，以及每个标签显示的文字
+    public static string Screen()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (GameObject root in Host.Roots)
+            Print(root.transform, 0, sb);
+        return sb.ToString();
+    }
+
+    static void Print(Transform t, int depth, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf)
+            return;
+        sb.Append(' ', depth * 2).Append(t.name);
+        UILabel label = t.GetComponent<UILabel>();
+        if (label != null && !string.IsNullOrEmpty(label.text))
+            sb.Append(" \"").Append(label.text).Append('"');
+        sb.AppendLine();
+        for (int i = 0; i < t.childCount; i++)
+            Print(t.GetChild(i), depth + 1, sb);
+    }
+}
