@@ -519,7 +519,7 @@ namespace LORVETRO
         #region BoxCast碰撞
 
         //获取椭圆范围内的角色
-        public static List<Character> GetCharactersInOval(Vector3 centerPos, float radius, string[] targetTags)
+        public static List<Character> GetCharactersInOval(Vector3 centerPos, float radius, params string[] targetTags)
         {
             return GetCharactersInOval(centerPos, radius, radius / FTConfig.ovalLWColliderRatio, targetTags);
         }
@@ -556,11 +556,11 @@ namespace LORVETRO
         }
 
         //获取椭圆范围内英雄
-        public static List<RoleCharacter> GetRolesInOval(Vector3 centerPos, float radius, string[] targetTags)
+        public static List<RoleCharacter> GetRolesInOval(Vector3 centerPos, float radius, params string[] targetTags)
         {
             return GetRolesInOval(centerPos, radius, radius / FTConfig.ovalLWColliderRatio, targetTags);
         }
-        public static List<RoleCharacter> GetRolesInOval(Vector3 centerPos, float radiusX, float radiusY, string[] targetTags)
+        public static List<RoleCharacter> GetRolesInOval(Vector3 centerPos, float radiusX, float radiusY, params string[] targetTags)
         {
             List<RoleCharacter> lst = new List<RoleCharacter>();
             RaycastHit2D[] hits = GetOvalHit(centerPos, radiusX, radiusY, FTConfig.hitLayerRoleMap);
@@ -594,7 +594,7 @@ namespace LORVETRO
 
 
         //使用圆形检测角色
-        public static List<Character> GetCharactersInCircle(Vector3 centerPos, float radius, string[] targetTags)
+        public static List<Character> GetCharactersInCircle(Vector3 centerPos, float radius, params string[] targetTags)
         {
             List<Character> lst = new List<Character>();
             RaycastHit2D[] hits = Physics2D.CircleCastAll(centerPos, radius, Vector2.zero);
@@ -614,7 +614,7 @@ namespace LORVETRO
             return lst;
         }
 
-        public static HashSet<Character> GetColliderCharacter(RaycastHit2D[] hits, string[] targetTags)
+        public static HashSet<Character> GetColliderCharacter(RaycastHit2D[] hits, params string[] targetTags)
         {
             HashSet<Character> lst = new HashSet<Character>();
             for (int i = 0; i < hits.Length; i++)

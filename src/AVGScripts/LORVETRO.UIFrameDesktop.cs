@@ -15,14 +15,14 @@ namespace LORVETRO
         }
 
         public UIListFrame CreateListFrame(Transform listParent, int _bgWidth, int _bgHeight, UIBase closeParentUI = null,
-           UIScrollView scrollView = null, UIScrollBar scrollBar = null, bool _ignoreScale = false)
+           UIScrollView scrollView = null, UIScrollBar scrollBar = null, bool _ignoreScale = false, bool showListFrame = true)
         {
             ignoreScale = _ignoreScale;
             int bgWidth = ignoreScale? _bgWidth : FTConfig.GetScaleSize(_bgWidth);
             int bgHeight = ignoreScale ? _bgHeight : FTConfig.GetScaleSize(_bgHeight);
 
             var listObj = GameObject.Instantiate(FTHelper.FindChildNode(gameObject, "listFrame").gameObject);
-            listObj.SetActive(true);
+            listObj.SetActive(showListFrame);
             var trans = listObj.transform;
             trans.SetParent(listParent);
             trans.localPosition = Vector3.zero;
@@ -33,7 +33,7 @@ namespace LORVETRO
             return uiFrame;
         }
 
-        public UITitle SetListTitle(UIListFrame listFrame, EUIText titleEnum, string titleIcon, string titleName, bool isFrameTitle)
+        public UITitle SetListTitle(UIListFrame listFrame, EUIText titleEnum, string titleIcon = null, string titleName = null, bool isFrameTitle = true)
         {
             var title = listFrame.SetTitle(titleEnum, titleIcon, titleName, ignoreScale);
             if (isFrameTitle)

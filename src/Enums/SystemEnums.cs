@@ -77,10 +77,11 @@ namespace LORVETRO
     }
 
     // STMsg.id 的值
+    // CamCtrlSystem.ProcessMessage 按 300/301 分派
     public enum EMsg
     {
-        CAM_ROTATE = 1,
-        CAM_ZOOM = 2
+        CAM_ROTATE = 300,
+        CAM_ZOOM = 301
     }
 
     public enum CrashReportPlatform

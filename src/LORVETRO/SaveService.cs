@@ -387,9 +387,9 @@ namespace LORVETRO
 			public List<System.Numerics.BigInteger> list = new List<System.Numerics.BigInteger>();
 		}
 
-		StatisticsData statisticsData = new StatisticsData();
+		LORVETRO.StatisticsData statisticsData = new LORVETRO.StatisticsData();
 
-		public void AddStatistics(StatisticsEntry entry)
+		public void AddStatistics(LORVETRO.StatisticsEntry entry)
         {
 			entry.mainMissionId = sceneProxy.MissionInfo.nowMainMissonId;
 			entry.mapId = MapMgr.nowMapId;
@@ -423,7 +423,7 @@ namespace LORVETRO
 						fs.Close();
 					Debug.Log("保存统计数据：" + 存档名);
 
-					statisticsData = new StatisticsData();
+					statisticsData = new LORVETRO.StatisticsData();
 				}
 			}
 		}

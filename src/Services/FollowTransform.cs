@@ -7,8 +7,8 @@ namespace LORVETRO
     /// </summary>
     public class FollowTransform : MonoBehaviour
     {
-        protected Transform target;
-        protected Vector3 offset;
+        private Transform target;
+        private Vector3 offset;
 
         public void Init(Transform target, Vector3 offset = default(Vector3))
         {

@@ -18,4 +18,19 @@ public class ETCInput
     {
         return false;
     }
+
+    public static bool GetButton(string buttonName)
+    {
+        return false;
+    }
+
+    public static bool GetButtonDown(string buttonName)
+    {
+        return false;
+    }
+
+    public static float GetAxis(string axisName)
+    {
+        return 0f;
+    }
 }

@@ -3,12 +3,31 @@ namespace InControl
 {
     public enum InputControlType
     {
-        Select
+        Select,
+        Action1,
+        Action2,
+        Action3,
+        Action4,
+        LeftBumper,
+        RightBumper,
+        LeftTrigger,
+        RightTrigger,
+        LeftStickX,
+        LeftStickY,
+        RightStickX,
+        RightStickY,
+        RightStickButton,
+        DPadX,
+        DPadY,
+        Command,
+        TouchPadButton
     }
 
     public class OneAxisInputControl
     {
         public bool WasPressed { get; private set; }
+        public bool IsPressed { get; private set; }
+        public float Value { get; private set; }
     }
 
     public class InputControl : OneAxisInputControl
@@ -23,6 +42,15 @@ namespace InControl
         public InputControl GetControl(InputControlType controlType)
         {
             return control;
+        }
+
+        public bool AnyButtonWasPressed
+        {
+            get { return false; }
+        }
+
+        public void Vibrate(float leftMotor, float rightMotor)
+        {
         }
     }
 

@@ -11,7 +11,7 @@ namespace LORVETRO
         public string content;
         public float alphaTime;
         public bool isJustNotify;
-        public GameOverInfo(string title, string content, float alphaTime)
+        public GameOverInfo(string title, string content, float alphaTime = 1f)
         {
             this.title = title;
             this.content = content;

@@ -152,7 +152,7 @@ namespace LORVETRO
             transform.localPosition = pos;
         }
 
-        public void Display(bool flag)
+        public void Display(bool flag = true)
         {
             gameObject.SetActive(flag);
         }

@@ -103,7 +103,7 @@ namespace LORVETRO
 		/// <summary>
 		/// 展示tip页面
 		/// </summary>
-		public void Show(string title, string desc, GlobalTipType tipType, bool center, Action confirm, Action cancle, string texturePath)
+		public void Show(string title, string desc, GlobalTipType tipType, bool center, Action confirm, Action cancle = null, string texturePath = null)
 		{
 			this.confirm = confirm;
 			this.cancle = cancle;

@@ -73,7 +73,7 @@ namespace LORVETRO
 			get { return btn.activeSelf && base.AllowClick;	}
 		}
 
-		public override void Active(bool flag, bool setCollider = true)
+		public override void Active(bool flag = true, bool setCollider = true)
 		{
 			base.Active(flag, setCollider);
 			Color color = flag ? FTConfig.uiDesktopNormalColor : FTConfig.uiDesktopDisableColor;

@@ -372,7 +372,7 @@ namespace LORVETRO
     /// <summary>
     /// 转换坐标字符串
     /// </summary>
-    public static Vector3 TranslatePosString(this string posStr, float directionX)
+    public static Vector3 TranslatePosString(this string posStr, float directionX = 1f)
     {
       Vector3 ret = Vector3.zero;
       if (!string.IsNullOrEmpty(posStr))

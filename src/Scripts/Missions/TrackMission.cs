@@ -698,7 +698,7 @@ namespace LORVETRO {
             }
         }
 
-        public void FinishMissionGroup(MissionGroupConfig missionGroup, bool isDone) {
+        public void FinishMissionGroup(MissionGroupConfig missionGroup, bool isDone = false) {
             foreach (var mission in missions.ToArray()) {
                 if (mission.groupId == missionGroup.id) {
                     RemoveMission(mission, missionGroup.missionType, false);

@@ -310,7 +310,7 @@ namespace LORVETRO
 
         #region Buff && Debuff
 
-        public override void AddBuff(EBuff buff, Character releaser, int stackCount = 1, params object[] buffData)
+        public override void AddBuff(EBuff buff, Character releaser = null, int stackCount = 1, params object[] buffData)
         {
             bool addBuff = true;
             if (buff == EBuff.洁身自好)
@@ -623,7 +623,7 @@ namespace LORVETRO
             UpdateHP();
         }
 
-        public override bool AddHP(int value, RoleCharacter releaser, bool showEffect = true, GameObject effectGo = null)
+        public override bool AddHP(int value, RoleCharacter releaser = null, bool showEffect = true, GameObject effectGo = null)
         {
             int maxHp = this.GetMaxHp();
             if (info.attr.HP >= maxHp)
@@ -734,7 +734,7 @@ namespace LORVETRO
         /// <summary>
         /// 直接伤害
         /// </summary>
-        public override void DirectHarm(int atkValue, Character attacker)
+        public override void DirectHarm(int atkValue, Character attacker = null)
         {
             if (isDead)
             {
@@ -744,7 +744,7 @@ namespace LORVETRO
             CheckDie(attacker);
         }
 
-        public void BeHarmByLaceration(Character attacker)
+        public void BeHarmByLaceration(Character attacker = null)
         {
             DirectHarm(lacerationHarm, attacker);
             var go = SingletonMonoBehaviour<GoCacheService>.Instance.BuffLaceration;

@@ -391,7 +391,7 @@ namespace LORVETRO
 
         #region 手柄抓住的图片
 
-        public virtual void UIFocus(GameObject obj, bool isFocus, bool pickOn)
+        public virtual void UIFocus(GameObject obj, bool isFocus = true, bool pickOn = false)
         {
             UIFocus uiFocus = obj.GetComponent<UIFocus>();
             if (uiFocus)
@@ -449,7 +449,7 @@ namespace LORVETRO
         }
 
 
-        protected virtual void FocusScale(GameObject obj, bool isFocus, bool pickOn)
+        protected virtual void FocusScale(GameObject obj, bool isFocus, bool pickOn = false)
         {
             if (pickOn)
             {
@@ -462,7 +462,7 @@ namespace LORVETRO
             }
         }
 
-        public virtual void FocusLabel(GameObject obj, bool isFocus, bool pickOn)
+        public virtual void FocusLabel(GameObject obj, bool isFocus, bool pickOn = false)
         {
             var color = isFocus ? FTConfig.uiLabelFocusColor : FTConfig.uiLabelNormalColor;
             var labels = obj.GetComponentsInChildren<UILabel>();
@@ -475,7 +475,7 @@ namespace LORVETRO
             }
         }
 
-        protected virtual void FocusSprite(GameObject obj, bool isFocus, bool pickOn)
+        protected virtual void FocusSprite(GameObject obj, bool isFocus, bool pickOn = false)
         {
             Material mat =
                 pickOn
@@ -545,17 +545,17 @@ namespace LORVETRO
             callBack?.Invoke();
         }
 
-        public void DisableSprite(GameObject obj, bool isDisable, string ignoreTag = null)
+        public void DisableSprite(GameObject obj, bool isReset, string ignoreTag = null)
         {
-            Material mat = isDisable ? UIService.matBgDisable : null;
-            Material matIcon = isDisable ? UIService.matIconDisable : null;
+            Material mat = isReset ? UIService.matBgDisable : null;
+            Material matIcon = isReset ? UIService.matIconDisable : null;
             FTHelper.SetUIWidgetMaterial<UISprite>(obj, matIcon, ignoreTag);
             FTHelper.SetUIWidgetMaterial<UITexture>(obj, mat, ignoreTag);
         }
 
-        public void DisableLabel(GameObject obj, bool isDisable)
+        public void DisableLabel(GameObject obj, bool isReset, string ignoreTag = null)
         {
-            var color = isDisable ? FTConfig.uiDisableColor : FTConfig.uiLabelNormalColor;
+            var color = isReset ? FTConfig.uiDisableColor : FTConfig.uiLabelNormalColor;
             FTHelper.SetUIWidgetColor<UILabel>(obj, color);
         }
 
@@ -588,7 +588,7 @@ namespace LORVETRO
 
         #region 手柄调用可交互UI
 
-        public void InteractiveUIInit(List<UIInteractive> list, bool focus)
+        public void InteractiveUIInit(List<UIInteractive> list, bool focus = true)
         {
             InteractiveUIInit(list.ToArray(), focus);
         }
@@ -1032,18 +1032,18 @@ namespace LORVETRO
         /// <param name="bgWidth">背景宽度</param>
         /// <param name="bgHeight">背景高度</param>
         /// <param name="iconSize">右边是否有图表，如果大于0的话，图标渲染为图标大小*图标大小组成的矩形，小于0则不会渲染图标</param>
-        /// <param name="hasButton">是否有确认按钮</param>
-        /// <param name="hasMask">是否要遮罩</param>
+        /// <param name="isCanScroll">是否有确认按钮</param>
+        /// <param name="isConstrain">是否要遮罩</param>
         /// <param name="bgStyle">背景类型</param>
         /// <param name="closeParentUI">返回的话关闭的UI</param>
         /// <param name="hasTitle">是否有标题背景</param>
         /// <param name="titleHeight">标题的高度</param>
         /// <returns></returns>
-        public UIDescribe CreateDescribe(Transform describeParent, int panelDepth, int bgWidth, int bgHeight ,int iconSize=0 ,bool hasButton=false,bool hasMask = false,EDescribeBgStyle bgStyle = EDescribeBgStyle.角,UIBase closeParentUI = null,bool hasTitle=true,int titleHeight=60)
+        public UIDescribe CreateDescribe(Transform describeParent, int panelDepth, int bgWidth, int bgHeight ,int iconSize=0 ,bool isCanScroll=false,bool isConstrain = false,EDescribeBgStyle bgStyle = EDescribeBgStyle.角,UIBase closeParentUI = null,bool hasTitle=true,int titleHeight=60)
         {
             UIDescribe describe = ResourceMgr.GetGameObject("Prefabs\\UI\\UIDescribe.prefab", describeParent)
                 .GetComponent<UIDescribe>();
-            describe.Init(panelDepth, bgWidth, bgHeight, bgStyle, hasTitle, titleHeight, iconSize,hasButton,hasMask,closeParentUI);
+            describe.Init(panelDepth, bgWidth, bgHeight, bgStyle, hasTitle, titleHeight, iconSize,isCanScroll,isConstrain,closeParentUI);
             return describe;
         }
         #endregion

@@ -56,6 +56,11 @@ namespace UnityEngine
             get { return new Vector3(0f, 0f, 0f); }
         }
 
+        public static Vector2 mouseScrollDelta
+        {
+            get { return Vector2.zero; }
+        }
+
         public static int touchCount
         {
             get { return 0; }

@@ -13,6 +13,30 @@ namespace UnityEngine
     {
         public bool playAutomatically { get; set; } = true;
         public AnimationCullingType cullingType { get; set; }
+
+        // the clips that Play started and Stop has not stopped
+        private HashSet<string> m_Playing = new HashSet<string>();
+
+        public bool Play(string animation)
+        {
+            m_Playing.Add(animation);
+            return true;
+        }
+
+        public void Stop()
+        {
+            m_Playing.Clear();
+        }
+
+        public void Stop(string name)
+        {
+            m_Playing.Remove(name);
+        }
+
+        public bool IsPlaying(string name)
+        {
+            return m_Playing.Contains(name);
+        }
     }
 
     public sealed class AnimationState

@@ -745,6 +745,22 @@ namespace LORVETRO
         // 抛投普通子弹拉长动画时间
         public float attackSpeed;
 
+        // 以下数值配在子类的同名字段里（PlayerPhysics：枪械与娃娃；PlayerSkill：伤害段数），战斗状态通过 BasicAttack 读取
+        // 射击消耗子弹
+        public int bulletConsume => this is PlayerPhysics physics ? physics.bulletConsume : 0;
+
+        // 装填时间_上子弹
+        public float bulletReloadTime => this is PlayerPhysics physics ? physics.bulletReloadTime : 0;
+
+        // 敏捷持续时间
+        public float quickDuration => this is PlayerPhysics physics ? physics.quickDuration : 0;
+
+        // 能量蓄力时间
+        public float loadTime => this is PlayerPhysics physics ? physics.loadTime : 0;
+
+        // 伤害段数（不是技能时只打一段）
+        public int damageTime => this is PlayerSkill skill ? skill.damageTime : 1;
+
     }
 
     [System.Serializable]

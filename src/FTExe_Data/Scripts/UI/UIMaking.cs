@@ -92,7 +92,7 @@ namespace LORVETRO
             base.EnableNumber(allowFlag);
         }
 
-        protected void EnableMaking(bool flag)
+        protected void EnableMaking(bool flag = true)
         {
             makingControl.SetActive(flag);
             enableChoosNum = flag;

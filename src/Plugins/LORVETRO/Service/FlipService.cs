@@ -118,7 +118,7 @@ namespace LORVETRO
             }
         }
 
-        public void FadeScreenColorIn( Callback outComplete, bool hasProgress )
+        public void FadeScreenColorIn( Callback outComplete, bool hasProgress = true )
         {
             uiProgress.InitProgress( hasProgress );
             if ( hasProgress ) {
@@ -129,7 +129,7 @@ namespace LORVETRO
             FadeScreenColorIn( outComplete, fadeColor, 0.15f );
         }
 
-        public void FadeScreenColorOut( bool hasProgress )
+        public void FadeScreenColorOut( bool hasProgress = true )
         {
             if ( fadeScreen._customTransitionGameObject.activeSelf ) {
                 if ( hasProgress ) {

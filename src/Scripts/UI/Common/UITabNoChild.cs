@@ -247,7 +247,7 @@ namespace LORVETRO
             }
         }
 
-        public override void UIFocus(GameObject obj, bool isFocus, bool pickOn)
+        public override void UIFocus(GameObject obj, bool isFocus = true, bool pickOn = false)
         {
             int tabIndex = GetTabIndex(obj);
             if (tabIndex != -1)
@@ -353,7 +353,7 @@ namespace LORVETRO
             }
         }
 
-        protected void SetHasNum(int hasNum, int offsetY)
+        protected void SetHasNum(int hasNum, int offsetY = 0)
         {
             hasNumValue.text = hasNum.ToString() ?? "";
             int width = hasNumValue.width;

@@ -15,7 +15,7 @@ namespace LORVETRO
 
         private int iconSize;
 
-        public void SetSize(bool ignoreScale)
+        public void SetSize(bool ignoreScale = false)
         {
             fontSize = (ignoreScale ? fontSize : FTConfig.GetTitleFontSize(fontSize));
             iconSize = fontSize + (FTConfig.IsSmallScreen ? 15 : 5);
@@ -25,7 +25,7 @@ namespace LORVETRO
             FTConfig.AddLabelMono(gameObject, ignoreScale);
         }
 
-        public void Init(EUIText titleEnum, string iconName, string titleName)
+        public void Init(EUIText titleEnum, string iconName, string titleName = null)
         {
             this.titleEnum = titleEnum;
             UpdateText((titleEnum == EUIText.空) ? titleName : LocalizationService.GetUIText(titleEnum));

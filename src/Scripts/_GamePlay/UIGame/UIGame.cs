@@ -598,7 +598,7 @@ namespace LORVETRO
         }
 
         // 屏幕遮罩
-        public void MaskMgr(object[] data) {
+        public void MaskMgr(params object[] data) {
 
             bool flag = (bool)data[0];
             EMaskTyple maskTyple = (EMaskTyple)data[1];

@@ -19,7 +19,7 @@ namespace LORVETRO
         private bool showArrow = false;
         private bool showTarget = false;
 
-        public  void Init(Vector3 pos, float attackRange, bool showCircle, bool showArrow, bool showTarget)
+        public  void Init(Vector3 pos, float attackRange, bool showCircle = true, bool showArrow = false, bool showTarget = false)
         {
             this.showCircle = showCircle;
             this.showArrow = showArrow;

@@ -255,7 +255,7 @@ namespace LORVETRO
             SingletonMonoBehaviour<LogOutService>.Instance.LogInfo("屏幕" + fadeAction.ToString());
         }
 
-        public void ShowGlobalTip(string title, string desc, System.Action ok = null, System.Action cancel = null, bool center = true, string texturePath = null)
+        public void ShowGlobalTip(string title, string desc, System.Action ok = null, System.Action cancel = null, bool center = true, string texturePath = null, bool ignoreClose = false)
         {
             UIGlobalTip uiGlobalTip = (UIGlobalTip)OpenUI(UIName.UIGlobalTip);
             GlobalTipType type = GlobalTipType.Ok;

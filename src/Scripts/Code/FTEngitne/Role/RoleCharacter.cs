@@ -690,7 +690,7 @@ namespace LORVETRO
             return false;
         }
         //更换目标
-        public virtual bool ChangeATKTarget(Character newTarget, bool checkPath = true, bool checkCell = true)
+        public virtual bool ChangeATKTarget(Character newTarget = null, bool checkPath = true, bool checkCell = true)
         {
             bool changeFlag = false;
             if (newTarget != ATKTarget)
@@ -1297,7 +1297,7 @@ namespace LORVETRO
             }
             ChangeStateDirection(direction, executeMotion);
         }
-        public void ChangeStateDirection(EDirection direction, bool executeMotion)
+        public void ChangeStateDirection(EDirection direction, bool executeMotion = true)
         {
             if (SetDirection(direction))
             {
@@ -1337,7 +1337,7 @@ namespace LORVETRO
         protected virtual void ReduceHP(int harm, Character attacker)
         {
         }
-        public virtual bool AddHP(int value, RoleCharacter releaser, bool showEffect = true, GameObject effectGo = null)
+        public virtual bool AddHP(int value, RoleCharacter releaser = null, bool showEffect = true, GameObject effectGo = null)
         {
             if (showEffect)
             {
@@ -1362,7 +1362,7 @@ namespace LORVETRO
             effectGo.SetActive(true);
         }
         //朝向直接给出来的伤害值 造成伤害
-        public virtual void DirectHarm(int atkValue, Character attacker)
+        public virtual void DirectHarm(int atkValue, Character attacker = null)
         {
         }
 

@@ -11,7 +11,7 @@ namespace LORVETRO {
         private const float speed = 10f;
         private const float g = 60f; // 重力加速度
 
-        public virtual void Throw(Vector3 targetPos, float scale) {
+        public virtual void Throw(Vector3 targetPos, float scale = 1f) {
             this.targetPos = targetPos;
             this.scale = scale;
             StartCoroutine(IEThrow());

@@ -138,7 +138,7 @@ namespace LORVETRO
             }
         }
 
-        public void UpdateBgm(uint bgmId, float volumeOffset)
+        public void UpdateBgm(uint bgmId, float volumeOffset = 0f)
         {
             SingletonMonoBehaviour<LogOutService>.Instance.LogDebug("加载bgm");
             float timeRateEffect = 1.5f;
@@ -286,7 +286,7 @@ namespace LORVETRO
             return -1.0f;
         }
 
-        public AudioSource PlayClipByVolumeOffset(uint audioId, float volumeOffset, bool loop, EAudioType audioType, float duration = 0.0f)
+        public AudioSource PlayClipByVolumeOffset(uint audioId, float volumeOffset, bool loop = true, EAudioType audioType = EAudioType.环境音, float duration = 0.0f)
         {
             AudioTable audioTable = TableService.GetAudioTable(audioId);
             Debug.Assert(audioTable != null);
@@ -300,7 +300,7 @@ namespace LORVETRO
         }
 
         float chooseAudioPlayTime;
-        public AudioSource PlayClipByVolumePercent(uint audioId, float volumePercent, bool loop, EAudioType audioType, float duration = 0.0f)
+        public AudioSource PlayClipByVolumePercent(uint audioId, float volumePercent = 1f, bool loop = false, EAudioType audioType = EAudioType.音效, float duration = 0.0f)
         {
             if (audioId == 310)
             {

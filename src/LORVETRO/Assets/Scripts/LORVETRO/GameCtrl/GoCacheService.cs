@@ -671,7 +671,7 @@ namespace LORVETRO
 
 		private GoCacheBeAttackByQiDong beAttackByQiDong = new GoCacheBeAttackByQiDong();
 
-        public GameObject GetBeAttackEffect(EBeAttackEffect effectType, Transform followTarget, Vector3 followOffset)
+        public GameObject GetBeAttackEffect(EBeAttackEffect effectType, Transform followTarget, Vector3 followOffset = default(Vector3))
         {
             GameObject go;
             switch (effectType)

@@ -53,7 +53,7 @@ namespace LORVETRO
         public int damageTime = 1;
 
         public AttackParam() { }
-        public AttackParam(float attackBuff, float beAttackedMove)
+        public AttackParam(float attackBuff, float beAttackedMove = 0f)
         {
             this.attackBuff = attackBuff;
             this.beAttackedMove = beAttackedMove;

@@ -222,7 +222,7 @@ namespace LORVETRO
 			this.iconTexture.transform.localPosition = this.iconPos - new Vector3(0f, (float)this.iconSize * 0.1f, 0f);
 		}
 
-		public void AddBgAlpha(bool onlyHandheld)
+		public void AddBgAlpha(bool onlyHandheld = false)
 		{
 			this.bgTexture.transform.GetOrAddComponent<UIAlphaTexture>().onlyHandheld = onlyHandheld;
 		}

@@ -46,7 +46,7 @@ namespace LORVETRO
 			this.trigger = action;
 		}
 
-		public void RegisterMouseEvent(UICommon uiBase, Action action)
+		public void RegisterMouseEvent(UICommon uiBase, Action action = null)
 		{
 			uiBase.RegisterMouseEvent(base.gameObject);
 			this.trigger = action;

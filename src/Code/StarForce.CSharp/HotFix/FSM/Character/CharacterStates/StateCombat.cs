@@ -89,7 +89,7 @@ namespace LORVETRO
             initAttackData = true;
         }
 
-        public virtual void EnableCombat(bool flag)
+        public virtual void EnableCombat(bool flag = true)
         {
             enableCombat = flag;
         }
@@ -118,7 +118,7 @@ namespace LORVETRO
             return hitFlag;
         }
 
-        protected virtual void HandleChart(bool hitFlag)
+        protected virtual void HandleChart(bool hitFlag = false)
         {
             if (FTConfig.chartEnable)
             {
@@ -175,7 +175,7 @@ namespace LORVETRO
             }
         }
 
-        protected void FaceNearestEnemy(bool checkPath, bool checkCell)
+        protected void FaceNearestEnemy(bool checkPath = true, bool checkCell = true)
         {
             Enemy nearest = Stars.SingletonMonoBehaviour<EnemyService>.Instance.GetNearestEnemy(roleCharacter.transform);
             if (nearest != null)

@@ -1058,7 +1058,7 @@ namespace LORVETRO
         /// 直接伤害
         /// </summary>
         /// <param name="atkValue"></param>
-        public override void DirectHarm(int atkValue, Character attacker)
+        public override void DirectHarm(int atkValue, Character attacker = null)
         {
             if (isDead)
             {

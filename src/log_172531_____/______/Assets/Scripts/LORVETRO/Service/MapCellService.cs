@@ -160,7 +160,7 @@ namespace LORVETRO
             }
         }
 
-        public static MapCell ImportCell(EGameMap targetMapId, bool movable)
+        public static MapCell ImportCell(EGameMap targetMapId, bool movable = false)
         {
             var mapCell = new MapCell();
 

@@ -134,7 +134,7 @@ namespace LORVETRO
             return MoveSpeed.x;
         }
 
-        public RoleCharacter Create(bool hasInteraction)
+        public RoleCharacter Create(bool hasInteraction = false)
         {
             if (disable && FTHelper.IsEnemy(characterId))
             {

@@ -47,7 +47,7 @@ namespace LORVETRO
 			return base.ForbiddenStateChange(newState);
 		}
 
-		public void SetLock(Player target, float lockTime)
+		public void SetLock(Player target, float lockTime = 0f)
 		{
 			if (target != null)
 			{
