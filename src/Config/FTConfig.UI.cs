@@ -7,13 +7,13 @@ namespace LORVETRO
     {
         #region 屏幕缩放（界面按1920x1080设计，小屏幕上放大）
         /// <summary>
-        /// 小屏幕：Steam Deck或高度不超过800的窗口
+        /// 小屏幕：Steam Deck或显示器高度不超过800（窗口模式下整个界面等比缩小，不算小屏幕）
         /// </summary>
         public static bool IsSmallScreen
         {
             get
             {
-                return isSteamDeck || Screen.height <= 800;
+                return isSteamDeck || Screen.currentResolution.height <= 800;
             }
         }
 
@@ -41,7 +41,7 @@ namespace LORVETRO
             return x * (GetScaleRate() - 1f);
         }
 
-        public static void SetGoScale(Transform transform)
+        public static void SetGoScale(this Transform transform)
         {
             if (IsSmallScreen)
             {
@@ -127,7 +127,7 @@ namespace LORVETRO
         /// <summary>
         /// 加上焦点组件，颜色为null时用默认颜色
         /// </summary>
-        public static void AddFocusMono(GameObject go, Color? defaultLabelColor = null, Color? defaultSpriteColor = null, Color? bgLabelFocusColor = null, Color? bgSpriteFocusColor = null)
+        public static void AddFocusMono(this GameObject go, Color? defaultLabelColor = null, Color? defaultSpriteColor = null, Color? bgLabelFocusColor = null, Color? bgSpriteFocusColor = null)
         {
             UIFocus focus = go.GetComponent<UIFocus>();
             if (focus == null)

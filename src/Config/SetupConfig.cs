@@ -12,7 +12,7 @@ namespace LORVETRO
         public bool openHotfix;
         // 程序版本号
         public string versionId;
-        // 游戏版本（试玩、正式），地图资源和任务条件按它开启
+        // 游戏版本：0 正式版，Trial 试玩版；地图资源和任务条件按它开启
         public EVersion gameVersion;
         // 加测试输入组件
         public bool testInput;

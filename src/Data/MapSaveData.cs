@@ -229,6 +229,18 @@ namespace LORVETRO
     {
         public int weight = 1;                           //掉落权重
         public List<ItemData> dropItems = new List<ItemData>();	//掉落物品
+        public int emptyWeight;                          //不掉落的权重
+
+        public DropConfig()
+        {
+        }
+
+        public DropConfig(uint itemId, int num, int weight, int emptyWeight)
+        {
+            this.weight = weight;
+            this.emptyWeight = emptyWeight;
+            dropItems.Add(new ItemData(itemId, num, EItemType.材料));
+        }
     }
     [System.Serializable]
     public class MapObstacle

@@ -97,7 +97,7 @@ namespace LORVETRO
         public uint describeLK;
         public float gain1;
         public float gain2;
-        public int maxCount;
+        public uint maxCount;
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ namespace LORVETRO
         public uint describeLK;
         public float gain1;
         public float gain2;
-        public int maxCount;
+        public uint maxCount;
     }
 
     /// <summary>

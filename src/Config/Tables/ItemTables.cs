@@ -84,7 +84,7 @@ namespace LORVETRO
     public class OrnamentEntryTable : IConfig
     {
         public uint id;
-        public int level;
+        public uint level;
         public string name;
         public uint nameLK;
         public string describe;

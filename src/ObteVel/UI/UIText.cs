@@ -36,7 +36,7 @@ namespace LORVETRO
 				}
 				else
 				{
-					textBox = box.GetComponent<ScreenUguiBox>();
+					textBox = box.GetComponent<ScreenNguiBox>();
 				}
 			}
 			else

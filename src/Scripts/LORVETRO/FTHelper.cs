@@ -163,7 +163,7 @@ namespace LORVETRO
     /// <param name="obj">组件物体</param>
     /// <param name="eventType">触发器类型</param>
     /// <param name="callback">触发触发函数</param>
-    public static void AddEventTriggerEvent(GameObject obj, EventTriggerType eventType, UnityEngine.Events.UnityAction<BaseEventData> callback)
+    public static void AddEventTriggerEvent(this GameObject obj, EventTriggerType eventType, UnityEngine.Events.UnityAction<BaseEventData> callback)
     {
       EventTrigger.Entry eventEntry = null;
       EventTrigger eventTrigger = obj.GetComponent<EventTrigger>();

@@ -124,7 +124,7 @@ namespace LORVETRO
                 {//飞镖
                     GameObject go = GoCacheService.Instance.FuYeAttackArrow;
                     go.transform.position = att;
-                    info.skillData = attackData;
+                    info.skillData = (PlayerSkill)attackData;
                     info.posStart = shiLing.transform.position;
                     info.shootingAngle = angle;
                     go.transform.GetOrAddComponent<FuYeKnifeArrow>().Shooting(info);

@@ -51,7 +51,7 @@ namespace LORVETRO
                     hitPlayer.woodenChild = true;
                     hitPlayer.EnableCollider(false);
 
-                    var aimPlayer = FTHelper.IsTimeSoul(hitPlayer.CharacterId) ? Stars.SingletonMonoBehaviour<PlayerService>.Instance.Hero : Stars.SingletonMonoBehaviour<PlayerService>.Instance.ShiLing;
+                    var aimPlayer = FTHelper.IsTimeSoul(hitPlayer.CharacterId) ? (Player)Stars.SingletonMonoBehaviour<PlayerService>.Instance.Hero : Stars.SingletonMonoBehaviour<PlayerService>.Instance.ShiLing;
                     grabTargetPos = aimPlayer.transform.position;
                     var startPos = governor.transform.position;
                     var dir = (grabTargetPos - startPos).normalized;

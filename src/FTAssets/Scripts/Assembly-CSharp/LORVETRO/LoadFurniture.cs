@@ -14,7 +14,7 @@ namespace LORVETRO
             foreach (EDecorateType decorateType in System.Enum.GetValues(typeof(EDecorateType)))
             {
                 if (decorateType == EDecorateType.无) continue;
-                int itemId = sceneProxy.DecorateDic[decorateType];
+                uint itemId = sceneProxy.DecorateDic[decorateType];
                 ItemTable itemTable = TableService.GetItemTable(itemId);
                 GameObject newFurniture = Stars.ResourceMgr.GetGameObject("Prefabs\\Map\\texture\\酒馆二楼\\可替换组件\\" + itemTable.name + ".prefab", null, decorateType.ToString());
                 Vector3 oldPosition = newFurniture.transform.localPosition;

@@ -191,7 +191,7 @@ namespace LORVETRO
             doll.transform.localScale = Vector3.one;//解决有时异常错误放大现象
             doll.transform.position = roleCharacter.transform.position;
             doll.gameObject.SetActive(true);
-            doll.Drop(target, attackData);
+            doll.Drop(target, (PlayerPhysics)attackData);
             Stars.SingletonNewFirst<AudioSystem>.Get().PlayClipByVolumePercent(511, 1, false);
             Stars.Game.Get().SendNotification("CV_SID_CD_DOLL", new object[]{doll.dollIndex, attackData.loadTime});
         }

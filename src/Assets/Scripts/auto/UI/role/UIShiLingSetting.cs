@@ -89,15 +89,15 @@ namespace LORVETRO
             
             this.parentUI.InitAdapterTip(panel, parentUI._UIName.ToString());
 
-            foreach (var item in ConfigDataManager.GetDataDictionary<ShiLingKeTable>().Values)
+            foreach (ShiLingKeTable item in ConfigDataManager.GetDataDictionary<ShiLingKeTable>().Values)
             {
                 keTableDic.Add(item.id, item);
             }
-            foreach (var item in ConfigDataManager.GetDataDictionary<ShiLingSkillTable>().Values)
+            foreach (ShiLingSkillTable item in ConfigDataManager.GetDataDictionary<ShiLingSkillTable>().Values)
             {
                 skillTableDic.Add(item.id, item);
             }
-            foreach (var item in ConfigDataManager.GetDataDictionary<ShiLingAttributeTable>().Values)
+            foreach (ShiLingAttributeTable item in ConfigDataManager.GetDataDictionary<ShiLingAttributeTable>().Values)
             {
                 attributeTableDic.Add(item.id, item);
             }
@@ -214,7 +214,7 @@ namespace LORVETRO
             /*额外添加技能树*/
             int scaleX = x;
             y = 0;
-            foreach (var item in ConfigDataManager.GetDataDictionary<ShiLingTreeTable>().Values)
+            foreach (ShiLingTreeTable item in ConfigDataManager.GetDataDictionary<ShiLingTreeTable>().Values)
             {
                 if (item.open == 1 && item.playerId == (uint)parentUI.nowPlayerId && !FTHelper.IsActiveSkill((ERoleState)item.id))
                 {

@@ -90,24 +90,24 @@ namespace LORVETRO
                     {
                         case ECollectionMaterial.绿水晶:
                             {
-                                this.dropConfigs.Add(new(44, 1, 50, 20));
+                                resourcePointData.dropConfigs.Add(new(44, 1, 50, 20));
                                 firstOffset = 1.5f;
                                 secondOffset = 0.6f;
                                 break;
                             }
 
                         case ECollectionMaterial.紫水晶:
-                            this.dropConfigs.Add(new(78, 1, 50, 20));
+                            resourcePointData.dropConfigs.Add(new(78, 1, 50, 20));
                             firstOffset = 1.5f;
                             secondOffset = 0.6f;
                             break;
                         case ECollectionMaterial.草药:
-                            this.dropConfigs.Add(new(25, 1, 50, 20));
+                            resourcePointData.dropConfigs.Add(new(25, 1, 50, 20));
                             firstOffset = 1.5f;
                             secondOffset = 0.6f;
                             break;
                         case ECollectionMaterial.红水晶:
-                            this.dropConfigs.Add(new(105, 1, 10, 20));
+                            resourcePointData.dropConfigs.Add(new(105, 1, 10, 20));
                             firstOffset = 1.5f;
                             secondOffset = 0.6f;
                             break;
