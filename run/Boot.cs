@@ -13,6 +13,7 @@ public static class Boot
         Host.RegisterScene("MainScene", () => { });
 
         GameObject audio = new GameObject("Audio");
+        new GameObject("bgm").transform.SetParent(audio.transform);
         GameObject goCache = new GameObject("GoCache");
         UnityEngine.Object.DontDestroyOnLoad(audio);
         UnityEngine.Object.DontDestroyOnLoad(goCache);

@@ -357,6 +357,11 @@ namespace UnityEngine
                     {
                         continue;
                     }
+                    // links to objects of the script's own kind (neighbours, parents) stay empty
+                    if (ft.IsAssignableFrom(c.GetType()) || c.GetType().IsAssignableFrom(ft))
+                    {
+                        continue;
+                    }
                     Transform found = FindDescendant(c.transform, f.Name);
                     GameObject child = found != null ? found.m_GameObject : null;
                     if (child == null)
