@@ -76,6 +76,14 @@ namespace UnityEngine
             }
             if (src.m_Asset)
             {
+                foreach (KeyValuePair<Object, Object> pair in map)
+                {
+                    HashSet<string> keep;
+                    if (pair.Key is Component from && s_KeepEmpty.TryGetValue(from, out keep))
+                    {
+                        s_KeepEmpty.AddOrUpdate((Component)pair.Value, keep);
+                    }
+                }
                 FillBlankFields(copy, 0);
             }
             MakeLive(copy);
@@ -341,6 +349,14 @@ namespace UnityEngine
             return null;
         }
 
+        // Fields that a prefab description sets to null, per component of the prefab: copies leave them empty.
+        static readonly ConditionalWeakTable<Component, HashSet<string>> s_KeepEmpty = new ConditionalWeakTable<Component, HashSet<string>>();
+
+        internal static void KeepEmpty(Component c, string field)
+        {
+            s_KeepEmpty.GetOrCreateValue(c).Add(field);
+        }
+
         static void FillFields(Component c, int depth)
         {
             for (Type t = c.GetType(); t != null && !IsStandIn(t); t = t.BaseType)
@@ -354,6 +370,11 @@ namespace UnityEngine
                         continue;
                     }
                     if (f.IsDefined(typeof(NonSerializedAttribute), false) || !IsSerialized(f) || ft.IsAbstract || (object)f.GetValue(c) != null)
+                    {
+                        continue;
+                    }
+                    HashSet<string> keep;
+                    if (s_KeepEmpty.TryGetValue(c, out keep) && keep.Contains(f.Name))
                     {
                         continue;
                     }

@@ -12,6 +12,7 @@ namespace UnityEngine
     // {"name":"UISave", "active":true, "layer":0, "tag":"Untagged", "position":[x,y,z],
     //  "components":[{"type":"UILabel", "fields":{"text":"OK", "target":"@child/path"}}], "children":[{...}]}
     // Field values are JSON values, arrays for vectors/colors/lists, "@path" for an object of the prefab ("@" is its root).
+    // A field set to null stays empty in copies (no blank child is made for it).
     public static class Resources
     {
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
@@ -233,6 +234,10 @@ namespace UnityEngine
                 if (f != null)
                 {
                     f.SetValue(target, Convert(value, f.FieldType, root));
+                    if (value.ValueKind == JsonValueKind.Null && target is Component c)
+                    {
+                        Cloner.KeepEmpty(c, name);
+                    }
                     return;
                 }
                 PropertyInfo p = t.GetProperty(name, Flags | BindingFlags.DeclaredOnly);

@@ -18,6 +18,11 @@ public class FTMain : Main
             gameObject.AddComponent<TestInputManager>();
         }
 
+        if (FTConfig.setupConfig.allowDebug)
+        {
+            gameObject.AddComponent<UIGameDebug>();
+        }
+
         if (FTConfig.AllowSteam)
         {
             gameObject.AddComponent<SteamManager>();

@@ -911,6 +911,7 @@ namespace LORVETRO
     /// <summary>
     /// 临时地图
     /// </summary>
+    [Serializable]
     public class TempMapData
     {
         public EGameMap mapId; //地图ID
@@ -924,6 +925,7 @@ namespace LORVETRO
         }
     }
 
+    [Serializable]
     public class TempRoleData
     {
         public int characterId;  //角色Id
