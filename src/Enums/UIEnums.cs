@@ -26,6 +26,7 @@ namespace LORVETRO
         UIOptionSlot = 30,
         UIOptionElevator = 31,
         UIShootingGame = 32,
+        UISleep = 33,
         UIMenu = 180,
         UIRole = 181,
         UIBag = 182,
@@ -350,6 +351,7 @@ namespace LORVETRO
         托莉行动状态3 = 125,
         托莉行动状态4 = 126,
         托莉行动状态5 = 127,
+        返回首页 = 128, // UIGameOver 的 homeBtn
         势力0 = 203,
         人类 = 210,
         简体中文 = 220,

@@ -210,7 +210,7 @@ namespace LORVETRO
 			else
 			{
 				uiDialog.RegisterMouseHoverOver(gameObject2, "OptionHover", this, gameObject);
-				uiDialog.RegisterClick(gameObject2, "OptionAction");
+				uiDialog.RegisterClick(gameObject2, "OptionAction", this);
 			}
 
 			GetMissionSuffix(gameObject.transform, optionTable, num2, num3);

@@ -24,6 +24,11 @@ public class EventDelegate
     MethodInfo mMethod;
     bool mCached;
 
+    // For the prefab descriptions (Unity's serializer makes it so).
+    EventDelegate()
+    {
+    }
+
     public EventDelegate(Callback call)
     {
         mCachedCallback = call;

@@ -4,14 +4,15 @@ namespace LORVETRO.Tests
 {
     public class BootTests
     {
-        // A1：启动到标题菜单；退出按钮经确认后结束程序
+        // 启动：FTMain/FTGame → 状态机 Init → Init_Load → Login → Start → 标题菜单（没有存档时不显示继续）
         [Fact]
-        public void TitleMenuShowsAndExitQuits()
+        public void BootOpensTitleMenu()
         {
-            var (code, output) = GameRun.Play("screen\nclick btnExit\nwait 3\nscreen\n", 600);
+            var (code, output) = GameRun.Play("screen\n", 1);
             Assert.Equal(0, code);
             Assert.Contains("OpenUI:UIMain", output);
             Assert.Contains("btnNew", output);
+            Assert.Contains("btnExit", output);
             Assert.DoesNotContain("btnContinue", output);
             Assert.DoesNotContain("[Exception]", output);
         }

@@ -165,6 +165,7 @@ namespace UnityEngine
             }
             Engine.RunMessage(m => m.Update);
             Coroutines.Resume(Coroutines.Wait.NextFrame);
+            Animator.Tick(Time.deltaTime);
             Engine.RunInvokes();
             Engine.RunMessage(m => m.LateUpdate);
             s_InOnGUI = true;

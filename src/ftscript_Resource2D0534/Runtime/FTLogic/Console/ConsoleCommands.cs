@@ -60,6 +60,7 @@ namespace LORVETRO
                 string uiName = args[1];
                 UIName ui = (UIName)Enum.Parse(typeof(UIName), uiName);
                 SingletonMonoBehaviour<UIService>.Instance.OpenUI(ui);
+                return null;
             }
             return "格式错误，ui 名称";
         }

@@ -276,6 +276,7 @@ namespace LORVETRO
                 case EKeyMapFunction.爆发:
                 case EKeyMapFunction.闪避:
                 case EKeyMapFunction.切换互动角色:
+                case EKeyMapFunction.交互:
                     {
                         isGet = GetHandlerKeyMapInputDown(keyMapFunction)?.Invoke() ?? false;
                         if (isGet)
