@@ -6,10 +6,16 @@ using LORVETRO;
 
 public static class Boot
 {
-    // 启动场景：Audio、GoCache 以及挂着 FTMain 和 FTGame 的主对象
+    // 启动场景：Audio、GoCache 以及挂着 FTGame 和 FTMain 的主对象
     public static void Start()
     {
-        Host.RegisterScene("GameScene", () => new GameObject("GameFacade").AddComponent<GameFacade>());
+        Host.RegisterScene("GameScene", () =>
+        {
+            // 游戏场景里代码按名字找的对象（data/Scenes/GameScene/*.prefab.json），以及挂着 GameFacade 的对象
+            foreach (string root in new[] { "AllCamera", "Canvas" })
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/GameScene/" + root)).name = root;
+            new GameObject("GameFacade").AddComponent<GameFacade>();
+        });
         Host.RegisterScene("MainScene", () => { });
 
         GameObject audio = new GameObject("Audio");
@@ -19,8 +25,8 @@ public static class Boot
         UnityEngine.Object.DontDestroyOnLoad(goCache);
 
         GameObject main = new GameObject("Main");
-        main.AddComponent<FTMain>();
         main.AddComponent<FTGame>();
+        main.AddComponent<FTMain>();
     }
 
     // 屏幕：活动对象的树，以及每个标签显示的文字

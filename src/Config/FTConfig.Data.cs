@@ -284,12 +284,13 @@ namespace LORVETRO
         #endregion
 
         /// <summary>
-        /// 调试：传送到某个门
+        /// 调试：传送到某个门（场景测试演出由 MovieConverter 按 doorTo 改写）
         /// </summary>
         public static void RelocateDoor(int doorIndex)
         {
             doorTo = doorIndex;
-            GameFacade.GetEventMgr().PlayMovie("事件/场景测试");
+            EventData eventData = TrackMgr.ImportEvent("事件/场景测试");
+            GameFacade.GetEventMgr().PlayEvent(MovieConverter.Conver("事件/场景测试", eventData, MapMgr.nowMapId, 0));
         }
     }
 }

@@ -19,7 +19,7 @@ namespace LORVETRO
         UIGuide = 14,
         UIGlobalTip = 15,
         UIFloatTip = 16,
-        UIDialog = 20,
+        UIDialog = 194, // 对话也是功能界面（打开时屏蔽玩家输入、隐藏HUD）
         UIText = 21,
         UICustom = 22,
         UIWeather = 23,

@@ -4,7 +4,7 @@ namespace LORVETRO.Tests
 {
     public class ToolsTests
     {
-        const string NewGame = "click btnNew\nwait 200\n";
+        const string NewGame = "click btnNew\nwait 400\n";
 
         // G1：游戏中按右Shift打开调试面板，面板按钮打开存档界面
         [Fact]
@@ -26,6 +26,71 @@ namespace LORVETRO.Tests
             Assert.Equal(2, output.Split("SecondMapNode(Clone)").Length - 1);
             Assert.Contains("SecondMapLine(Clone)", output);
             Assert.Contains("大地图直接播放演出", output);
+        }
+
+        // F2：休息界面（由数据打开，这里用控制台）列出存档、睡觉、关闭；确认默认项“存档”打开存档界面
+        [Fact]
+        public void SleepMenuOffersSaveAndSleep()
+        {
+            var (_, output) = GameRun.Play(NewGame + "ui UISleep\nwait 30\nscreen\nkey Return\nwait 30\n", 10);
+            Assert.Contains("text \"保存游戏\"", output);
+            Assert.Contains("text \"睡觉\"", output);
+            Assert.Contains("text \"关闭\"", output);
+            Assert.Contains("OpenUI:UISave", output);
+            Assert.Contains("CloseUI:UISleep", output);
+        }
+
+        // G3：正式版不开测试功能：标题界面按F2不会打开读档界面
+        [Fact]
+        public void ReleaseHasNoTestShortcuts()
+        {
+            var (_, output) = GameRun.Play("wait 60\nkey F2\nwait 10\n", 10);
+            Assert.Contains("OpenUI:UIMain", output);
+            Assert.DoesNotContain("OpenUI:UISave", output);
+        }
+
+        // F1：射击比赛（调试面板播放“事件/射击小游戏”）：按E开始，凡妮莎自动射击得分，时间到显示结果，确认后回到原地图
+        [Fact]
+        public void ShootingContestPlaysToResultAndReturns()
+        {
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 进入射击游戏\nwait 200\nkey RightShift\nwait 2\nkey E\nwait 1700\nscreen\nkey Return\nwait 300\nscreen\n", 10);
+            Assert.Contains("创建地图：射击场地", output);
+            Assert.Contains("OpenUI:UIShootingGame", output);
+            Assert.Contains("roleName \"[b]凡妮莎[/b]\"", output);
+            Assert.Contains("titleLabel \"[b]战斗结果[/b]\"", output);
+            Assert.Matches("roleName \"\\[b\\]凡妮莎\\[/b\\]\"\\s+score \"\\[b\\]: [1-9]", output);
+            Assert.Contains("CloseUI:UIShootingGame", output);
+            int back = output.LastIndexOf("创建地图：初始房间");
+            Assert.True(back > output.IndexOf("创建地图：射击场地"));
+        }
+
+        // C3：游戏中按M打开大地图
+        [Fact]
+        public void MKeyOpensWorldMap()
+        {
+            var (_, output) = GameRun.Play(NewGame + "key M\nwait 30\nscreen\n", 10);
+            Assert.Contains("OpenUI:UIMap", output);
+            Assert.Contains("label \"[b]地图[/b]\"", output);
+            Assert.Contains("mapName \"初始房间\"", output);
+        }
+
+        // G1：调试面板的门列表：点某扇门即传送到它所在的地图
+        [Fact]
+        public void DebugPanelTeleportsToDoor()
+        {
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 关卡1_3-铁门\nwait 200\nscreen\n", 10);
+            Assert.Contains("创建地图：关卡1_3", output);
+            Assert.Contains("mapName \"下水道\"", output);
+        }
+
+        // C4：调试面板“进入打塔”：读塔数据，传送到门240（塔战斗房），按第1层配置出怪
+        [Fact]
+        public void TowerEntersBattleRoomAndSpawnsWave()
+        {
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 进入打塔\nwait 300\n", 10);
+            int room = output.IndexOf("创建地图：塔战斗房");
+            Assert.True(room > 0);
+            Assert.Contains("史莱姆(Clone)创建", output.Substring(room));
         }
     }
 }

@@ -2,11 +2,10 @@ using UnityEngine;
 
 namespace Stars
 {
-    // 场景切换：退出当前场景状态，异步加载新场景，加载完成后 OnLoadEnd，之后每帧 OnUpdate
+    // 场景切换：退出当前场景状态，异步加载新场景，加载完成时（新场景的 Start 之前）OnLoadEnd，之后每帧 OnUpdate
     public class SceneLoader : SingletonNewFirst<SceneLoader>, IGameSubSystem
     {
         private LORVETRO.ISceneState current_;
-        private AsyncOperation loadOperation_;
         private bool loaded_;
 
         public void ChangeScene(LORVETRO.ISceneState scene)
@@ -18,22 +17,21 @@ namespace Stars
             current_ = scene;
             loaded_ = false;
             current_.OnEnter();
-            loadOperation_ = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(scene.SceneResource);
+            AsyncOperation loadOperation = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(scene.SceneResource);
+            loadOperation.completed += op =>
+            {
+                if (current_ == scene)
+                {
+                    loaded_ = true;
+                    scene.OnLoadEnd();
+                }
+            };
         }
 
         public void update(float deltaTime)
         {
-            if (current_ == null)
+            if (current_ == null || !loaded_)
             {
-                return;
-            }
-            if (!loaded_)
-            {
-                if (loadOperation_.isDone)
-                {
-                    loaded_ = true;
-                    current_.OnLoadEnd();
-                }
                 return;
             }
             current_.OnUpdate();

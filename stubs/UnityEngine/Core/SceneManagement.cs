@@ -26,6 +26,19 @@ namespace UnityEngine
             get { return m_AllowSceneActivation; }
             set { m_AllowSceneActivation = value; }
         }
+
+        // Called when the load is done: after the new scene's Awake/OnEnable, before its Start.
+        public event Action<AsyncOperation> completed;
+
+        internal void Complete()
+        {
+            m_Progress = 1f;
+            m_Done = true;
+            if (completed != null)
+            {
+                completed(this);
+            }
+        }
     }
 }
 
@@ -72,8 +85,7 @@ namespace UnityEngine.SceneManagement
                 }
                 s_Loads.RemoveAt(0);
                 Load(load.Key);
-                load.Value.m_Progress = 1f;
-                load.Value.m_Done = true;
+                load.Value.Complete();
             }
         }
 
