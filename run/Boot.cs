@@ -11,10 +11,9 @@ public static class Boot
     {
         Host.RegisterScene("GameScene", () =>
         {
-            // 游戏场景里代码按名字找的对象（data/Scenes/GameScene/*.prefab.json），以及挂着 GameFacade 的对象
-            foreach (string root in new[] { "AllCamera", "Canvas" })
+            // 游戏场景的根对象（data/Scenes/GameScene/*.prefab.json）：代码按名字找的相机与画布，以及挂着 GameFacade 的对象
+            foreach (string root in new[] { "AllCamera", "Canvas", "GameFacade" })
                 UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/GameScene/" + root)).name = root;
-            new GameObject("GameFacade").AddComponent<GameFacade>();
         });
         Host.RegisterScene("MainScene", () => { });
 

@@ -29,16 +29,32 @@ namespace LORVETRO.Tests
             return sb.ToString();
         }
 
-        // E4：副本里两只史莱姆出怪，发现希德后靠近并用技能1打他；希德的射击打中史莱姆并打死
+        // E4：副本里两只史莱姆出怪，发现希德后靠近并用技能1打他；希德（朝右）的射击打中史莱姆并打死
         [Fact]
         public void SlimesChaseAttackAndDieToHeroShots()
         {
-            var (_, output) = GameRun.Play(Dungeon() + "wait 150\n" + Shots(30) + "wait 60\n", 10);
+            var (_, output) = GameRun.Play(Dungeon() + "wait 240\n" + Shots(40), 10);
             Assert.Contains("创建地图：关卡1_3", output);
             Assert.Contains("史莱姆1切换到AI状态-靠近", output);
             Assert.Matches("希德\\(Clone\\)被史莱姆\\d攻击", output);
             Assert.Matches("史莱姆\\d(正面|背面)被希德\\(Clone\\)攻击", output);
             Assert.Matches("史莱姆\\d死亡，死于希德", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        // E5：史莱姆都死后 Boss 奇恩倒计时出场，打开 Boss 血条；第一次打空血进入二阶段（幕布、提示、回满血），再打死得到成就
+        [Fact]
+        public void BossSecondPeriodAndKillAchievement()
+        {
+            var (_, output) = GameRun.Play(Dungeon() + Shots(200) + "wait 10\n", 10);
+            Assert.Contains("奇恩(Clone)创建", output);
+            Assert.Contains("OpenUI:UIBoss", output);
+            Assert.Contains("切换到二阶段状态", output);
+            Assert.Contains("OpenUI:UICurtain", output);
+            Assert.Contains("CloseUI:UICurtain", output);
+            Assert.Matches("奇恩\\d死亡，死于希德", output);
+            Assert.Contains("CloseUI:UIBoss", output);
+            Assert.Contains("获得成就：击败奇恩", output);
             Assert.DoesNotContain("[Exception]", output);
         }
 

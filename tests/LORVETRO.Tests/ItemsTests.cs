@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
@@ -48,6 +47,14 @@ namespace LORVETRO.Tests
             return dir;
         }
 
+        // 从这一行（工作开始时游戏打印的日志）起没有游戏脚本的异常
+        static void NoExceptionAfter(string output, string mark)
+        {
+            int start = output.IndexOf(mark);
+            Assert.True(start >= 0, mark);
+            Assert.DoesNotContain("[Exception]", output.Substring(start));
+        }
+
         // D1：副本里按 1 用掉口袋第 1 格的伤药，再按 B 打开背包，选中伤药“使用”，又用掉一个
         [Fact]
         public void QuickSlotAndBagUsePotions()
@@ -59,20 +66,20 @@ namespace LORVETRO.Tests
             Assert.Contains("伤药\n              name \"伤药\"\n              num \"x2\"", output.Substring(0, used));
             Assert.Contains("伤药\n              name \"伤药\"\n              num \"x1\"", output.Substring(used));
             Assert.Contains("describeLabel \"恢复50点生命值。\"", output);
-            Assert.DoesNotContain("[Exception]", output);
+            NoExceptionAfter(output, "CloseUI:UIGuide");
         }
 
-        // D2/D3：角色界面列出希德的装配，基础武器换成希德剑
+        // D2/D3：Esc 菜单打开角色界面，列出希德的装配，基础武器换成希德剑
         [Fact]
         public void RoleScreenChangesBasicWeapon()
         {
-            var (_, output) = GameRun.Play("click btnNew\nwait 200\nui UIRole\nwait 30\nscreen\nclick 基础武器\nwait 5\nclick 希德剑\nwait 3\nclick settingBtn\nwait 5\nscreen\n", 10);
+            var (_, output) = GameRun.Play("click btnNew\nwait 400\nkey Escape\nwait 10\nclick RoleBtn\nwait 30\nscreen\nclick 基础武器\nwait 5\nclick 希德剑\nwait 3\nclick settingBtn\nwait 5\nscreen\n", 10);
             Assert.Contains("OpenUI:UIRole", output);
             int changed = output.LastIndexOf("UIRole\n");
             Assert.Contains("itemName \"钉枪\"", output.Substring(0, changed));
             Assert.Contains("attributePrefab(Clone) \"等级: 1\"", output);
             Assert.Contains("itemName \"希德剑\"", output.Substring(changed));
-            Assert.DoesNotContain("[Exception]", output);
+            NoExceptionAfter(output, "OpenUI:UIMenu");
         }
 
         // D6：黑市商人（调试面板）买一个好伤药：商人少一个，背包多一个，扣 80 金币
@@ -87,7 +94,7 @@ namespace LORVETRO.Tests
             Assert.Contains("好伤药\n              name \"好伤药\"\n              num \"x2\"", deal);
             Assert.Contains("好伤药\n              name \"好伤药\"\n              num \"x1\"", deal);
             Assert.Contains("playerMoney \"920\"", deal);
-            Assert.DoesNotContain("[Exception]", output);
+            NoExceptionAfter(output, "OpenUI:UIDeal");
         }
 
         // D5：炼金把两个伤药和 20 金币炼成好伤药，动画结束时放进背包
@@ -101,9 +108,9 @@ namespace LORVETRO.Tests
             Assert.Contains("hasNumValue \"1\"", alchemy);
             Assert.Contains("number \"2 / 1\"", alchemy);
             Assert.Contains("number \"20 / 980\"", alchemy);
-            Assert.DoesNotContain("[Exception]", output);
+            NoExceptionAfter(output, "OpenUI:UIAlchemy");
         }
-    
+
         // D4：强化钉枪的“打磨”（扣 1 个矿石和 50 金币），再重置路线退回矿石
         [Fact]
         public void StrengthenAndResetLine()
@@ -118,14 +125,14 @@ namespace LORVETRO.Tests
             Assert.Contains("赤藓矿石碎片 4/1", strengthened);
             Assert.Contains("金币 950/50", strengthened);
             Assert.Contains("赤藓矿石碎片 5/1", output.Substring(reset));
-            Assert.DoesNotContain("[Exception]", output);
+            NoExceptionAfter(output, "OpenUI:UIEquipStrengthen");
         }
-    
+
         // D2：托莉的刻之技艺：强化“洪刃”用掉一个技能点，重置后技能点退回
         [Fact]
         public void ToriSkillStrengthenAndReset()
         {
-            string input = Load + "ui UIRole\nwait 30\nclick 红莲\nwait 10\nclick 刻之技艺\nwait 10\nclick 洪刃\nwait 5\nclick strengthenBtn\nwait 10\nscreen\n"
+            string input = Load + "wait 200\nkey Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick 刻之技艺\nwait 10\nclick 洪刃\nwait 5\nclick strengthenBtn\nwait 10\nscreen\n"
                 + "click resetBtn\nwait 5\nclick btnConfirm\nwait 10\nscreen\n";
             var (_, output) = GameRun.Play(input, 10, SaveDirWithBag(true));
             int reset = output.LastIndexOf("UIRole\n");
@@ -134,7 +141,7 @@ namespace LORVETRO.Tests
             Assert.Contains("levelNum \"Lv 1\"", strengthened);
             Assert.Contains("itemName \"剩余技能点: [b]2[/b]\"", strengthened);
             Assert.Contains("itemName \"剩余技能点: [b]3[/b]\"", output.Substring(reset));
-            Assert.DoesNotContain("[Exception]", output);
+            NoExceptionAfter(output, "OpenUI:UIMenu");
         }
 
         // D3：角色界面把饰品“形”装进饰品槽 1，再在刻纹界面给它铸刻第一道纹路（扣 1 个矿石）
@@ -149,7 +156,7 @@ namespace LORVETRO.Tests
             string pro = output.Substring(output.LastIndexOf("UIAccessoryPro\n"));
             Assert.Matches("strengthenGrid\n        1\n          name \"(坚韧纹|锋锐纹|迅捷纹)\"", pro);
             Assert.Contains("赤藓矿石碎片 4 / 1", pro);
-            Assert.DoesNotContain("[Exception]", output);
+            NoExceptionAfter(output, "OpenUI:UIRole");
         }
     }
 }

@@ -61,8 +61,7 @@ namespace LORVETRO.Tests
         [Fact]
         public void GameOverHomeReturnsToTitle()
         {
-            string input = "click btnNew\nwait 200\nkey RightShift\nwait 2\nclick 展示UI功能入口\nwait 2\nclick 打开死亡UI\nwait 60\nscreen\nclick homeBtn\nwait 120\n";
-            var (_, output) = GameRun.Play(input, 10);
+            var (_, output) = GameRun.Play(NewGame + DebugUI + "click 打开死亡UI\nwait 60\nscreen\nclick homeBtn\nwait 120\n", 10);
             Assert.Contains("Info \"失败\"", output);
             Assert.Contains("Content \"死于xxx攻击\"", output);
             Assert.Contains("UIButton(Clone) \"读取游戏\"", output);
@@ -70,6 +69,7 @@ namespace LORVETRO.Tests
             int closed = output.IndexOf("CloseUI:UIGameOver");
             Assert.True(closed > 0);
             Assert.Contains("OpenUI:UIMain", output.Substring(closed));
+            Assert.DoesNotContain("[Exception]", output);
         }
 
         // A4 手动存档 + A3 读档：游戏中存档，下次启动从标题“继续游戏”读取，回到存档时的地图

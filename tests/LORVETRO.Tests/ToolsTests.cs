@@ -40,6 +40,18 @@ namespace LORVETRO.Tests
             Assert.Contains("CloseUI:UISleep", output);
         }
 
+        // F2：选“睡觉”：回满血并播放熏香睡眠演出，界面关闭
+        [Fact]
+        public void SleepPlaysSleepMovie()
+        {
+            var (_, output) = GameRun.Play(NewGame + "ui UISleep\nwait 30\nkey S\nwait 2\nkey Return\nwait 120\n", 10);
+            int movie = output.IndexOf("读取演出文件：Movies/熏香演出/睡眠.gmov");
+            Assert.True(movie > 0);
+            Assert.Contains("屏幕淡入", output.Substring(movie));
+            Assert.Contains("CloseUI:UISleep", output);
+            Assert.DoesNotContain("OpenUI:UISave", output);
+        }
+
         // G3：正式版不开测试功能：标题界面按F2不会打开读档界面
         [Fact]
         public void ReleaseHasNoTestShortcuts()
@@ -64,14 +76,14 @@ namespace LORVETRO.Tests
             Assert.True(back > output.IndexOf("创建地图：射击场地"));
         }
 
-        // C3：游戏中按M打开大地图
+        // C3：在酒馆二楼按M打开大地图：阿斯特拉大陆上酒馆区域标出玩家所在
         [Fact]
-        public void MKeyOpensWorldMap()
+        public void MKeyOpensWorldMapWithPlayer()
         {
-            var (_, output) = GameRun.Play(NewGame + "key M\nwait 30\nscreen\n", 10);
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 酒馆二楼-铁门\nwait 200\nkey RightShift\nwait 2\nkey M\nwait 30\nscreen\n", 10);
             Assert.Contains("OpenUI:UIMap", output);
             Assert.Contains("label \"[b]地图[/b]\"", output);
-            Assert.Contains("mapName \"初始房间\"", output);
+            Assert.Matches("阿斯特拉大陆\\s+bg\\s+酒馆\\s+name \"酒馆\"\\s+player\\(Clone\\)", output);
         }
 
         // G1：调试面板的门列表：点某扇门即传送到它所在的地图
@@ -91,6 +103,18 @@ namespace LORVETRO.Tests
             int room = output.IndexOf("创建地图：塔战斗房");
             Assert.True(room > 0);
             Assert.Contains("史莱姆(Clone)创建", output.Substring(room));
+        }
+
+        // C6：在酒馆二楼打开家居装饰：选墙面列出拥有的墙面，选中即替换酒馆里的墙面组件
+        [Fact]
+        public void HouseDecorateSwapsTavernWall()
+        {
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 酒馆二楼-铁门\nwait 200\n"
+                + "click 隐藏可跳转门口\nwait 2\nclick 展示UI功能入口\nwait 2\nclick 打开家装UI\nwait 60\nkey Return\nwait 5\nkey Return\nwait 10\nscreen\n", 10);
+            Assert.Contains("OpenUI:UIHouseDecorate", output);
+            Assert.Contains("content \"木板墙\"", output);
+            Assert.Contains("label \"[b]家居装饰 / 木板墙[/b]\"", output);
+            Assert.Matches("可更换组件\\s+地面\\s+床铺\\s+桌椅\\s+挂画1\\s+挂画2\\s+墙面", output);
         }
     }
 }

@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine.Random (one System.Random for the whole game).
+// Stand-in for UnityEngine.Random (one System.Random for the whole game, with a fixed seed: a run repeats with the same input).
 namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random rng = new System.Random();
+        private static System.Random rng = new System.Random(1);
 
         // 0 to 1, both included
         public static float value => (float)(rng.Next(0, 0x1000001) / (double)0x1000000);

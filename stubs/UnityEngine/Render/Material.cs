@@ -12,6 +12,12 @@ namespace UnityEngine
         // a field-by-field copy (Instantiate) shares the tables until Own gives it its own
         private Material m_Owner;
 
+        // a blank material asset (Resources.Load, prefab descriptions)
+        private Material()
+        {
+            m_Owner = this;
+        }
+
         public Material(Shader shader)
         {
             this.shader = shader;
