@@ -215,6 +215,11 @@ namespace LORVETRO
             EGameMap evtMap = task.evt != null ? task.evt.map : MapMgr.nowMapId;
             int characterId = task.evt != null ? task.evt.characterId : 0;
             bool saveFlag = task.fixedMov != null && task.fixedMov.saveFlag;
+            //资源点（宝箱、采集点）的互动流程：打开资源点
+            if (FTHelper.IsResource(characterId))
+            {
+                GameFacade.GetMapMgr().mapComponent.HandleResource(characterId);
+            }
 
             RunNeed rn = new RunNeed();
             rn.events = new List<BaseEvent>();

@@ -1,3 +1,4 @@
+using System.Text;
 using Xunit;
 
 namespace LORVETRO.Tests
@@ -115,6 +116,26 @@ namespace LORVETRO.Tests
             Assert.Contains("content \"木板墙\"", output);
             Assert.Contains("label \"[b]家居装饰 / 木板墙[/b]\"", output);
             Assert.Matches("可更换组件\\s+地面\\s+床铺\\s+桌椅\\s+挂画1\\s+挂画2\\s+墙面", output);
+        }
+
+        // C5：酒馆二楼床边的宝箱：走近出现交互提示，按E打开，掉落的金币进背包并提示
+        [Fact]
+        public void ChestOpensAndDropsGold()
+        {
+            StringBuilder walk = new StringBuilder();
+            for (int i = 0; i < 20; i++)
+            {
+                walk.Append("key D\nwait 1\n");
+            }
+            for (int i = 0; i < 20; i++)
+            {
+                walk.Append("key W\nwait 1\n");
+            }
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 酒馆二楼-铁门\nwait 200\nkey RightShift\nwait 2\n"
+                + walk + "wait 10\nscreen\nkey E\nwait 200\nscreen\n", 10);
+            Assert.Contains("资源50创建", output);
+            Assert.Contains("InteractiveOk(Clone)", output);
+            Assert.Contains("ItemLabel \"获取道具: 金币 x 100\"", output);
         }
     }
 }
