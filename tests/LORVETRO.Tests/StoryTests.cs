@@ -67,14 +67,17 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // B3：U 键打开日志
+        // B3：选“听听看”完成支线任务（奖励金币），HUD 显示新任务，U 键日志里列出“凡妮莎的委托”
         [Fact]
-        public void UKeyOpensLog()
+        public void AcceptingRequestAddsMissionToLog()
         {
-            var (_, output) = GameRun.Play(NewGame + "key U\nwait 20\nscreen\n", 60);
-            Assert.Contains("OpenUI:UILog", output);
-            Assert.Contains("label \"[b]日志[/b]\"", output);
-            Assert.Contains("name \"[b]进行中[/b]\"", output);
+            string choose = "key S\nwait 2\nkey E\nwait 90\nkey E\nwait 60\nkey E\nwait 60\nclick return\nwait 10\n";
+            var (_, output) = GameRun.Play(NewGame + WalkToVanessa() + Talk + choose + "key U\nwait 20\nscreen\n", 60);
+            Assert.Contains("任务命中：凡妮莎的委托/接受委托", output);
+            Assert.Contains("taskText \"去港口找黑市商人\"", output);
+            Assert.Contains("ItemLabel \"获取道具: 金币 x 100\"", output);
+            Assert.Contains("content \"凡妮莎的委托\"", output);
+            Assert.Contains("client \"委托人凡妮莎\"", output);
             Assert.DoesNotContain("[Exception]", output);
         }
 
