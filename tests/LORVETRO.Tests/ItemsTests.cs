@@ -15,6 +15,7 @@ namespace LORVETRO.Tests
         {
             string dir = GameRun.NewSaveDir();
             Directory.CreateDirectory(Path.Combine(dir, "SaveDir"));
+            UnityEngine.Host.DataPath = GameRun.DataDir;
             FTConfig.Init();
             SaveData save = new SaveData();
             save.OpenCharacter(1);

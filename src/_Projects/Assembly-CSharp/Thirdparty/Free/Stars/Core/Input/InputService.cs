@@ -277,6 +277,9 @@ namespace LORVETRO
                 case EKeyMapFunction.闪避:
                 case EKeyMapFunction.切换互动角色:
                 case EKeyMapFunction.交互:
+                case EKeyMapFunction.时停:
+                case EKeyMapFunction.托莉特技:
+                case EKeyMapFunction.切换目标:
                     {
                         isGet = GetHandlerKeyMapInputDown(keyMapFunction)?.Invoke() ?? false;
                         if (isGet)
