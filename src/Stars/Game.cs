@@ -201,11 +201,6 @@ namespace Stars
             Controller_.RemoveCommand(notificationName);
         }
 
-        public bool HasCommand(string notificationName)
-        {
-            return Controller_.HasCommand(notificationName);
-        }
-
         public void RegisterProxy(IProxy proxy)
         {
             Model_.RegisterProxy(proxy);
@@ -216,34 +211,14 @@ namespace Stars
             return Model_.RetrieveProxy(proxyName);
         }
 
-        public IProxy RemoveProxy(string proxyName)
-        {
-            return Model_.RemoveProxy(proxyName);
-        }
-
-        public bool HasProxy(string proxyName)
-        {
-            return Model_.HasProxy(proxyName);
-        }
-
         public void RegisterMediator(IMediator mediator)
         {
             View_.RegisterMediator(mediator);
         }
 
-        public IMediator RetrieveMediator(string mediatorName)
-        {
-            return View_.RetrieveMediator(mediatorName);
-        }
-
         public IMediator RemoveMediator(string mediatorName)
         {
             return View_.RemoveMediator(mediatorName);
-        }
-
-        public bool HasMediator(string mediatorName)
-        {
-            return View_.HasMediator(mediatorName);
         }
 
         public void SendNotification(string notificationName, object body = null, string type = null)

@@ -49,15 +49,12 @@ namespace PureMVC.Interfaces
         void RegisterCommand(string notificationName, Func<ICommand> commandFunc);
         void ExecuteCommand(INotification notification);
         void RemoveCommand(string notificationName);
-        bool HasCommand(string notificationName);
     }
 
     public interface IModel
     {
         void RegisterProxy(IProxy proxy);
         IProxy RetrieveProxy(string proxyName);
-        IProxy RemoveProxy(string proxyName);
-        bool HasProxy(string proxyName);
     }
 
     public interface IView
@@ -66,24 +63,17 @@ namespace PureMVC.Interfaces
         void RemoveObserver(string notificationName, object notifyContext);
         void NotifyObservers(INotification notification);
         void RegisterMediator(IMediator mediator);
-        IMediator RetrieveMediator(string mediatorName);
         IMediator RemoveMediator(string mediatorName);
-        bool HasMediator(string mediatorName);
     }
 
     public interface IFacade : INotifier
     {
         void RegisterCommand(string notificationName, Func<ICommand> commandFunc);
         void RemoveCommand(string notificationName);
-        bool HasCommand(string notificationName);
         void RegisterProxy(IProxy proxy);
         IProxy RetrieveProxy(string proxyName);
-        IProxy RemoveProxy(string proxyName);
-        bool HasProxy(string proxyName);
         void RegisterMediator(IMediator mediator);
-        IMediator RetrieveMediator(string mediatorName);
         IMediator RemoveMediator(string mediatorName);
-        bool HasMediator(string mediatorName);
         void NotifyObservers(INotification notification);
     }
 }

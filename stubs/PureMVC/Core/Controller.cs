@@ -57,9 +57,5 @@ namespace PureMVC.Core
             }
         }
 
-        public virtual bool HasCommand(string notificationName)
-        {
-            return commandMap.ContainsKey(notificationName);
-        }
     }
 }

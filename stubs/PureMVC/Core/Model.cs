@@ -39,19 +39,5 @@ namespace PureMVC.Core
             return proxyMap.TryGetValue(proxyName, out IProxy proxy) ? proxy : null;
         }
 
-        public virtual IProxy RemoveProxy(string proxyName)
-        {
-            if (proxyMap.Remove(proxyName, out IProxy proxy))
-            {
-                proxy.OnRemove();
-                return proxy;
-            }
-            return null;
-        }
-
-        public virtual bool HasProxy(string proxyName)
-        {
-            return proxyMap.ContainsKey(proxyName);
-        }
     }
 }

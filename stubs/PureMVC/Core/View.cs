@@ -91,11 +91,6 @@ namespace PureMVC.Core
             mediator.OnRegister();
         }
 
-        public virtual IMediator RetrieveMediator(string mediatorName)
-        {
-            return mediatorMap.TryGetValue(mediatorName, out IMediator mediator) ? mediator : null;
-        }
-
         public virtual IMediator RemoveMediator(string mediatorName)
         {
             if (!mediatorMap.Remove(mediatorName, out IMediator mediator))
@@ -114,9 +109,5 @@ namespace PureMVC.Core
             return mediator;
         }
 
-        public virtual bool HasMediator(string mediatorName)
-        {
-            return mediatorMap.ContainsKey(mediatorName);
-        }
     }
 }

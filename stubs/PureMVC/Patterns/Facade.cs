@@ -60,11 +60,6 @@ namespace PureMVC.Patterns.Facade
             controller.RemoveCommand(notificationName);
         }
 
-        public virtual bool HasCommand(string notificationName)
-        {
-            return controller.HasCommand(notificationName);
-        }
-
         public virtual void RegisterProxy(IProxy proxy)
         {
             model.RegisterProxy(proxy);
@@ -75,34 +70,14 @@ namespace PureMVC.Patterns.Facade
             return model.RetrieveProxy(proxyName);
         }
 
-        public virtual IProxy RemoveProxy(string proxyName)
-        {
-            return model.RemoveProxy(proxyName);
-        }
-
-        public virtual bool HasProxy(string proxyName)
-        {
-            return model.HasProxy(proxyName);
-        }
-
         public virtual void RegisterMediator(IMediator mediator)
         {
             view.RegisterMediator(mediator);
         }
 
-        public virtual IMediator RetrieveMediator(string mediatorName)
-        {
-            return view.RetrieveMediator(mediatorName);
-        }
-
         public virtual IMediator RemoveMediator(string mediatorName)
         {
             return view.RemoveMediator(mediatorName);
-        }
-
-        public virtual bool HasMediator(string mediatorName)
-        {
-            return view.HasMediator(mediatorName);
         }
 
         public virtual void SendNotification(string notificationName, object body = null, string type = null)

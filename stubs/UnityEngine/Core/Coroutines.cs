@@ -92,36 +92,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
     // The scheduler: each running coroutine waits for one thing; Host resumes them in its phases.
     internal static class Coroutines
     {
@@ -334,12 +304,5 @@ namespace UnityEngine
             }
         }
 
-        internal static void Clear()
-        {
-            foreach (Coroutine co in s_Running.ToArray())
-            {
-                Kill(co);
-            }
-        }
     }
 }

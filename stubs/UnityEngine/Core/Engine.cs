@@ -543,29 +543,5 @@ namespace UnityEngine
             }
         }
 
-        // Host.Reset: everything is dropped without messages.
-        internal static void Clear()
-        {
-            foreach (GameObject root in s_Roots.ToArray())
-            {
-                List<GameObject> all = new List<GameObject>();
-                CollectAll(root.m_Transform, all);
-                foreach (GameObject g in all)
-                {
-                    Forget(g);
-                }
-            }
-            s_Roots.Clear();
-            foreach (MonoBehaviour mb in s_Behaviours)
-            {
-                mb.m_Registered = false;
-            }
-            s_Behaviours.Clear();
-            s_BehavioursDirty = false;
-            s_DestroyQueue.Clear();
-            s_TimedDestroys.Clear();
-            s_Invokes.Clear();
-            Coroutines.Clear();
-        }
     }
 }

@@ -20,11 +20,6 @@ namespace UnityEngine
             get { return s_QuitRequested; }
         }
 
-        public static int FrameCount
-        {
-            get { return Time.s_FrameCount; }
-        }
-
         // The caption clicked in this frame (or null).
         public static string ClickedCaption
         {
@@ -103,22 +98,6 @@ namespace UnityEngine
         public static void Click(string text)
         {
             s_Clicks.Enqueue(text);
-        }
-
-        // Destroys everything (without messages) and resets time and input; registered scenes are kept.
-        public static void Reset()
-        {
-            Engine.Clear();
-            Time.Reset();
-            Input.Reset();
-            s_Clicks.Clear();
-            s_ClickedCaption = null;
-            s_QuitRequested = false;
-            s_QuitSent = false;
-            s_InOnGUI = false;
-            SceneManagement.SceneManager.Reset();
-            Resources.Clear();
-            Physics2D.Reset();
         }
 
         public static void Run(int frames)

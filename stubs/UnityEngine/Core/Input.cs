@@ -96,13 +96,5 @@ namespace UnityEngine
             s_Pending.Clear();
         }
 
-        internal static void Reset()
-        {
-            s_Held.Clear();
-            s_Down.Clear();
-            s_Up.Clear();
-            s_Pending.Clear();
-            s_ReleaseNext.Clear();
-        }
     }
 }

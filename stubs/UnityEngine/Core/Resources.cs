@@ -43,11 +43,6 @@ namespace UnityEngine
             return asset;
         }
 
-        internal static void Clear()
-        {
-            s_Cache.Clear();
-        }
-
         static Object Create(string path, Type type)
         {
             string ext = Path.GetExtension(path);

@@ -109,9 +109,5 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        internal static void Reset()
-        {
-            s_Loads.Clear();
-        }
     }
 }

@@ -60,13 +60,5 @@ namespace UnityEngine
             s_UnscaledTime += FrameSeconds;
         }
 
-        internal static void Reset()
-        {
-            s_FrameCount = 0;
-            s_Time = 0;
-            s_UnscaledTime = 0;
-            s_TimeScale = 1f;
-            s_FixedDeltaTime = FrameSeconds;
-        }
     }
 }

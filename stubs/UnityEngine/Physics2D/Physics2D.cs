@@ -394,9 +394,5 @@ namespace UnityEngine
             }
         }
 
-        internal static void Reset()
-        {
-            s_Touching = new Dictionary<long, Pair>();
-        }
     }
 }
