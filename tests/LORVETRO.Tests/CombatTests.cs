@@ -33,7 +33,7 @@ namespace LORVETRO.Tests
         [Fact]
         public void SlimesChaseAttackAndDieToHeroShots()
         {
-            var (_, output) = GameRun.Play(Dungeon() + "wait 240\n" + Shots(40), 10);
+            var (_, output) = GameRun.Play(Dungeon() + "wait 170\n" + Shots(40), 10);
             Assert.Contains("创建地图：关卡1_3", output);
             Assert.Contains("史莱姆1切换到AI状态-靠近", output);
             Assert.Matches("希德\\(Clone\\)被史莱姆\\d攻击", output);

@@ -76,17 +76,25 @@ namespace UnityEngine
             s_Pending.Add(key);
         }
 
-        // Frame start: last frame's keys come up, the pressed ones go down and are held for this frame.
+        // Frame start: last frame's keys come up (unless pressed again), the pressed ones go down and are held for this frame.
         internal static void BeginFrame()
         {
             s_Down.Clear();
             s_Up.Clear();
+            List<KeyCode> stillHeld = new List<KeyCode>();
             foreach (KeyCode k in s_ReleaseNext)
             {
+                // Pressed again on the next frame: stays held (no up, no new down).
+                if (s_Pending.Remove(k))
+                {
+                    stillHeld.Add(k);
+                    continue;
+                }
                 s_Held.Remove(k);
                 s_Up.Add(k);
             }
             s_ReleaseNext.Clear();
+            s_ReleaseNext.AddRange(stillHeld);
             foreach (KeyCode k in s_Pending)
             {
                 s_Down.Add(k);
