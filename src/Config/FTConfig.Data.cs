@@ -136,7 +136,8 @@ namespace LORVETRO
             MissionData missionData;
             if (!missionDataDic.TryGetValue(chapter, out missionData))
             {
-                string fileName = chapter == (int)EChapter.试玩 ? "missionTrial" : "missionChapter" + chapter;
+                // 序章用新游戏的文件名（UIMain、UIService 设置的 missionOverture）
+                string fileName = chapter == (int)EChapter.试玩 ? "missionTrial" : chapter == (int)EChapter.序章 ? "missionOverture" : "missionChapter" + chapter;
                 missionData = TrackMgr.ImportMission(fileName);
                 missionDataDic.Add(chapter, missionData);
             }
@@ -145,7 +146,7 @@ namespace LORVETRO
 
         public static string GetFlowFileName(EChapter chapter)
         {
-            return chapter == EChapter.试玩 ? "flowTrial" : "flowChapter" + (int)chapter;
+            return chapter == EChapter.试玩 ? "flowTrial" : chapter == EChapter.序章 ? "flowOverture" : "flowChapter" + (int)chapter;
         }
 
         /// <summary>

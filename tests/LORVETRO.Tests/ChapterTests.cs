@@ -46,6 +46,18 @@ namespace LORVETRO.Tests
             }
         }
 
+        // B3：序章里的存档读回后，序章的流程还在（序章的流程文件是 flowOverture）：再与凡妮莎交互播放序章结束演出
+        [Fact]
+        public void PrologueSaveKeepsPrologueFlow()
+        {
+            string dir = GameRun.NewSaveDir();
+            GameRun.Play(NewGame + WalkToVanessa + Accept + "key RightShift\nwait 2\nclick 自动存档\nwait 5\nkey RightShift\nwait 2\n" + HomeAndExit, 10, dir);
+            string load = "click btnContinue\nwait 10\nkey Return\nwait 3\nclick btnConfirm\nwait 400\n";
+            var (_, output) = GameRun.Play(load + WalkToVanessa + "key E\nwait 60\n", 10, dir);
+            Assert.DoesNotContain("流程不存在", output);
+            Assert.Contains("读取演出文件：Movies/序章-演出/序章-结束.gmov", output);
+        }
+
         // B1：演出中按住空格 1 秒跳过：4 秒的镜头移动没走完，跳过提示就关闭，演出直接做完结尾（进入第一章）
         [Fact]
         public void HoldingSpaceSkipsMovie()
