@@ -136,9 +136,23 @@ namespace LORVETRO
         第四章_总督矛 = 2007
     }
 
-    // 角色id 500-999，只用来转成名字
+    // 角色id 500-999，只用来转成名字（也是 Prefabs/Characters/Wildlife 下的预制体名）；值取自 Map.InitWildlife、AIBehaviour 和 FTHelper 的动作表
     public enum EWildlifeId
     {
+        CatUnderground = 501,
+        CatSquare = 502,
+        DogSquare = 503,
+        PatchCrab = 505,
+        Frog = 506,
+        Owl = 507,
+        Fox = 508,
+        Pigeon = 509,
+        Squirrel = 510,
+        Seagull = 511,
+        Hare = 513,
+        Crow = 514,
+        Hummingbird = 515,
+        Stud = 516
     }
 
     // 角色id：道具 3500-3699

@@ -217,7 +217,7 @@ namespace LORVETRO
 
     // 文本表id（LocalizationService.GetText 的键）
     // 按偏移取用的段里不放其它成员：160+EGlobalMap(161-162)，162+EMiniMap(163-199)，势力0-势力id(200-203)，人类+种族(211-214)
-    // 简体中文+ELanguageName(220-226)，按下ESC键键盘+EConfirmStyle(230-231)，第一章_模糊世界中的人们+EChapter(240-249)
+    // 简体中文+ELanguageName(220-226)，按下ESC键键盘+EConfirmStyle(230-231)，第一章_模糊世界中的人们+EChapter(239-249，第一章为 240)
     // 300+EToriState(300-307)，369+ESavetype(369-370)，1000+EGameGuide(1000-1014)
     // 空 即 None
     public enum EUIText
@@ -356,7 +356,7 @@ namespace LORVETRO
         人类 = 210,
         简体中文 = 220,
         按下ESC键键盘 = 230,
-        第一章_模糊世界中的人们 = 240,
+        第一章_模糊世界中的人们 = 239,
         章_试玩 = 250
     }
 }

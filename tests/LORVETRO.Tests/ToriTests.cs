@@ -23,8 +23,9 @@ namespace LORVETRO.Tests
             return sb.ToString();
         }
 
-        // 存档目录里放一个手动存档：希德和托莉（红莲）在初始房间，时停已开放（剧情里由演出“开放时停技能”打开），有 1 个时停点
-        static string SaveDirWithTori()
+        // 存档目录里放一个手动存档：希德和托莉（红莲）在初始房间，时停已开放（剧情里由演出“开放时停技能”打开），有 1 个时停点；
+        // fuYe 时浮叶风格也已解锁
+        static string SaveDirWithTori(bool fuYe = false)
         {
             string dir = GameRun.NewSaveDir();
             Directory.CreateDirectory(Path.Combine(dir, "SaveDir"));
@@ -33,6 +34,10 @@ namespace LORVETRO.Tests
             SaveData save = new SaveData();
             save.OpenCharacter(1);
             save.OpenCharacter(2);
+            if (fuYe)
+            {
+                save.OpenCharacter(51);
+            }
             save.currentDay = 1;
             save.currentTimePeriod = ETimePeriod.白天;
             save.currentShiLingId = EPlayerId.红莲;
@@ -71,6 +76,22 @@ namespace LORVETRO.Tests
             Assert.Contains("gridRight\n          0\n      illustration\n      hitNum\n", during);
             Assert.Matches("史莱姆\\d死亡，死于红莲", output.Substring(end));
             Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("读档")));
+        }
+
+        // D2：角色界面托莉页签的风格按钮：红莲换成浮叶（地图里的托莉换成浮叶和她的刀偶），再换回红莲
+        [Fact]
+        public void RoleScreenSwitchesToriStyle()
+        {
+            string input = Load + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick styleBtn\nwait 30\nscreen\nclick styleBtn\nwait 30\nscreen\n";
+            var (_, output) = GameRun.Play(input, 10, SaveDirWithTori(true));
+            int back = output.LastIndexOf("UI_Root(Clone)\n");
+            string fuYe = output.Substring(0, back);
+            Assert.Contains("\n  浮叶(Clone)\n", fuYe);
+            Assert.Contains("        浮叶刀偶(Clone)\n", fuYe);
+            Assert.DoesNotContain("\n  红莲(Clone)\n", fuYe.Substring(fuYe.LastIndexOf("UI_Root(Clone)\n")));
+            Assert.Contains("\n  红莲(Clone)\n", output.Substring(back));
+            Assert.DoesNotContain("\n  浮叶(Clone)\n", output.Substring(back));
+            Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("OpenUI:UIRole")));
         }
     }
 }
