@@ -10,6 +10,9 @@ namespace LORVETRO
         时灵 = 红莲,
         凯夏 = 3,
         莉斯 = 4,
+        // 队友：TeammateMiSiTe 与 TeammateSega（SaveData.OpenCharacter 与 AIBehaviour 的 49、50）
+        米斯特 = 49,
+        瑟加 = 50,
         浮叶 = 51,
         凯亚斯 = 52,
         浮叶刀偶 = 98

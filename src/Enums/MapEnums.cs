@@ -214,7 +214,9 @@ namespace LORVETRO
     public enum EResouceId
     {
         无 = 0,
-        资源50 = 3250
+        资源50 = 3250,
+        资源51 = 3251,
+        资源52 = 3252
     }
 
     public enum EOpenKey

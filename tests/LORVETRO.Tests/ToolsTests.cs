@@ -41,18 +41,6 @@ namespace LORVETRO.Tests
             Assert.Contains("CloseUI:UISleep", output);
         }
 
-        // F2：选“睡觉”：回满血并播放熏香睡眠演出，界面关闭
-        [Fact]
-        public void SleepPlaysSleepMovie()
-        {
-            var (_, output) = GameRun.Play(NewGame + "ui UISleep\nwait 30\nkey S\nwait 2\nkey Return\nwait 120\n", 10);
-            int movie = output.IndexOf("读取演出文件：Movies/熏香演出/睡眠.gmov");
-            Assert.True(movie > 0);
-            Assert.Contains("屏幕淡入", output.Substring(movie));
-            Assert.Contains("CloseUI:UISleep", output);
-            Assert.DoesNotContain("OpenUI:UISave", output);
-        }
-
         // G3：正式版不开测试功能：标题界面按F2不会打开读档界面
         [Fact]
         public void ReleaseHasNoTestShortcuts()

@@ -23,9 +23,9 @@ namespace LORVETRO.Tests
             return sb.ToString();
         }
 
-        // 存档目录里放一个手动存档：希德和托莉（红莲）在初始房间，时停已开放（剧情里由演出“开放时停技能”打开），有 1 个时停点；
-        // fuYe 时浮叶风格也已解锁
-        static string SaveDirWithTori(bool fuYe = false)
+        // 存档目录里放一个手动存档：希德和托莉（红莲）在 map（默认初始房间），时停已开放（剧情里由演出“开放时停技能”打开），
+        // 有 1 个时停点；fuYe 时浮叶风格也已解锁，sega 时队友瑟加（50）也在
+        static string SaveDirWithTori(bool fuYe = false, bool sega = false, EGameMap map = EGameMap.初始房间)
         {
             string dir = GameRun.NewSaveDir();
             Directory.CreateDirectory(Path.Combine(dir, "SaveDir"));
@@ -44,10 +44,15 @@ namespace LORVETRO.Tests
             save.openData.openTimeStop = true;
             save.playerData.stopTimeCount = 1;
             save.playerData.stopTimeMax = 1;
-            save.originMapData = new TempMapData(EGameMap.初始房间);
+            save.originMapData = new TempMapData(map);
             save.originMapData.roleList.Add(new TempRoleData { characterId = 1, pos = new SVector3(0, 0, 0) });
             save.originMapData.roleList.Add(new TempRoleData { characterId = 2, pos = new SVector3(1, 0, 0) });
-            save.saveInfo = new SaveFileInfo(1, ESavetype.手动存档, EGameMap.初始房间) { name = "托莉" };
+            if (sega)
+            {
+                save.OpenCharacter(50);
+                save.originMapData.roleList.Add(new TempRoleData { characterId = 50, pos = new SVector3(-1, 0, 0) });
+            }
+            save.saveInfo = new SaveFileInfo(1, ESavetype.手动存档, map) { name = "托莉" };
             ManualSave manual = new ManualSave();
             manual.SetSave(save);
             using (FileStream fs = File.Create(Path.Combine(dir, "SaveDir", "Manual.gsave")))
@@ -57,12 +62,12 @@ namespace LORVETRO.Tests
             return dir;
         }
 
-        // E2：副本里按 F 时停：敌人静止，用掉时停点（刻），连击数显示；右键托莉用飞燕冲向史莱姆，
-        // 时停中伤害攒着，时停结束后史莱姆死于托莉
+        // E2：副本里按 F 时停：敌人静止，用掉时停点（刻），连击数显示；托莉以时停技（置换）和希德换位、由玩家操控，
+        // 右键用飞燕冲向史莱姆，时停中不死；时停结束时再置换，操控回到希德，托莉跟随，史莱姆恢复行动
         [Fact]
         public void TimeStopAndToriFeiYan()
         {
-            string input = Load + ToDungeon() + "wait 170\nkey F\nwait 120\nkey Mouse1\nwait 60\nscreen\nwait 600\n";
+            string input = Load + ToDungeon() + "wait 170\nkey F\nwait 120\nkey Mouse1\nwait 60\nscreen\nwait 400\n";
             var (_, output) = GameRun.Play(input, 10, SaveDirWithTori());
             Assert.Contains("创建地图：关卡1_3", output);
             int start = output.IndexOf("-----------------时停开始");
@@ -70,11 +75,13 @@ namespace LORVETRO.Tests
             Assert.True(start > 0 && end > start);
             Assert.Contains("史莱姆1切换到AI状态-静止", output.Substring(0, start));
             string during = output.Substring(start, end - start);
+            Assert.Matches("^-*时停开始\n红莲\\(Clone\\)切换到置换状态\n", during);
             Assert.Contains("红莲(Clone)切换到飞燕状态", during);
             Assert.Matches("史莱姆\\d正面被红莲\\(Clone\\)攻击", during);
             Assert.DoesNotContain("死亡", during);
             Assert.Contains("gridRight\n          0\n      illustration\n      hitNum\n", during);
-            Assert.Matches("史莱姆\\d死亡，死于红莲", output.Substring(end));
+            Assert.Matches("红莲\\(Clone\\)切换到置换状态\n(.*\n)*红莲\\(Clone\\)切换到AI状态-跟随\n$", during);
+            Assert.Matches("史莱姆\\d切换到AI状态-(靠近|战斗)", output.Substring(end));
             Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("读档")));
         }
 
@@ -83,7 +90,7 @@ namespace LORVETRO.Tests
         public void RoleScreenSwitchesToriStyle()
         {
             string input = Load + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick styleBtn\nwait 30\nscreen\nclick styleBtn\nwait 30\nscreen\n";
-            var (_, output) = GameRun.Play(input, 10, SaveDirWithTori(true));
+            var (_, output) = GameRun.Play(input, 10, SaveDirWithTori(fuYe: true));
             int back = output.LastIndexOf("UI_Root(Clone)\n");
             string fuYe = output.Substring(0, back);
             Assert.Contains("\n  浮叶(Clone)\n", fuYe);
@@ -92,6 +99,33 @@ namespace LORVETRO.Tests
             Assert.Contains("\n  红莲(Clone)\n", output.Substring(back));
             Assert.DoesNotContain("\n  浮叶(Clone)\n", output.Substring(back));
             Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("OpenUI:UIRole")));
+        }
+
+        // E3：副本里的队友瑟加登记为 PlayerService.Teammate：战斗界面的队友血条显示她的名字、血量和等级（默认 13 级）
+        [Fact]
+        public void TeammateHpShownInHud()
+        {
+            string input = Load + "click return\nwait 30\nscreen\n";
+            var (_, output) = GameRun.Play(input, 10, SaveDirWithTori(sega: true, map: EGameMap.关卡1_3));
+            Assert.Contains("瑟加(Clone)创建", output);
+            Assert.Contains("Teammate\n          名称 \"[b]瑟加[/b]\"\n          hp\n          hpShadow\n          hpLabel \"[b]340[/b]\"\n          level \"[b]13[/b]\"", output);
+            Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("读档")));
+        }
+
+        // 调试面板“使用希德刀”：副本里左键连按，希德剑攻击1→2→3 连招打中并打死史莱姆
+        [Fact]
+        public void DebugSwordMeleeCombo()
+        {
+            StringBuilder input = new StringBuilder("click btnNew\nwait 400\n" + ToDungeon() + "wait 5\nkey RightShift\nwait 2\nclick 使用希德刀\nwait 2\nkey RightShift\nwait 200\n");
+            for (int i = 0; i < 30; i++)
+            {
+                input.Append("key Mouse0\nwait 10\n");
+            }
+            var (_, output) = GameRun.Play(input.ToString(), 10);
+            Assert.Matches("希德\\(Clone\\)切换到攻击1状态\n希德\\(Clone\\)切换到攻击2状态\n(.*\n)*希德\\(Clone\\)切换到攻击3状态", output);
+            Assert.Matches("史莱姆\\d正面被希德\\(Clone\\)攻击", output);
+            Assert.Matches("史莱姆\\d死亡，死于希德", output);
+            Assert.DoesNotContain("[Exception]", output);
         }
     }
 }

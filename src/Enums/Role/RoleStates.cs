@@ -13,7 +13,8 @@ namespace LORVETRO
         惩戒 = (int)ERoleState.抓命,
         绽放 = 107,
         以战止战 = 108,
-        置换 = 73,
+        // 时停技：UIGameStopTime 在时停开始/结束时以角色 id 释放，ToriStateTransposition 按它切换操控
+        置换 = (int)ERoleState.时停技,
         疾风 = (int)ERoleState.技能霁峰,
     }
 
