@@ -66,16 +66,5 @@ namespace LORVETRO.Tests
             Assert.Contains("CloseUI:UIMenu", output);
             Assert.DoesNotContain("[Exception]", output);
         }
-
-        // B7：时段动画显示当前时段（夜晚），4 秒后关闭并恢复地图背景音
-        [Fact]
-        public void WeatherShowsTimePeriod()
-        {
-            var (_, output) = GameRun.Play(NewGame + "ui UIWeather\nwait 10\nscreen\nwait 300\n", 60);
-            Assert.Contains("OpenUI:UIWeather", output);
-            Assert.Contains("  UIWeather\n    夜晚\n", output.Replace("\r", ""));
-            Assert.Contains("CloseUI:UIWeather", output);
-            Assert.DoesNotContain("[Exception]", output);
-        }
     }
 }

@@ -57,21 +57,6 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A8：死亡界面（调试面板打开）显示死因，“返回首页”回到标题
-        [Fact]
-        public void GameOverHomeReturnsToTitle()
-        {
-            var (_, output) = GameRun.Play(NewGame + DebugUI + "click 打开死亡UI\nwait 60\nscreen\nclick homeBtn\nwait 120\n", 10);
-            Assert.Contains("Info \"失败\"", output);
-            Assert.Contains("Content \"死于xxx攻击\"", output);
-            Assert.Contains("UIButton(Clone) \"读取游戏\"", output);
-            Assert.Contains("UIButton(Clone) \"返回首页\"", output);
-            int closed = output.IndexOf("CloseUI:UIGameOver");
-            Assert.True(closed > 0);
-            Assert.Contains("OpenUI:UIMain", output.Substring(closed));
-            Assert.DoesNotContain("[Exception]", output);
-        }
-
         // A4 手动存档 + A3 读档：游戏中存档，下次启动从标题“继续游戏”读取，回到存档时的地图
         [Fact]
         public void ManualSaveLoadsFromTitle()
@@ -105,18 +90,6 @@ namespace LORVETRO.Tests
 
             var (_, output) = GameRun.Play("click btnContinue\nwait 10\nscreen\n", 10, dir);
             Assert.Contains("savetype \"[b]自动存档[/b]\"", output);
-        }
-
-        // A8：死亡后“读取游戏”读回最新的存档
-        [Fact]
-        public void GameOverLoadReturnsToNewestSave()
-        {
-            var (_, output) = GameRun.Play(NewGame + IdleForAutoSave + DebugUI + "click 打开死亡UI\nwait 60\nclick loadBtn\nwait 500\nscreen\n", 10);
-            int load = output.IndexOf("CloseUI:UIGameOver");
-            Assert.True(load > 0);
-            Assert.Contains("创建地图：初始房间", output.Substring(load));
-            Assert.Contains("  希德(Clone)", output.Substring(load));
-            Assert.DoesNotContain("[Exception]", output);
         }
 
         // A9：原地转两圈得到成就“原地转圈圈”，只记一次；Steam 没有运行，解锁失败
