@@ -5,9 +5,6 @@ public static class NGUIText
     public enum Alignment
     {
         Automatic,
-        Left,
         Center,
-        Right,
-        Justified,
     }
 }

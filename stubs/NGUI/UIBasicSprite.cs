@@ -7,10 +7,6 @@ public abstract class UIBasicSprite : UIWidget
     public enum Type
     {
         Simple,
-        Sliced,
-        Tiled,
-        Filled,
-        Advanced,
     }
 
     [SerializeField] protected Type mType = Type.Simple;

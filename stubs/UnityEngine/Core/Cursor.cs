@@ -3,8 +3,7 @@ namespace UnityEngine
 {
     public enum CursorMode
     {
-        Auto,
-        ForceSoftware
+        Auto
     }
 
     public static class Cursor

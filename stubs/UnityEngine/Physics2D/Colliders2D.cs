@@ -129,7 +129,6 @@ namespace UnityEngine
     {
         public enum GeometryType
         {
-            Outlines = 0,
             Polygons = 1
         }
 
@@ -139,14 +138,12 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic = 0,
-        Kinematic = 1,
         Static = 2
     }
 
     public enum ForceMode2D
     {
-        Force = 0,
-        Impulse = 1
+        Force = 0
     }
 
     // Its velocity moves its object each FixedUpdate; no gravity and no other dynamics.

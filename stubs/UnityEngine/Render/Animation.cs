@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum AnimationCullingType
     {
         AlwaysAnimate = 0,
-        BasedOnRenderers = 1,
     }
 
     public sealed class Animation : Behaviour
