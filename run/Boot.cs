@@ -6,7 +6,7 @@ using LORVETRO;
 
 public static class Boot
 {
-    // 启动场景：Audio、GoCache 以及挂着 FTGame 和 FTMain 的主对象
+    // 启动场景：Audio、GoCache 以及挂着 FTGame、FTMain 和调试面板 UIGameDebug 的主对象
     public static void Start()
     {
         Host.RegisterScene("GameScene", () =>
@@ -26,6 +26,7 @@ public static class Boot
         GameObject main = new GameObject("Main");
         main.AddComponent<FTGame>();
         main.AddComponent<FTMain>();
+        main.AddComponent<UIGameDebug>();
     }
 
     // 屏幕：活动对象的树，以及每个标签显示的文字

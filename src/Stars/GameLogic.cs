@@ -18,14 +18,5 @@ namespace Stars
         {
             fsm_.postEvt(evt);
         }
-
-        public virtual void fixUpdate(float deltaTime) { }
-        public virtual void lateUpdate(float deltaTime) { }
-        public virtual void regEvent() { }
-        public virtual void removeEvent() { }
-        public virtual void onPause() { }
-        public virtual void onResume() { }
-        public virtual void resetWhenBackToLogin() { }
-        public virtual void shutdown() { }
     }
 }

@@ -23,7 +23,7 @@ public abstract class UITweener : MonoBehaviour
     public bool ignoreTimeScale = true;
     public bool useFixedUpdate;
     public float duration = 1f;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
+    List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool mStarted;
     float mAmountPerDelta = 1000f;

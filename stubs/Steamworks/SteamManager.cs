@@ -3,5 +3,4 @@ using UnityEngine;
 
 public class SteamManager : MonoBehaviour
 {
-    public static bool Initialized { get; private set; }
 }

@@ -21,15 +21,5 @@ namespace Stars
                 initCallback_();
             }
         }
-
-        public void update(float deltaTime) { }
-        public void fixUpdate(float deltaTime) { }
-        public void lateUpdate(float deltaTime) { }
-        public void regEvent() { }
-        public void removeEvent() { }
-        public void onPause() { }
-        public void onResume() { }
-        public void resetWhenBackToLogin() { }
-        public void shutdown() { }
     }
 }

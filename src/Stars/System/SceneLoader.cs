@@ -36,15 +36,5 @@ namespace Stars
             }
             current_.OnUpdate();
         }
-
-        public void init() { }
-        public void fixUpdate(float deltaTime) { }
-        public void lateUpdate(float deltaTime) { }
-        public void regEvent() { }
-        public void removeEvent() { }
-        public void onPause() { }
-        public void onResume() { }
-        public void resetWhenBackToLogin() { }
-        public void shutdown() { }
     }
 }

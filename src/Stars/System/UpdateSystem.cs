@@ -9,15 +9,5 @@ namespace LORVETRO
         {
             ResourceVersion = FTConfig.setupConfig.versionId;
         }
-
-        public void update(float deltaTime) { }
-        public void fixUpdate(float deltaTime) { }
-        public void lateUpdate(float deltaTime) { }
-        public void regEvent() { }
-        public void removeEvent() { }
-        public void onPause() { }
-        public void onResume() { }
-        public void resetWhenBackToLogin() { }
-        public void shutdown() { }
     }
 }

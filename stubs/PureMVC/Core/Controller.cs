@@ -14,11 +14,6 @@ namespace PureMVC.Core
 
         public Controller()
         {
-            InitializeController();
-        }
-
-        protected virtual void InitializeController()
-        {
             view = View.GetInstance(() => new View());
         }
 

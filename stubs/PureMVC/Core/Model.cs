@@ -10,15 +10,6 @@ namespace PureMVC.Core
         protected static IModel instance;
         protected readonly Dictionary<string, IProxy> proxyMap = new Dictionary<string, IProxy>();
 
-        public Model()
-        {
-            InitializeModel();
-        }
-
-        protected virtual void InitializeModel()
-        {
-        }
-
         public static IModel GetInstance(Func<IModel> modelFunc)
         {
             if (instance == null)

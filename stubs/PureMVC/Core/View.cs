@@ -12,15 +12,6 @@ namespace PureMVC.Core
         protected readonly Dictionary<string, IMediator> mediatorMap = new Dictionary<string, IMediator>();
         protected readonly Dictionary<string, List<IObserver>> observerMap = new Dictionary<string, List<IObserver>>();
 
-        public View()
-        {
-            InitializeView();
-        }
-
-        protected virtual void InitializeView()
-        {
-        }
-
         public static IView GetInstance(Func<IView> viewFunc)
         {
             if (instance == null)

@@ -16,14 +16,9 @@ namespace PureMVC.Patterns.Facade
 
         public Facade()
         {
-            InitializeFacade();
-        }
-
-        protected virtual void InitializeFacade()
-        {
-            InitializeModel();
-            InitializeController();
-            InitializeView();
+            model = Model.GetInstance(() => new Model());
+            controller = Controller.GetInstance(() => new Controller());
+            view = View.GetInstance(() => new View());
         }
 
         public static IFacade GetInstance(Func<IFacade> facadeFunc)
@@ -33,21 +28,6 @@ namespace PureMVC.Patterns.Facade
                 instance = facadeFunc();
             }
             return instance;
-        }
-
-        protected virtual void InitializeController()
-        {
-            controller = Controller.GetInstance(() => new Controller());
-        }
-
-        protected virtual void InitializeModel()
-        {
-            model = Model.GetInstance(() => new Model());
-        }
-
-        protected virtual void InitializeView()
-        {
-            view = View.GetInstance(() => new View());
         }
 
         public virtual void RegisterCommand(string notificationName, Func<ICommand> commandFunc)

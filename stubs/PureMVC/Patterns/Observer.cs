@@ -44,8 +44,8 @@ namespace PureMVC.Patterns.Observer
             NotifyContext = notifyContext;
         }
 
-        public Action<INotification> NotifyMethod { get; set; }
-        public object NotifyContext { get; set; }
+        public Action<INotification> NotifyMethod { get; }
+        public object NotifyContext { get; }
 
         public virtual void NotifyObserver(INotification notification)
         {

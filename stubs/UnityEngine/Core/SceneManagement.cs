@@ -8,7 +8,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
-        internal bool m_AllowSceneActivation = true;
         internal float m_Progress;
 
         public bool isDone
@@ -19,12 +18,6 @@ namespace UnityEngine
         public float progress
         {
             get { return m_Progress; }
-        }
-
-        public bool allowSceneActivation
-        {
-            get { return m_AllowSceneActivation; }
-            set { m_AllowSceneActivation = value; }
         }
 
         // Called when the load is done: after the new scene's Awake/OnEnable, before its Start.
@@ -61,11 +54,6 @@ namespace UnityEngine.SceneManagement
         }
 
         // Loaded at the end of this frame (or the start of the next one).
-        public static void LoadScene(string sceneName)
-        {
-            s_Loads.Add(new KeyValuePair<string, AsyncOperation>(sceneName, new AsyncOperation()));
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             AsyncOperation op = new AsyncOperation();
@@ -78,11 +66,6 @@ namespace UnityEngine.SceneManagement
             while (s_Loads.Count > 0)
             {
                 KeyValuePair<string, AsyncOperation> load = s_Loads[0];
-                if (!load.Value.m_AllowSceneActivation)
-                {
-                    load.Value.m_Progress = 0.9f;
-                    return;
-                }
                 s_Loads.RemoveAt(0);
                 Load(load.Key);
                 load.Value.Complete();

@@ -32,11 +32,6 @@ namespace UnityEngine
             get { return (float)s_Time; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
-        }
-
         // Game time without scaling: the loop runs faster than the wall clock.
         public static float realtimeSinceStartup
         {

@@ -1,25 +1,14 @@
-// Stand-in for UnityEngine.LayerMask: a bit mask of layers, and the project's layer names.
-using System.Collections.Generic;
+// Stand-in for UnityEngine.LayerMask: a bit mask of layers, and the project's layer names (read from data/).
+using System;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
     public struct LayerMask
     {
-        // Unity's built-in layers, then the names src/ asks for from 8 up (Map is 9: RoleCharacter's mask 528 = Water|Map).
-        static readonly Dictionary<string, int> s_Layers = new Dictionary<string, int>
-        {
-            { "Default", 0 },
-            { "TransparentFX", 1 },
-            { "Ignore Raycast", 2 },
-            { "Water", 4 },
-            { "UI", 5 },
-            { "Role", 8 },
-            { "Map", 9 },
-            { "Player", 10 },
-            { "Effect", 11 },
-            { "ShadowOnRole", 12 },
-            { "Addtional", 13 },
-        };
+        // The project's layer names, by number (data/Layers.json: an array, "" for an unnamed layer).
+        static string[] s_Layers;
 
         int m_Mask;
 
@@ -43,8 +32,11 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName)
         {
-            int layer;
-            return layerName != null && s_Layers.TryGetValue(layerName, out layer) ? layer : -1;
+            if (s_Layers == null)
+            {
+                s_Layers = JsonSerializer.Deserialize<string[]>(File.ReadAllText(Path.Combine(Host.DataPath, "Layers.json")));
+            }
+            return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(s_Layers, layerName);
         }
     }
 }

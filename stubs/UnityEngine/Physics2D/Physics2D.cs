@@ -28,9 +28,9 @@ namespace UnityEngine
 
     public class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
+        const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        const int AllLayers = ~0;
 
         internal static readonly List<Collider2D> s_Colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> s_Bodies = new List<Rigidbody2D>();

@@ -143,7 +143,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimatorClipEvents
     {
-        public string parameter = "EMotion";
+        public string parameter;
         public int value;
         public float length;
         public bool loop;

@@ -18,11 +18,6 @@ public class FTMain : Main
             gameObject.AddComponent<TestInputManager>();
         }
 
-        if (FTConfig.setupConfig.allowDebug)
-        {
-            gameObject.AddComponent<UIGameDebug>();
-        }
-
         if (FTConfig.AllowSteam)
         {
             gameObject.AddComponent<SteamManager>();

@@ -86,28 +86,30 @@ namespace LORVETRO
                     break;
                 case EResourceType.采集点:
                     modelPath = $"Animation\\地图\\资源点\\采集点\\{resourcePointData.collectionMaterial.ToString()}.prefab";
+                    // 掉落加入共用的地图数据：只在它还没有掉落时加入一次（每次创建地图都会走到这里）
+                    var drops = resourcePointData.dropConfigs.Count == 0 ? resourcePointData.dropConfigs : new List<DropConfig>();
                     switch (resourcePointData.collectionMaterial)
                     {
                         case ECollectionMaterial.绿水晶:
                             {
-                                resourcePointData.dropConfigs.Add(new(44, 1, 50, 20));
+                                drops.Add(new(44, 1, 50, 20));
                                 firstOffset = 1.5f;
                                 secondOffset = 0.6f;
                                 break;
                             }
 
                         case ECollectionMaterial.紫水晶:
-                            resourcePointData.dropConfigs.Add(new(78, 1, 50, 20));
+                            drops.Add(new(78, 1, 50, 20));
                             firstOffset = 1.5f;
                             secondOffset = 0.6f;
                             break;
                         case ECollectionMaterial.草药:
-                            resourcePointData.dropConfigs.Add(new(25, 1, 50, 20));
+                            drops.Add(new(25, 1, 50, 20));
                             firstOffset = 1.5f;
                             secondOffset = 0.6f;
                             break;
                         case ECollectionMaterial.红水晶:
-                            resourcePointData.dropConfigs.Add(new(105, 1, 10, 20));
+                            drops.Add(new(105, 1, 10, 20));
                             firstOffset = 1.5f;
                             secondOffset = 0.6f;
                             break;
