@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace LORVETRO.Tests
@@ -15,6 +16,12 @@ namespace LORVETRO.Tests
         {
             return path;
         }
+
+        // 新游戏按剧情第一次进副本关卡1_3：向左走到凡妮莎身边，接受委托（选“听听看”，读完对白，关掉教程），再交互看完序章结束演出进入第一章；
+        // 向右走到铁门，E 键进关卡1_3：托莉加入，关掉托莉风格和时停两个引导，停在时停 QTE 上（游戏暂停，等时停键 F）
+        public static readonly string ToriJoins = "click btnNew\nwait 400\n" + string.Concat(Enumerable.Repeat("key A\nwait 1\n", 30))
+            + "wait 10\nkey E\nwait 200\nkey S\nwait 2\nkey E\nwait 90\nkey E\nwait 60\nkey E\nwait 60\nclick return\nwait 10\nkey E\nwait 400\n"
+            + string.Concat(Enumerable.Repeat("key D\nwait 1\n", 70)) + "wait 10\nkey E\nwait 300\nclick return\nwait 5\nclick return\nwait 5\n";
 
         public static string NewSaveDir()
         {

@@ -10,8 +10,8 @@ namespace LORVETRO.Tests
         const string Load = "click btnContinue\nwait 10\nkey Return\nwait 3\nclick btnConfirm\nwait 200\n";
 
         // 存档目录里放一个手动存档：希德在 map（默认初始房间），第 1 天，1000 金币，体力 10，背包 3 个伤药（口袋第 1 格）、
-        // 5 个赤藓矿石碎片和饰品“形”；tori 时托莉（红莲）也在，有 3 个技能点
-        static string SaveDirWithBag(bool tori = false, EGameMap map = EGameMap.初始房间)
+        // 5 个赤藓矿石碎片和饰品“形”
+        static string SaveDirWithBag(EGameMap map = EGameMap.初始房间)
         {
             string dir = GameRun.NewSaveDir();
             Directory.CreateDirectory(Path.Combine(dir, "SaveDir"));
@@ -24,14 +24,6 @@ namespace LORVETRO.Tests
             save.playerData.goldCoin = 1000;
             save.originMapData = new TempMapData(map);
             save.originMapData.roleList.Add(new TempRoleData { characterId = 1, pos = new SVector3(0, 0, 0) });
-            if (tori)
-            {
-                save.OpenCharacter(2);
-                save.currentShiLingId = EPlayerId.红莲;
-                save.playerData.infoDic[EPlayerId.红莲].skill.leftPoint = 3;
-                save.playerData.infoDic[EPlayerId.红莲].skill.totalPoint = 3;
-                save.originMapData.roleList.Add(new TempRoleData { characterId = 2, pos = new SVector3(1, 0, 0) });
-            }
             save.bagData.AddItem(new ItemData(90, 3, EItemType.消耗));
             save.bagData.AddItem(new ItemData(200, 5, EItemType.材料));
             save.bagData.AddItem(new ItemData(46, 1, EItemType.饰品));
@@ -61,7 +53,7 @@ namespace LORVETRO.Tests
         public void QuickSlotAndBagUsePotions()
         {
             string input = Load + "wait 400\nclick return\nwait 10\nkey Alpha1\nwait 5\nkey B\nwait 10\nscreen\nclick 伤药\nwait 3\nclick useBtn\nwait 5\nscreen\n";
-            var (_, output) = GameRun.Play(input, 10, SaveDirWithBag(false, EGameMap.关卡1_3));
+            var (_, output) = GameRun.Play(input, 10, SaveDirWithBag(EGameMap.关卡1_3));
             Assert.Contains("OpenUI:UIBag", output);
             int used = output.LastIndexOf("UIBag\n");
             Assert.Contains("伤药\n              name \"伤药\"\n              num \"x2\"", output.Substring(0, used));
@@ -129,19 +121,21 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIEquipStrengthen");
         }
 
-        // D2：托莉的刻之技艺：强化“洪刃”用掉一个技能点，重置后技能点退回
+        // D2：剧情里托莉加入、击杀第一只怪物的任务奖励经验，托莉升到 2 级得 1 个技能点；刻之技艺里强化“洪刃”用掉它，重置后退回
         [Fact]
         public void ToriSkillStrengthenAndReset()
         {
-            string input = Load + "wait 200\nkey Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick 刻之技艺\nwait 10\nclick 洪刃\nwait 5\nclick strengthenBtn\nwait 10\nscreen\n"
+            string input = GameRun.ToriJoins + "key F\nwait 200\nkey Mouse0\nwait 10\nkey Mouse0\nwait 10\nkey Mouse0\nwait 10\nkey Mouse0\nwait 100\n"
+                + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick 刻之技艺\nwait 10\nclick 洪刃\nwait 5\nclick strengthenBtn\nwait 10\nscreen\n"
                 + "click resetBtn\nwait 5\nclick btnConfirm\nwait 10\nscreen\n";
-            var (_, output) = GameRun.Play(input, 10, SaveDirWithBag(true));
+            var (_, output) = GameRun.Play(input, 10);
+            Assert.Contains("红莲(Clone)等级提升 1-2", output);
             int reset = output.LastIndexOf("UIRole\n");
             string strengthened = output.Substring(0, reset);
             Assert.Contains("UIButton(Clone) \"托莉\"", strengthened);
             Assert.Contains("levelNum \"Lv 1\"", strengthened);
-            Assert.Contains("itemName \"剩余技能点: [b]2[/b]\"", strengthened);
-            Assert.Contains("itemName \"剩余技能点: [b]3[/b]\"", output.Substring(reset));
+            Assert.Contains("itemName \"剩余技能点: [b]0[/b]\"", strengthened);
+            Assert.Contains("itemName \"剩余技能点: [b]1[/b]\"", output.Substring(reset));
             NoExceptionAfter(output, "OpenUI:UIMenu");
         }
 

@@ -23,9 +23,9 @@ namespace LORVETRO.Tests
             return sb.ToString();
         }
 
-        // 存档目录里放一个手动存档：希德和托莉（红莲）在 map（默认初始房间），时停已开放（剧情里由演出“开放时停技能”打开），
-        // 有 1 个时停点；fuYe 时浮叶风格也已解锁，sega 时队友瑟加（50）也在
-        static string SaveDirWithTori(bool fuYe = false, bool sega = false, EGameMap map = EGameMap.初始房间)
+        // 存档目录里放一个手动存档：希德和托莉（红莲）在初始房间，时停已开放，有 1 个时停点
+        // （剧情带来的托莉没有时停点：时停点要在战斗里攒满刻才有）
+        static string SaveDirWithTori()
         {
             string dir = GameRun.NewSaveDir();
             Directory.CreateDirectory(Path.Combine(dir, "SaveDir"));
@@ -34,25 +34,16 @@ namespace LORVETRO.Tests
             SaveData save = new SaveData();
             save.OpenCharacter(1);
             save.OpenCharacter(2);
-            if (fuYe)
-            {
-                save.OpenCharacter(51);
-            }
             save.currentDay = 1;
             save.currentTimePeriod = ETimePeriod.白天;
             save.currentShiLingId = EPlayerId.红莲;
             save.openData.openTimeStop = true;
             save.playerData.stopTimeCount = 1;
             save.playerData.stopTimeMax = 1;
-            save.originMapData = new TempMapData(map);
+            save.originMapData = new TempMapData(EGameMap.初始房间);
             save.originMapData.roleList.Add(new TempRoleData { characterId = 1, pos = new SVector3(0, 0, 0) });
             save.originMapData.roleList.Add(new TempRoleData { characterId = 2, pos = new SVector3(1, 0, 0) });
-            if (sega)
-            {
-                save.OpenCharacter(50);
-                save.originMapData.roleList.Add(new TempRoleData { characterId = 50, pos = new SVector3(-1, 0, 0) });
-            }
-            save.saveInfo = new SaveFileInfo(1, ESavetype.手动存档, map) { name = "托莉" };
+            save.saveInfo = new SaveFileInfo(1, ESavetype.手动存档, EGameMap.初始房间) { name = "托莉" };
             ManualSave manual = new ManualSave();
             manual.SetSave(save);
             using (FileStream fs = File.Create(Path.Combine(dir, "SaveDir", "Manual.gsave")))
@@ -60,6 +51,26 @@ namespace LORVETRO.Tests
                 new BinaryFormatter().Serialize(fs, manual);
             }
             return dir;
+        }
+
+        // E2、B1、B3：第一章第一次进关卡1_3，任务“前往下水道”完成：托莉加入并跟随希德，演出开放时停，QTE 提示按时停键，
+        // 游戏停在 QTE 上；按 F 时停（史莱姆静止），时停结束后托莉继续跟随
+        [Fact]
+        public void StoryBringsToriAndFStopsTime()
+        {
+            var (_, output) = GameRun.Play(GameRun.ToriJoins + "wait 60\nscreen\nkey F\nwait 200\n", 10);
+            int join = output.IndexOf("任务命中：模糊世界中的人们/前往下水道");
+            Assert.True(join > 0);
+            Assert.Matches("读取演出文件：Movies/故事/托莉加入.gmov\n(.*\n)*红莲\\(Clone\\)创建\n红莲\\(Clone\\)切换到AI状态-跟随", output.Substring(join));
+            int qte = output.IndexOf("UIQTE", join);
+            Assert.True(qte > 0);
+            Assert.Contains("右 \"[b]开启时停[/b]\"", output.Substring(qte));
+            int start = output.IndexOf("-----------------时停开始");
+            int end = output.IndexOf("-----------------时停结束");
+            Assert.True(start > qte && end > start);
+            Assert.Matches("史莱姆\\d切换到AI状态-静止", output.Substring(qte, start - qte));
+            Assert.Contains("红莲(Clone)切换到AI状态-跟随", output.Substring(end));
+            Assert.DoesNotContain("[Exception]", output);
         }
 
         // E2：副本里按 F 时停：敌人静止，用掉时停点（刻），连击数显示；托莉以时停技（置换）和希德换位、由玩家操控，
@@ -85,12 +96,12 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("读档")));
         }
 
-        // D2：角色界面托莉页签的风格按钮：红莲换成浮叶（地图里的托莉换成浮叶和她的刀偶），再换回红莲
+        // D2：剧情带来托莉（红莲、浮叶两种风格）后，角色界面托莉页签的风格按钮：红莲换成浮叶（地图里的托莉换成浮叶和她的刀偶），再换回红莲
         [Fact]
         public void RoleScreenSwitchesToriStyle()
         {
-            string input = Load + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick styleBtn\nwait 30\nscreen\nclick styleBtn\nwait 30\nscreen\n";
-            var (_, output) = GameRun.Play(input, 10, SaveDirWithTori(fuYe: true));
+            string input = GameRun.ToriJoins + "key F\nwait 200\nkey Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick styleBtn\nwait 30\nscreen\nclick styleBtn\nwait 30\nscreen\n";
+            var (_, output) = GameRun.Play(input, 10);
             int back = output.LastIndexOf("UI_Root(Clone)\n");
             string fuYe = output.Substring(0, back);
             Assert.Contains("\n  浮叶(Clone)\n", fuYe);
@@ -101,15 +112,24 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("OpenUI:UIRole")));
         }
 
-        // E3：副本里的队友瑟加登记为 PlayerService.Teammate：战斗界面的队友血条显示她的名字、血量和等级（默认 13 级）
+        // E3、B3：托莉加入后击杀第一只怪物，任务“击退史莱姆”完成：米斯特加入，登记为 PlayerService.Teammate，战斗界面的队友血条显示
+        // 他的名字、血量和等级（默认 5 级），他按自己的 AI 靠近并打中怪物
         [Fact]
-        public void TeammateHpShownInHud()
+        public void TeammateJoinsShowsHpAndHitsEnemy()
         {
-            string input = Load + "click return\nwait 30\nscreen\n";
-            var (_, output) = GameRun.Play(input, 10, SaveDirWithTori(sega: true, map: EGameMap.关卡1_3));
-            Assert.Contains("瑟加(Clone)创建", output);
-            Assert.Contains("Teammate\n          名称 \"[b]瑟加[/b]\"\n          hp\n          hpShadow\n          hpLabel \"[b]340[/b]\"\n          level \"[b]13[/b]\"", output);
-            Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("读档")));
+            StringBuilder input = new StringBuilder(GameRun.ToriJoins + "key F\nwait 200\n");
+            for (int i = 0; i < 4; i++)
+            {
+                input.Append("key Mouse0\nwait 10\n");
+            }
+            var (_, output) = GameRun.Play(input + "wait 300\nscreen\n", 10);
+            int join = output.IndexOf("任务命中：模糊世界中的人们/击退史莱姆");
+            Assert.True(join > 0);
+            string after = output.Substring(join);
+            Assert.Contains("米斯特(Clone)创建", after);
+            Assert.Contains("Teammate\n          名称 \"[b]米斯特[/b]\"\n          hp\n          hpShadow\n          hpLabel \"[b]180[/b]\"\n          level \"[b]5[/b]\"", after);
+            Assert.Matches("米斯特\\(Clone\\)切换到技能1状态\n(.*\n)*(史莱姆|奇恩)\\d(正面|背面)被米斯特\\(Clone\\)攻击", after);
+            Assert.DoesNotContain("[Exception]", output);
         }
 
         // 调试面板“使用希德刀”：副本里左键连按，希德剑攻击1→2→3 连招打中并打死史莱姆
