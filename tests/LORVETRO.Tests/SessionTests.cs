@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
@@ -90,6 +91,36 @@ namespace LORVETRO.Tests
 
             (_, output) = GameRun.Play("screen\n", 10, dir);
             Assert.Contains("Label \"Quit Game\"", output);
+        }
+
+        // A7：换成日语、繁体中文后标题与设置显示该语言的文字（JaJP_Normal、ZhCHT_Normal）
+        [Theory]
+        [InlineData("日语", "ニューゲーム", "ゲーム終了", "言語", "日本語")]
+        [InlineData("繁体中文", "新遊戲", "退出遊戲", "語言", "繁體中文")]
+        public void TitleInJapaneseAndTraditionalChinese(string item, string newGame, string exit, string language, string chosen)
+        {
+            var (_, output) = GameRun.Play("click btnSetting\nwait 3\nclick languagePopup\nwait 1\nclick " + item + "\nwait 3\nscreen\n", 10);
+            Assert.Contains("Label \"" + newGame + "\"", output);
+            Assert.Contains("Label \"" + exit + "\"", output);
+            Assert.Contains("label \"" + language + "\"", output);
+            Assert.Contains("languagePopup \"" + chosen + "\"", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        // A8：没有存档时，死亡界面的“读取游戏”开始新游戏，死亡界面关闭，只剩新游戏的 UIGame 与 UIMiniMap
+        [Fact]
+        public void GameOverWithoutSaveLeavesOnlyNewGame()
+        {
+            string input = "click btnNew\nwait 400\nkey RightShift\nwait 2\nclick 展示UI功能入口\nwait 2\nclick 打开死亡UI\nwait 2\nkey RightShift\nwait 90\n"
+                + "click loadBtn\nwait 300\nscreen\n";
+            var (_, output) = GameRun.Play(input, 10);
+            string after = output.Substring(output.IndexOf("OpenUI:UIGameOver"));
+            Assert.Contains("读取演出文件：Movies/序章-演出/序章-开场.gmov", after);
+            string ui = after.Substring(after.LastIndexOf("UI_Root(Clone)\n"));
+            ui = ui.Substring(0, ui.IndexOf("\nFlipService"));
+            Assert.Equal(new[] { "UICamera", "FadeScene(Clone)", "UIGame", "UIMiniMap" },
+                System.Array.FindAll(ui.Split('\n'), l => l.StartsWith("  ") && !l.StartsWith("   ")).Select(l => l.Trim()));
+            Assert.DoesNotContain("[Exception]", output);
         }
 
         // A10：统计只在 EnableTest 时写出；正常版本退出时不写

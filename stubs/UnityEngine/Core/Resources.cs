@@ -259,7 +259,8 @@ namespace UnityEngine
                 {
                     return null;
                 }
-                if (type == typeof(GameObject))
+                // An Object field holds the GameObject itself, as when one is dragged onto it in Unity.
+                if (type == typeof(GameObject) || type == typeof(Object))
                 {
                     return t.m_GameObject;
                 }
