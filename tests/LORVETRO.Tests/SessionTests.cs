@@ -119,7 +119,7 @@ namespace LORVETRO.Tests
             string ui = after.Substring(after.LastIndexOf("UI_Root(Clone)\n"));
             ui = ui.Substring(0, ui.IndexOf("\nFlipService"));
             Assert.Equal(new[] { "UICamera", "FadeScene(Clone)", "UIGame", "UIMiniMap" },
-                System.Array.FindAll(ui.Split('\n'), l => l.StartsWith("  ") && !l.StartsWith("   ")).Select(l => l.Trim()));
+                ui.Split('\n').Where(l => l.StartsWith("  ") && l[2] != ' ').Select(l => l.Trim()));
             Assert.DoesNotContain("[Exception]", output);
         }
 
