@@ -6,7 +6,7 @@ namespace LORVETRO
     {
         None = 0,
         UIMain = 1,
-        UISave = 2,
+        UISave = 195, // 存档与休息也是功能界面（休息界面打开存档时不恢复HUD、玩家输入等存档界面关闭再恢复）
         UISetUp = 3,
         UIGameOver = 4,
         UIInstruction = 5,
@@ -26,7 +26,7 @@ namespace LORVETRO
         UIOptionSlot = 30,
         UIOptionElevator = 31,
         UIShootingGame = 32,
-        UISleep = 33,
+        UISleep = 196,
         UIMenu = 180,
         UIRole = 181,
         UIBag = 182,
