@@ -22,6 +22,33 @@ namespace LORVETRO.Tests
 
         const string Talk = "key E\nwait 200\n";
 
+        // 每帧按一次方向键（连续的帧里一直按住）
+        static string Walk(string key, int frames)
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < frames; i++)
+            {
+                sb.Append("key ").Append(key).Append("\nwait 1\n");
+            }
+            return sb.ToString();
+        }
+
+        // 从初始房间向上走到升降机，坐到生活区（到达时希德在升降机下方）
+        static readonly string RideElevator = Walk("W", 45) + "wait 10\nkey E\nwait 30\nkey Return\nwait 300\n";
+
+        // B4：生活区的凯夏（铁匠）的对话列出强化、重铸、装备、属性洗点和离开，选“强化武器”打开强化界面
+        [Fact]
+        public void DialogOptionOpensServiceScreen()
+        {
+            var (_, output) = GameRun.Play(NewGame + RideElevator + Walk("S", 38) + "wait 10\n" + Talk + "screen\nkey S\nwait 2\nkey E\nwait 30\n", 10);
+            Assert.Contains("对话：102001", output);
+            Assert.Contains("text \"1.强化武器\"", output);
+            Assert.Contains("text \"5.离开\"", output);
+            Assert.Contains("对话选项：10201", output);
+            Assert.Contains("OpenUI:UIEquipStrengthen", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
         // B2、B1、B4：靠近出现交互提示，按交互键播放委托演出：图片、屏幕文字，然后是带两个选项的对白；
         // Tab 切换自动播放，鼠标右键打开历史记录
         [Fact]
@@ -64,6 +91,19 @@ namespace LORVETRO.Tests
             var (_, output) = GameRun.Play(NewGame + WalkToVanessa() + "wait 100\nscreen\n", 60);
             Assert.Contains("自语命中：哟，猎人，来得正好。", output);
             Assert.Contains("BubbleDialog(Clone)", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        // B5、B3：接受委托后黑市商人出现在生活区；找到他完成任务并得到一瓶伤药，希德说一句得到伤药的自语
+        [Fact]
+        public void ItemFromMerchantPlaysMurmur()
+        {
+            string accept = "key S\nwait 2\nkey E\nwait 90\nkey E\nwait 60\nkey E\nwait 60\nclick return\nwait 10\n";
+            string leave = "key S\nwait 2\nkey S\nwait 2\nkey S\nwait 2\nkey E\nwait 60\n";
+            var (_, output) = GameRun.Play(NewGame + WalkToVanessa() + Talk + accept + Walk("D", 30) + RideElevator + Walk("A", 25) + "wait 10\n" + Talk + leave, 10);
+            Assert.Contains("黑市商人(Clone)创建", output);
+            Assert.Contains("任务命中：凡妮莎的委托/寻找黑市商人", output);
+            Assert.Contains("自语命中：伤药备好了，心里踏实多了。", output);
             Assert.DoesNotContain("[Exception]", output);
         }
 

@@ -7,6 +7,17 @@ namespace LORVETRO.Tests
     {
         const string NewGame = "click btnNew\nwait 400\n";
 
+        // 每帧按一次（连续的帧里一直按住）
+        static string Repeat(string line, int count)
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < count; i++)
+            {
+                sb.Append(line);
+            }
+            return sb.ToString();
+        }
+
         // G1：游戏中按右Shift打开调试面板，面板按钮打开存档界面
         [Fact]
         public void DebugPanelOpensWithRightShift()
@@ -29,16 +40,21 @@ namespace LORVETRO.Tests
             Assert.Contains("大地图直接播放演出", output);
         }
 
-        // F2：休息界面（由数据打开，这里用控制台）列出存档、睡觉、关闭；确认默认项“存档”打开存档界面
+        // F2：初始房间的床打开休息界面（存档、睡觉、关闭）；Esc 只关闭休息界面，再走近床选“存档”，Esc 只关闭存档界面（不打开暂停菜单）
         [Fact]
-        public void SleepMenuOffersSaveAndSleep()
+        public void BedOpensSleepMenuAndEscapeClosesIt()
         {
-            var (_, output) = GameRun.Play(NewGame + "ui UISleep\nwait 30\nscreen\nkey Return\nwait 30\n", 10);
+            string toBed = Repeat("key S\nwait 1\n", 25) + "wait 10\nkey E\nwait 30\n";
+            string again = Repeat("key W\nwait 1\n", 10) + Repeat("key S\nwait 1\n", 10) + "wait 10\nkey E\nwait 30\n";
+            var (_, output) = GameRun.Play(NewGame + toBed + "screen\nkey Escape\nwait 10\n" + again + "key Return\nwait 30\nkey Escape\nwait 10\n", 10);
+            Assert.Contains("读取演出文件：Movies/事件/床边休息.gmov", output);
             Assert.Contains("text \"保存游戏\"", output);
             Assert.Contains("text \"睡觉\"", output);
             Assert.Contains("text \"关闭\"", output);
-            Assert.Contains("OpenUI:UISave", output);
-            Assert.Contains("CloseUI:UISleep", output);
+            Assert.Equal(2, output.Split("OpenUI:UISleep").Length - 1);
+            Assert.Contains("CloseUI:UISave", output);
+            Assert.DoesNotContain("OpenUI:UIMenu", output);
+            Assert.DoesNotContain("[Exception]", output);
         }
 
         // G3：正式版不开测试功能：标题界面按F2不会打开读档界面
@@ -50,11 +66,17 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("OpenUI:UISave", output);
         }
 
-        // F1：射击比赛（调试面板播放“事件/射击小游戏”）：按E开始，凡妮莎自动射击得分，时间到显示结果，确认后回到原地图
+        // F1：射击比赛：与凡妮莎交互，选“先比试一下枪法吧”（好感度提升），她答应后开始比赛；按E开始，凡妮莎自动射击得分，
+        // 时间到显示结果（希德没开枪，输了），确认后回到原地图
         [Fact]
         public void ShootingContestPlaysToResultAndReturns()
         {
-            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 进入射击游戏\nwait 200\nkey RightShift\nwait 2\nkey E\nwait 1700\nscreen\nkey Return\nwait 300\nscreen\n", 10);
+            string challenge = Repeat("key A\nwait 1\n", 30) + "wait 10\nkey E\nwait 200\nscreen\nkey S\nwait 2\nkey S\nwait 2\nkey S\nwait 2\nkey E\nwait 120\nkey E\nwait 200\n";
+            var (_, output) = GameRun.Play(NewGame + challenge + "key E\nwait 1700\nscreen\nkey Return\nwait 300\nscreen\n", 10);
+            Assert.Contains("num \"好感度提升\"", output);
+            Assert.Contains("对话选项：90103", output);
+            Assert.Contains("对话：900105", output);
+            Assert.Contains("describeLabel \"你输了……凡妮莎的枪法更胜一筹。\"", output);
             Assert.Contains("创建地图：射击场地", output);
             Assert.Contains("OpenUI:UIShootingGame", output);
             Assert.Contains("roleName \"[b]凡妮莎[/b]\"", output);
