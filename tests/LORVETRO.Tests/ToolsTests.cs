@@ -18,7 +18,7 @@ namespace LORVETRO.Tests
             Assert.Contains("OpenUI:UISave", output);
         }
 
-        // C4：调试面板打开陆珊瑚大地图：据点和连线按配置生成，点已解锁的据点即前往
+        // C4：调试面板打开陆珊瑚大地图：据点和连线按配置生成，点已解锁的据点即前往，据点的演出关掉大地图、带希德进它的地图
         [Fact]
         public void SecondMapShowsNodesAndMoves()
         {
@@ -27,6 +27,12 @@ namespace LORVETRO.Tests
             Assert.Equal(2, output.Split("SecondMapNode(Clone)").Length - 1);
             Assert.Contains("SecondMapLine(Clone)", output);
             Assert.Contains("大地图直接播放演出", output);
+            int movie = output.IndexOf("读取演出文件：Movies/事件/大地图前往关卡1_3.gmov");
+            Assert.True(movie > 0);
+            string after = output.Substring(movie);
+            Assert.Contains("CloseUI:UISecondMap", after);
+            Assert.Contains("创建地图：关卡1_3", after);
+            Assert.Contains("希德(Clone)创建", after);
         }
 
         // F2：休息界面（由数据打开，这里用控制台）列出存档、睡觉、关闭；确认默认项“存档”打开存档界面
@@ -75,6 +81,16 @@ namespace LORVETRO.Tests
             Assert.Matches("阿斯特拉大陆\\s+bg\\s+酒馆\\s+name \"酒馆\"\\s+player\\(Clone\\)", output);
         }
 
+        // C3：在副本关卡1_3按M打开楼层地图：下水道一带的小地图里标出玩家所在的房间
+        [Fact]
+        public void MKeyInDungeonShowsPlayerRoom()
+        {
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 关卡1_3-铁门\nwait 200\nkey RightShift\nwait 2\nclick return\nwait 5\nkey M\nwait 30\nscreen\n", 10);
+            Assert.Contains("OpenUI:UIMap", output);
+            Assert.Matches("楼层\\s+mapParent\\s+1\\s+bg\\s", output);
+            Assert.Matches("关卡1_3\\s+name \"\\[b\\]下水道\\[/b\\]\"\\s+hero\\(Clone\\)", output);
+        }
+
         // G1：调试面板的门列表：点某扇门即传送到它所在的地图
         [Fact]
         public void DebugPanelTeleportsToDoor()
@@ -84,25 +100,31 @@ namespace LORVETRO.Tests
             Assert.Contains("mapName \"下水道\"", output);
         }
 
-        // C4：调试面板“进入打塔”：读塔数据，传送到门240（塔战斗房），按第1层配置出怪
+        // C4：调试面板“进入打塔”：读塔数据，传送到门240（塔战斗房），按第1层配置出怪；第一波死光后出第二波
         [Fact]
-        public void TowerEntersBattleRoomAndSpawnsWave()
+        public void TowerEntersBattleRoomAndSpawnsWaves()
         {
-            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 进入打塔\nwait 300\n", 10);
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 进入打塔\nwait 300\nclick 怪物全部死亡\nwait 120\n", 10);
             int room = output.IndexOf("创建地图：塔战斗房");
             Assert.True(room > 0);
-            Assert.Contains("史莱姆(Clone)创建", output.Substring(room));
+            int first = output.IndexOf("史莱姆(Clone)创建", room);
+            int dead = output.IndexOf("史莱姆1死亡", room);
+            Assert.True(first > 0 && dead > first);
+            Assert.Contains("史莱姆(Clone)创建", output.Substring(dead));
         }
 
-        // C6：在酒馆二楼打开家居装饰：选墙面列出拥有的墙面，选中即替换酒馆里的墙面组件
+        // C6：流浪商人（调试面板，第二天起有货）买第二种墙面；在酒馆二楼的家居装饰里选墙面列出两种，换成新买的，重建酒馆里的墙面组件
         [Fact]
         public void HouseDecorateSwapsTavernWall()
         {
-            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 酒馆二楼-铁门\nwait 200\n"
-                + "click 隐藏可跳转门口\nwait 2\nclick 展示UI功能入口\nwait 2\nclick 打开家装UI\nwait 60\nkey Return\nwait 5\nkey Return\nwait 10\nscreen\n", 10);
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示修改属性区域\nwait 2\nclick 金币+1000\nwait 2\nclick 时间+半天\nwait 2\nclick 隐藏修改属性区域\nwait 2\n"
+                + "click 展示可跳转门口\nwait 2\nclick 酒馆二楼-铁门\nwait 200\nclick 隐藏可跳转门口\nwait 2\nclick 展示UI功能入口\nwait 2\n"
+                + "click 打开流浪商人UI\nwait 10\nclick 石砖墙\nwait 3\nclick dealBtn\nwait 5\nclick btnConfirm\nwait 5\nkey Escape\nwait 20\n"
+                + "click 打开家装UI\nwait 60\nkey Return\nwait 5\nkey Return\nwait 5\nkey DownArrow\nwait 5\nkey Return\nwait 10\nscreen\n", 10);
             Assert.Contains("OpenUI:UIHouseDecorate", output);
             Assert.Contains("content \"木板墙\"", output);
-            Assert.Contains("label \"[b]家居装饰 / 木板墙[/b]\"", output);
+            Assert.Contains("content \"石砖墙\"", output);
+            Assert.Contains("label \"[b]家居装饰 / 石砖墙[/b]\"", output);
             Assert.Matches("可更换组件\\s+地面\\s+床铺\\s+桌椅\\s+挂画1\\s+挂画2\\s+墙面", output);
         }
 

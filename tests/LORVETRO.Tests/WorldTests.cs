@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using Xunit;
 
@@ -63,6 +66,25 @@ namespace LORVETRO.Tests
             Assert.Contains("凡妮莎(Clone)创建", after);
             Assert.Contains("\n  凡妮莎(Clone)", after);
             Assert.DoesNotContain("[Exception]", output);
+        }
+
+        // 地图范围与相机：关卡1_3（边界 -16..12）里希德向左走，手动存档记下的主相机 x 跟到他附近（相机起在出生点 x=-3）
+        [Fact]
+        public void CameraFollowsHeroWithinMapBounds()
+        {
+            string dir = GameRun.NewSaveDir();
+            GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 关卡1_3-铁门\nwait 200\nclick 隐藏可跳转门口\nwait 2\nkey RightShift\nwait 2\nclick return\nwait 5\n"
+                + Walk("A", 60) + "key RightShift\nwait 2\nclick 展示UI功能入口\nwait 2\nclick 打开存档UI\nwait 10\nkey Return\nwait 3\nclick btnConfirm\nwait 30\n", 10, dir);
+            ManualSave save;
+            using (FileStream fs = File.OpenRead(Path.Combine(dir, "SaveDir", "Manual.gsave")))
+            {
+                save = (ManualSave)new BinaryFormatter().Deserialize(fs);
+            }
+            TempMapData map = save.saveDic[save.newestSaveId].originMapData;
+            float heroX = map.roleList.Find(r => r.characterId == 1).pos.x;
+            Assert.Equal(EGameMap.关卡1_3, map.mapId);
+            Assert.True(heroX < -5f);
+            Assert.True(map.cameraPos.x < -4f && Math.Abs(map.cameraPos.x - heroX) < 1.5f);
         }
     }
 }
