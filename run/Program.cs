@@ -1,5 +1,7 @@
-// 宿主：逐行读取标准输入（wait N / key K / click TEXT / screen / quit，其它行交给调试控制台）并驱动帧循环
+// 宿主：逐行读取标准输入（wait N / key K / click TEXT / drag 路径 值 / type 文字... / mouse X Y / screen / quit，
+// 其它行交给调试控制台）并驱动帧循环
 using System;
+using System.Globalization;
 using UnityEngine;
 using Stars;
 
@@ -34,6 +36,18 @@ public static class Program
                 Host.PressKey(Enum.Parse<KeyCode>(line.Substring(4).Trim(), true));
             else if (line.StartsWith("click "))
                 Host.Click(line.Substring(6).Trim());
+            else if (line.StartsWith("drag "))
+            {
+                int space = line.LastIndexOf(' ');
+                Host.Drag(line.Substring(5, space - 5).Trim(), float.Parse(line.Substring(space + 1), CultureInfo.InvariantCulture));
+            }
+            else if (line.StartsWith("type "))
+                Host.Type(line.Substring(5).Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            else if (line.StartsWith("mouse "))
+            {
+                string[] xy = line.Substring(6).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                Host.MoveMouse(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+            }
             else if (line == "screen")
                 Console.Write(Boot.Screen());
             else

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIEventTrigger: lists of EventDelegates per event; a click runs onPress, onRelease, onClick.
+// Stand-in for NGUI's UIEventTrigger: lists of EventDelegates per event; a click runs onPress, then onRelease and onClick.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,14 +12,14 @@ public class UIEventTrigger : MonoBehaviour
     public List<EventDelegate> onDragOver = new List<EventDelegate>();
     public List<EventDelegate> onDragOut = new List<EventDelegate>();
 
-    // Message sent by the host when the object is clicked: as in NGUI, the press and release come first.
+    // Messages sent by the host for a mouse click, as NGUI sends them: the press on one frame, the release and click on the next.
+    public void OnPress(bool pressed)
+    {
+        UICamera.AsLeftClick(() => EventDelegate.Execute(pressed ? onPress : onRelease));
+    }
+
     public void OnClick()
     {
-        UICamera.AsLeftClick(() =>
-        {
-            EventDelegate.Execute(onPress);
-            EventDelegate.Execute(onRelease);
-            EventDelegate.Execute(onClick);
-        });
+        UICamera.AsLeftClick(() => EventDelegate.Execute(onClick));
     }
 }

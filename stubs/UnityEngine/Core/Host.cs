@@ -1,4 +1,5 @@
-// The engine's frame loop, which Unity runs and here run/ and the tests call: frames, input, clicks, scenes, folders.
+// The engine's frame loop, which Unity runs and here run/ and the tests call: frames, input (keys, mouse clicks, drags
+// and position, typed text), scenes, folders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,8 +11,13 @@ namespace UnityEngine
         internal static bool s_QuitRequested;
         static bool s_QuitSent;
         internal static bool s_InOnGUI;
-        static readonly Queue<string> s_Clicks = new Queue<string>();
+        // Mouse presses to come: a click (by name) or a drag (by path, to a point across the object).
+        static readonly Queue<(string target, bool drag, float to)> s_Presses = new Queue<(string, bool, float)>();
+        static (string target, bool drag, float to) s_Press;
+        static List<GameObject> s_Pressed;
         static string s_ClickedCaption;
+        static string[] s_ToType;
+        static Queue<string> s_Typed;
         static string s_PersistentDataPath;
         static string s_DataPath;
 
@@ -94,10 +100,105 @@ namespace UnityEngine
             Input.Press(key);
         }
 
-        // On the next frame: IMGUI buttons with that caption answer true, and the active objects of that name get OnClick.
+        // A mouse click, as NGUI sees it: the active objects of that name get OnPress(true) on the next frame, and
+        // OnPress(false) and OnClick the frame after, when IMGUI buttons with that caption answer true.
         public static void Click(string text)
         {
-            s_Clicks.Enqueue(text);
+            s_Presses.Enqueue((text, false, 0f));
+        }
+
+        // A mouse drag: the active object at that path ("a/b") is pressed on the next frame; the frame after, the pointer
+        // is dragged across it to `to` (0 its left edge, 1 its right edge: OnDrag) and released (OnPress(false), no click).
+        public static void Drag(string path, float to)
+        {
+            s_Presses.Enqueue((path, true, to));
+        }
+
+        // While a dragged object gets OnDrag: where the pointer is across it (0 its left edge, 1 its right edge).
+        internal static float DragPoint
+        {
+            get { return s_Press.to; }
+        }
+
+        // The mouse moves to that screen position (pixels from the bottom left).
+        public static void MoveMouse(Vector2 position)
+        {
+            Input.s_MousePosition = new Vector3(position.x, position.y, 0f);
+        }
+
+        // On the next frame, the IMGUI text fields drawn get these texts, one each in drawing order.
+        public static void Type(string[] texts)
+        {
+            s_ToType = texts;
+        }
+
+        // The text a field drawn now gets: the next typed one, else its own.
+        internal static string Typed(string text)
+        {
+            return s_InOnGUI && s_Typed != null && s_Typed.Count > 0 ? s_Typed.Dequeue() : text;
+        }
+
+        // NGUI's raycast reaches only objects whose collider is on; an object without one is reached by name.
+        static bool Reachable(GameObject go)
+        {
+            if (go == null || !go.IsLiveActive)
+            {
+                return false;
+            }
+            Collider2D c2 = go.GetComponent<Collider2D>();
+            Collider c3 = go.GetComponent<Collider>();
+            return (c2 == null && c3 == null) || (c2 != null && c2.enabled) || (c3 != null && c3.enabled);
+        }
+
+        // The press of a click or drag on one frame, its release (and click) on the next.
+        static void PointerStep()
+        {
+            s_ClickedCaption = null;
+            if (s_Pressed != null)
+            {
+                foreach (GameObject go in s_Pressed)
+                {
+                    if (s_Press.drag && Reachable(go))
+                    {
+                        go.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
+                    }
+                    if (!go.m_Destroyed)
+                    {
+                        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                    }
+                }
+                if (!s_Press.drag)
+                {
+                    foreach (GameObject go in s_Pressed)
+                    {
+                        if (Reachable(go))
+                        {
+                            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                        }
+                    }
+                    s_ClickedCaption = s_Press.target;
+                }
+                s_Pressed = null;
+                return;
+            }
+            if (s_Presses.Count == 0)
+            {
+                return;
+            }
+            s_Press = s_Presses.Dequeue();
+            if (s_Press.drag)
+            {
+                s_Pressed = new List<GameObject> { GameObject.Find(s_Press.target) };
+                s_Pressed.RemoveAll(go => !Reachable(go));
+            }
+            else
+            {
+                s_Pressed = new List<GameObject>(Engine.ActiveObjects(false)).FindAll(go => go.name == s_Press.target && Reachable(go));
+            }
+            foreach (GameObject go in s_Pressed)
+            {
+                go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            }
         }
 
         public static void Run(int frames)
@@ -124,17 +225,9 @@ namespace UnityEngine
             SceneManagement.SceneManager.ProcessLoads();
             Time.s_FrameCount++;
             Input.BeginFrame();
-            s_ClickedCaption = s_Clicks.Count > 0 ? s_Clicks.Dequeue() : null;
-            if (s_ClickedCaption != null)
-            {
-                foreach (GameObject go in new List<GameObject>(Engine.ActiveObjects(false)))
-                {
-                    if (go.name == s_ClickedCaption && go.IsLiveActive)
-                    {
-                        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                    }
-                }
-            }
+            PointerStep();
+            s_Typed = s_ToType != null ? new Queue<string>(s_ToType) : null;
+            s_ToType = null;
             Engine.RunStarts();
             if (Time.s_TimeScale > 0f)
             {

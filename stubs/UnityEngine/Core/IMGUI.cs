@@ -1,5 +1,6 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin): draws nothing; a button or
-// toggle whose caption the host clicked answers true (a toggle flips) during that frame's OnGUI.
+// toggle whose caption the host clicked answers true (a toggle flips) during that frame's OnGUI; text fields
+// return the texts the host typed.
 using System;
 
 namespace UnityEngine
@@ -123,17 +124,17 @@ namespace UnityEngine
 
         public static string TextField(string text, params GUILayoutOption[] options)
         {
-            return text;
+            return Host.Typed(text);
         }
 
         public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options)
         {
-            return text;
+            return Host.Typed(text);
         }
 
         public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options)
         {
-            return text;
+            return Host.Typed(text);
         }
 
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)

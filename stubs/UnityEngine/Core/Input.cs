@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Input: keys pressed by the host (Host.PressKey); no mouse movement and no touches.
+// Stand-in for UnityEngine.Input: keys pressed by the host (Host.PressKey), the mouse where the host put it
+// (Host.MoveMouse, in screen pixels from the bottom left); no touches.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,6 +16,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         static readonly List<KeyCode> s_Pending = new List<KeyCode>();
         static readonly List<KeyCode> s_ReleaseNext = new List<KeyCode>();
+        internal static Vector3 s_MousePosition;
 
         public static bool GetKey(KeyCode key)
         {
@@ -53,7 +55,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition
         {
-            get { return new Vector3(0f, 0f, 0f); }
+            get { return s_MousePosition; }
         }
 
         public static Vector2 mouseScrollDelta

@@ -313,6 +313,7 @@ namespace LORVETRO
             {
                 case EKeyMapFunction.普攻:
                 case EKeyMapFunction.托莉互动:
+                case EKeyMapFunction.切换目标:
                     {
                         bool isGet = GetHandlerKeyMapInputKeep(keyMapFunction)?.Invoke() ?? false;
                         if (isGet)
