@@ -9,7 +9,7 @@ namespace LORVETRO.Tests
         // 读 1 号手动存档：标题“继续游戏”→ 读档界面确认 → 进入地图
         const string Load = "click btnContinue\nwait 10\nkey Return\nwait 3\nclick btnConfirm\nwait 200\n";
 
-        // 存档目录里放一个手动存档：希德在 map（默认初始房间），第 1 天，1000 金币，体力 10，背包 3 个伤药（口袋第 1 格）、
+        // 存档目录里放一个手动存档：希德在 map（默认初始房间），第 1 天，1000 金币，体力 10，街头习性 1 点，背包 3 个伤药（口袋第 1 格）、
         // 5 个赤藓矿石碎片和饰品“形”；tori 时托莉（红莲）也在，有 3 个技能点
         static string SaveDirWithBag(bool tori = false, EGameMap map = EGameMap.初始房间)
         {
@@ -22,6 +22,7 @@ namespace LORVETRO.Tests
             save.currentDay = 1;
             save.currentTimePeriod = ETimePeriod.白天;
             save.playerData.goldCoin = 1000;
+            save.characterStyle.jieTou = 1;
             save.originMapData = new TempMapData(map);
             save.originMapData.roleList.Add(new TempRoleData { characterId = 1, pos = new SVector3(0, 0, 0) });
             if (tori)
@@ -110,6 +111,21 @@ namespace LORVETRO.Tests
             Assert.Contains("number \"2 / 1\"", alchemy);
             Assert.Contains("number \"20 / 980\"", alchemy);
             NoExceptionAfter(output, "OpenUI:UIAlchemy");
+        }
+
+        // D4：属性洗点（调试面板打开）：0 点的热血笨蛋按不了减号；街头习性减一点、理性思考加一点，确认后重开仍是 0 和 1
+        [Fact]
+        public void RespecMovesOnePoint()
+        {
+            string input = Load + "key RightShift\nwait 2\nclick 展示UI功能入口\nwait 2\nclick 打开属性洗点UI\nwait 10\nclick 热血笨蛋\nwait 3\nclick Left\nwait 3\n"
+                + "click 街头习性\nwait 3\nclick Left\nwait 3\nclick 理性思考\nwait 3\nclick Right\nwait 3\nclick btnOk\nwait 5\nclick btnConfirm\nwait 10\n"
+                + "click 打开属性洗点UI\nwait 10\nscreen\n";
+            var (_, output) = GameRun.Play(input, 10, SaveDirWithBag());
+            Assert.Contains("OpenUI:UIGlobalTip", output);
+            Assert.Contains("街头习性\n        title \"街头习性\"\n        value \"0\"", output);
+            Assert.Contains("理性思考\n        title \"理性思考\"\n        value \"1\"", output);
+            Assert.Contains("热血笨蛋\n        title \"热血笨蛋\"\n        value \"0\"", output);
+            NoExceptionAfter(output, "OpenUI:UIAttributeReset");
         }
 
         // D4：强化钉枪的“打磨”（扣 1 个矿石和 50 金币），再重置路线退回矿石

@@ -24,7 +24,7 @@ namespace LORVETRO.Tests
         [Fact]
         public void ExitConfirmQuits()
         {
-            var (code, output) = GameRun.Play("click btnExit\nwait 3\nscreen\nclick btnConfirm\nwait 3\nscreen\n", 6000);
+            var (code, output) = GameRun.Play("click btnExit\nwait 3\nscreen\nclick btnConfirm\nwait 4\nscreen\n", 6000);
             Assert.Equal(0, code);
             Assert.Contains("OpenUI:UIGlobalTip", output);
             Assert.Contains("describeLabel \"是否退出游戏\"", output);
@@ -37,7 +37,7 @@ namespace LORVETRO.Tests
         [Fact]
         public void ExitCancelStays()
         {
-            var (_, output) = GameRun.Play("click btnExit\nwait 3\nclick btnCancle\nwait 3\nscreen\n", 10);
+            var (_, output) = GameRun.Play("click btnExit\nwait 3\nclick btnCancle\nwait 4\nscreen\n", 10);
             Assert.Contains("CloseUI:UIGlobalTip", output);
             Assert.DoesNotContain("UIDescribe", output);
             Assert.Contains("Label \"退出游戏\"", output);
@@ -57,12 +57,25 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
+        // A5：背景音乐的音量滑条拖到 0.3（音量 0.6），关闭设置时写进系统存档；重启后滑条仍是 0.3
+        [Fact]
+        public void VolumeDragKeptAfterRestart()
+        {
+            string dir = GameRun.NewSaveDir();
+            GameRun.Play("click btnSetting\nwait 3\ndrag bgm/slider 0.3\nwait 2\nclick closeBtn\nwait 5\n", 10, dir);
+            Assert.Equal(0.6f, ReadSystemSave(dir).volumeBgm, 3);
+
+            var (_, output) = GameRun.Play("click btnSetting\nwait 3\nscreen\n", 10, dir);
+            Assert.Contains("bgm\n          label \"背景音乐\"\n          slider\n            bg\n            fg\n          value \"0.3\"", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
         // A6：交互键改成 F（时停换到 E），存进系统存档；恢复默认后回到 E
         [Fact]
         public void KeyMapChangeAndReset()
         {
             string dir = GameRun.NewSaveDir();
-            string input = "click btnSetting\nwait 3\nclick keyMapBtn\nwait 3\nclick 交互Popup\nwait 1\nclick F\nwait 3\nscreen\n"
+            string input = "click btnSetting\nwait 3\nclick keyMapBtn\nwait 4\nclick 交互Popup\nwait 1\nclick F\nwait 3\nscreen\n"
                 + "click closeBtn\nwait 3\n";
             var (_, output) = GameRun.Play(input, 10, dir);
             Assert.Contains("mapF \"键盘交互\"", output);
@@ -71,7 +84,7 @@ namespace LORVETRO.Tests
             Assert.Equal(EKeyMapKB.F, save.keyMapKBDic[EKeyMapFunction.交互]);
             Assert.Equal(EKeyMapKB.E, save.keyMapKBDic[EKeyMapFunction.时停]);
 
-            (_, output) = GameRun.Play("click btnSetting\nwait 3\nclick keyMapBtn\nwait 3\nclick keyMapResettingBtn\nwait 3\nscreen\nclick closeBtn\nwait 3\n", 10, dir);
+            (_, output) = GameRun.Play("click btnSetting\nwait 3\nclick keyMapBtn\nwait 4\nclick keyMapResettingBtn\nwait 4\nscreen\nclick closeBtn\nwait 3\n", 10, dir);
             Assert.Contains("mapE \"键盘交互\"", output);
             Assert.Equal(EKeyMapKB.E, ReadSystemSave(dir).keyMapKBDic[EKeyMapFunction.交互]);
             Assert.DoesNotContain("[Exception]", output);

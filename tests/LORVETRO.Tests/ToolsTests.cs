@@ -50,19 +50,33 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("OpenUI:UISave", output);
         }
 
-        // F1：射击比赛（调试面板播放“事件/射击小游戏”）：按E开始，凡妮莎自动射击得分，时间到显示结果，确认后回到原地图
+        // F1：射击比赛（调试面板播放“事件/射击小游戏”）：按E开始，凡妮莎自动射击得分；希德把鼠标移到空处右键不得分，
+        // 移到蓝靶子2（世界坐标 (-1,1,14)，主摄像机在原点、视角 60°：屏幕 (893,607)）右键得 1 分；时间到显示结果，确认后回到原地图
         [Fact]
         public void ShootingContestPlaysToResultAndReturns()
         {
-            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 进入射击游戏\nwait 200\nkey RightShift\nwait 2\nkey E\nwait 1700\nscreen\nkey Return\nwait 300\nscreen\n", 10);
+            string shots = "mouse 960 200\nkey Mouse1\nwait 40\nmouse 893 607\nkey Mouse1\nwait 40\n";
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 进入射击游戏\nwait 200\nkey RightShift\nwait 2\nkey E\nwait 300\n" + shots + "wait 1320\nscreen\nkey Return\nwait 300\nscreen\n", 10);
             Assert.Contains("创建地图：射击场地", output);
             Assert.Contains("OpenUI:UIShootingGame", output);
             Assert.Contains("roleName \"[b]凡妮莎[/b]\"", output);
             Assert.Contains("titleLabel \"[b]战斗结果[/b]\"", output);
             Assert.Matches("roleName \"\\[b\\]凡妮莎\\[/b\\]\"\\s+score \"\\[b\\]: [1-9]", output);
+            Assert.Contains("roleName \"[b]希德[/b]\"\n      score \"[b]: 1[/b]\"", output);
             Assert.Contains("CloseUI:UIShootingGame", output);
             int back = output.LastIndexOf("创建地图：初始房间");
             Assert.True(back > output.IndexOf("创建地图：射击场地"));
+        }
+
+        // G1：调试面板发送物品：两个输入框填好类型和编号（1 消耗、90 伤药）才出现“发送物品”按钮，点它伤药进背包
+        [Fact]
+        public void DebugPanelGivesItem()
+        {
+            var (_, output) = GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 发送物品\nwait 2\ntype 1 90\nclick 发送物品\nwait 3\nkey RightShift\nwait 2\nkey B\nwait 10\nscreen\n", 10);
+            Assert.Equal(2, output.Split("OpenUI:UIFloatTip").Length);
+            Assert.Contains("content \"已获得物品伤药\"", output);
+            Assert.Contains("伤药\n              name \"伤药\"\n              num \"x1\"", output);
+            Assert.DoesNotContain("[Exception]", output);
         }
 
         // C3：在酒馆二楼按M打开大地图：阿斯特拉大陆上酒馆区域标出玩家所在

@@ -158,26 +158,17 @@ namespace UnityEngine
             {
                 foreach (GameObject go in s_Pressed)
                 {
-                    if (s_Press.drag && Reachable(go))
+                    if (s_Press.drag)
                     {
                         go.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
                     }
-                    if (!go.m_Destroyed)
+                    go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                    if (!s_Press.drag && Reachable(go))
                     {
-                        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                     }
                 }
-                if (!s_Press.drag)
-                {
-                    foreach (GameObject go in s_Pressed)
-                    {
-                        if (Reachable(go))
-                        {
-                            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                        }
-                    }
-                    s_ClickedCaption = s_Press.target;
-                }
+                s_ClickedCaption = s_Press.drag ? null : s_Press.target;
                 s_Pressed = null;
                 return;
             }
