@@ -6,10 +6,10 @@ namespace LORVETRO.Tests
 {
     public class CombatTests
     {
-        // 新游戏，走到初始房间的铁门（D 键向右 40 帧），E 键进门到副本关卡1_3，关掉时停引导
-        static string Dungeon()
+        // 新游戏（在初始房间先做 prep），走到初始房间的铁门（D 键向右 40 帧），E 键进门到副本关卡1_3，关掉时停引导
+        static string Dungeon(string prep = "")
         {
-            StringBuilder sb = new StringBuilder("click btnNew\nwait 400\n");
+            StringBuilder sb = new StringBuilder("click btnNew\nwait 400\n" + prep);
             for (int i = 0; i < 40; i++)
             {
                 sb.Append("key D\nwait 1\n");
@@ -55,6 +55,34 @@ namespace LORVETRO.Tests
             Assert.Matches("奇恩\\d死亡，死于希德", output);
             Assert.Contains("CloseUI:UIBoss", output);
             Assert.Contains("获得成就：击败奇恩", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        // 右键（RT）按住 6 帧再松开：改装武器瞄准、射击
+        static string Rt()
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < 6; i++)
+            {
+                sb.Append("key Mouse1\nwait 1\n");
+            }
+            return sb.Append("wait 30\n").ToString();
+        }
+
+        // E1/D3：初始房间里调试面板给狙击改装和盾牌改装（后者装上），角色界面改装武器里换上狙击改装（右键关掉返回的菜单）；
+        // 副本里 RT 射击，3 发打空后第 4 次不射击、希德说没子弹（固定自语 13），WeaponMgr 装填后再 RT 又能射击
+        [Fact]
+        public void RefitFittedOnRoleScreenFiresWithRtAndReloads()
+        {
+            string give = "key RightShift\nwait 2\nclick {0}\nwait 2\nkey RightShift\nwait 20\nclick btnConfirm\nwait 10\n";
+            string fit = string.Format(give, "使用狙击改装") + string.Format(give, "使用盾牌改装")
+                + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 改装武器\nwait 5\nclick 狙击改装\nwait 3\nclick settingBtn\nwait 5\nscreen\nkey Escape\nwait 30\nkey Mouse1\nwait 20\n";
+            var (_, output) = GameRun.Play(Dungeon(fit) + Rt() + Rt() + Rt() + Rt() + "wait 80\nscreen\n" + Rt(), 10);
+            Assert.Contains("ItemLabel \"已装备狙击改装\"", output);
+            int screen = output.LastIndexOf("UI_Root(Clone)");
+            Assert.Equal(3, Regex.Matches(output.Substring(0, screen), "希德\\(Clone\\)切换到射击状态").Count);
+            Assert.Contains("    Model\n      Head\n        HeadGrid(Clone)\n        BubbleDialog(Clone)(Clone)\n", output.Substring(screen));
+            Assert.Contains("希德(Clone)切换到射击状态", output.Substring(screen));
             Assert.DoesNotContain("[Exception]", output);
         }
 

@@ -101,6 +101,31 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("OpenUI:UIRole")));
         }
 
+        // E2：角色界面换成浮叶后进副本，时停中浮叶向右走，左键（普攻）放时停攻击（额外X技能）：飞弹打中史莱姆并给它挂上匕首
+        [Fact]
+        public void FuYeTimeStopAttackHits()
+        {
+            StringBuilder input = new StringBuilder(Load + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick styleBtn\nwait 30\nkey Escape\nwait 30\n");
+            input.Append(ToDungeon()).Append("wait 170\nkey F\nwait 60\n");
+            for (int i = 0; i < 60; i++)
+            {
+                input.Append("key D\nwait 1\n");
+            }
+            for (int i = 0; i < 60; i++)
+            {
+                input.Append("key Mouse0\nwait 1\n");
+            }
+            var (_, output) = GameRun.Play(input.Append("wait 20\nscreen\n").ToString(), 10, SaveDirWithTori(fuYe: true));
+            int start = output.IndexOf("-----------------时停开始");
+            Assert.True(start > 0);
+            string during = output.Substring(start);
+            Assert.Contains("浮叶(Clone)切换到额外X技能状态", during);
+            Assert.Matches("史莱姆\\d(正面|背面)被浮叶\\(Clone\\)攻击", during);
+            Assert.Contains("被浮叶命中(Clone)(Clone)", during);
+            Assert.Contains("爆炸型", during);
+            Assert.DoesNotContain("[Exception]", output.Substring(output.IndexOf("读档")));
+        }
+
         // E3：副本里的队友瑟加登记为 PlayerService.Teammate：战斗界面的队友血条显示她的名字、血量和等级（默认 13 级）
         [Fact]
         public void TeammateHpShownInHud()
