@@ -161,6 +161,8 @@ namespace LORVETRO
     // 角色id：道具 3500-3699
     public enum EPropId
     {
+        // 娃娃：PropService、GoCacheService.GetSkillRange 按 3502 认娃娃，名字同预制体 Prefabs/Characters/Prop/娃娃
+        娃娃 = 3502,
         迷你史莱姆 = 3510,
         迷你毒莱姆 = 3511
     }

@@ -58,24 +58,26 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // 右键（RT）按住 6 帧再松开：改装武器瞄准、射击
-        static string Rt()
+        // 右键（RT）按住 hold 帧再松开：改装武器瞄准、射击（按住每 4 帧调一次 WeaponRefit，第二次才出瞄准圈）
+        static string Rt(int hold = 6)
         {
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < hold; i++)
             {
                 sb.Append("key Mouse1\nwait 1\n");
             }
             return sb.Append("wait 30\n").ToString();
         }
 
+        // 调试面板的按钮给一件改装武器（并装上），确认弹窗
+        const string Give = "key RightShift\nwait 2\nclick {0}\nwait 2\nkey RightShift\nwait 20\nclick btnConfirm\nwait 10\n";
+
         // E1/D3：初始房间里调试面板给狙击改装和盾牌改装（后者装上），角色界面改装武器里换上狙击改装（右键关掉返回的菜单）；
         // 副本里 RT 射击，3 发打空后第 4 次不射击、希德说没子弹（固定自语 13），WeaponMgr 装填后再 RT 又能射击
         [Fact]
         public void RefitFittedOnRoleScreenFiresWithRtAndReloads()
         {
-            string give = "key RightShift\nwait 2\nclick {0}\nwait 2\nkey RightShift\nwait 20\nclick btnConfirm\nwait 10\n";
-            string fit = string.Format(give, "使用狙击改装") + string.Format(give, "使用盾牌改装")
+            string fit = string.Format(Give, "使用狙击改装") + string.Format(Give, "使用盾牌改装")
                 + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 改装武器\nwait 5\nclick 狙击改装\nwait 3\nclick settingBtn\nwait 5\nscreen\nkey Escape\nwait 30\nkey Mouse1\nwait 20\n";
             var (_, output) = GameRun.Play(Dungeon(fit) + Rt() + Rt() + Rt() + Rt() + "wait 80\nscreen\n" + Rt(), 10);
             Assert.Contains("ItemLabel \"已装备狙击改装\"", output);
@@ -83,6 +85,18 @@ namespace LORVETRO.Tests
             Assert.Equal(3, Regex.Matches(output.Substring(0, screen), "希德\\(Clone\\)切换到射击状态").Count);
             Assert.Contains("    Model\n      Head\n        HeadGrid(Clone)\n        BubbleDialog(Clone)(Clone)\n", output.Substring(screen));
             Assert.Contains("希德(Clone)切换到射击状态", output.Substring(screen));
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        // E1：装上娃娃改装，史莱姆靠近后鼠标瞄准画面中央（希德身边）RT 投出娃娃：落地后吸引史莱姆，到时爆炸打伤它们
+        [Fact]
+        public void DollRefitLandsAttractsAndExplodes()
+        {
+            var (_, output) = GameRun.Play(Dungeon(string.Format(Give, "使用娃娃改装")) + "wait 150\nmouse 960 540\nwait 2\n" + Rt(10) + "wait 400\n", 10);
+            Assert.Matches("史莱姆\\d切换攻击目标：娃娃3", output);
+            int boom = output.IndexOf("娃娃爆炸攻击加成");
+            Assert.True(boom > 0);
+            Assert.Matches("史莱姆\\d正面被希德\\(Clone\\)攻击", output.Substring(boom));
             Assert.DoesNotContain("[Exception]", output);
         }
 
