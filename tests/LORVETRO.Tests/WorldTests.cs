@@ -68,23 +68,35 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
+        // 玩过 input 后从调试面板手动存档，读出存档里的地图数据
+        static TempMapData SavedMap(string input)
+        {
+            string dir = GameRun.NewSaveDir();
+            GameRun.Play(input + "key RightShift\nwait 2\nclick 展示UI功能入口\nwait 2\nclick 打开存档UI\nwait 10\nkey Return\nwait 3\nclick btnConfirm\nwait 30\n", 10, dir);
+            using (FileStream fs = File.OpenRead(Path.Combine(dir, "SaveDir", "Manual.gsave")))
+            {
+                ManualSave save = (ManualSave)new BinaryFormatter().Deserialize(fs);
+                return save.saveDic[save.newestSaveId].originMapData;
+            }
+        }
+
         // 地图范围与相机：关卡1_3（边界 -16..12）里希德向左走，手动存档记下的主相机 x 跟到他附近（相机起在出生点 x=-3）
         [Fact]
         public void CameraFollowsHeroWithinMapBounds()
         {
-            string dir = GameRun.NewSaveDir();
-            GameRun.Play(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 关卡1_3-铁门\nwait 200\nclick 隐藏可跳转门口\nwait 2\nkey RightShift\nwait 2\nclick return\nwait 5\n"
-                + Walk("A", 60) + "key RightShift\nwait 2\nclick 展示UI功能入口\nwait 2\nclick 打开存档UI\nwait 10\nkey Return\nwait 3\nclick btnConfirm\nwait 30\n", 10, dir);
-            ManualSave save;
-            using (FileStream fs = File.OpenRead(Path.Combine(dir, "SaveDir", "Manual.gsave")))
-            {
-                save = (ManualSave)new BinaryFormatter().Deserialize(fs);
-            }
-            TempMapData map = save.saveDic[save.newestSaveId].originMapData;
+            TempMapData map = SavedMap(NewGame + "key RightShift\nwait 2\nclick 展示可跳转门口\nwait 2\nclick 关卡1_3-铁门\nwait 200\nclick 隐藏可跳转门口\nwait 2\nkey RightShift\nwait 2\nclick return\nwait 5\n" + Walk("A", 60));
             float heroX = map.roleList.Find(r => r.characterId == 1).pos.x;
             Assert.Equal(EGameMap.关卡1_3, map.mapId);
             Assert.True(heroX < -5f);
             Assert.True(map.cameraPos.x < -4f && Math.Abs(map.cameraPos.x - heroX) < 1.5f);
+        }
+
+        // 墙：初始房间（右边界 x=5）里希德向右走 150 帧（不停会走到 x=7.5），停在右墙前
+        [Fact]
+        public void HeroStopsAtWall()
+        {
+            float heroX = SavedMap(NewGame + Walk("D", 150)).roleList.Find(r => r.characterId == 1).pos.x;
+            Assert.InRange(heroX, 4f, 5f);
         }
     }
 }
