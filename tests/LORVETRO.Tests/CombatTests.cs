@@ -1,52 +1,27 @@
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static LORVETRO.Tests.GameRun;
 
 namespace LORVETRO.Tests
 {
     public class CombatTests
     {
-        // 新游戏（在初始房间先做 prep），走到初始房间的铁门（D 键向右 40 帧），E 键进门到副本关卡1_3，关掉时停引导
-        static string Dungeon(string prep = "")
-        {
-            StringBuilder sb = new StringBuilder("click btnNew\nwait 400\n" + prep);
-            for (int i = 0; i < 40; i++)
-            {
-                sb.Append("key D\nwait 1\n");
-            }
-            sb.Append("wait 10\nkey E\nwait 200\nwait 60\nclick return\n");
-            return sb.ToString();
-        }
-
         // 左键（普攻）连按：希德用钉枪射击
         static string Shots(int count)
         {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < count; i++)
-            {
-                sb.Append("key Mouse0\nwait 10\n");
-            }
-            return sb.ToString();
+            return Repeat("key Mouse0\nwait 10\n", count);
         }
 
-        // E4：副本里两只史莱姆出怪，发现希德后靠近并用技能1打他；希德（朝右）的射击打中史莱姆并打死
+        // E4、E6、E5：副本里两只史莱姆出怪，发现希德后靠近并用技能1打他，战斗 HUD 的血量标签随 CV_HERO_HP 更新；希德（朝右）的射击打中史莱姆并打死；
+        // 史莱姆都死后 Boss 奇恩倒计时出场，打开 Boss 血条；第一次打空血进入二阶段（幕布、提示、回满血），再打死得到成就
         [Fact]
-        public void SlimesChaseAttackAndDieToHeroShots()
+        public void SlimesAndBossFightHero()
         {
-            var (_, output) = GameRun.Play(Dungeon() + "wait 170\n" + Shots(40), 10);
-            Assert.Contains("创建地图：关卡1_3", output);
+            var (_, output) = Play(NewGame + ToDungeon + "wait 170\n" + Shots(200) + "wait 10\nscreen\n", 10);
             Assert.Contains("史莱姆1切换到AI状态-靠近", output);
             Assert.Matches("希德\\(Clone\\)被史莱姆\\d攻击", output);
             Assert.Matches("史莱姆\\d(正面|背面)被希德\\(Clone\\)攻击", output);
             Assert.Matches("史莱姆\\d死亡，死于希德", output);
-            Assert.DoesNotContain("[Exception]", output);
-        }
-
-        // E5：史莱姆都死后 Boss 奇恩倒计时出场，打开 Boss 血条；第一次打空血进入二阶段（幕布、提示、回满血），再打死得到成就
-        [Fact]
-        public void BossSecondPeriodAndKillAchievement()
-        {
-            var (_, output) = GameRun.Play(Dungeon() + Shots(200) + "wait 10\n", 10);
             Assert.Contains("奇恩(Clone)创建", output);
             Assert.Contains("OpenUI:UIBoss", output);
             Assert.Contains("切换到二阶段状态", output);
@@ -55,19 +30,14 @@ namespace LORVETRO.Tests
             Assert.Matches("奇恩\\d死亡，死于希德", output);
             Assert.Contains("CloseUI:UIBoss", output);
             Assert.Contains("获得成就：击败奇恩", output);
+            Assert.Contains("名称 \"[b]希德[/b]\"", output);
+            Match hp = Regex.Match(output, "hpLabel \"\\[b\\](\\d+)\\[/b\\]\"");
+            Assert.True(hp.Success && int.Parse(hp.Groups[1].Value) < 100);
             Assert.DoesNotContain("[Exception]", output);
         }
 
         // 右键（RT）按住 6 帧再松开：改装武器瞄准、射击
-        static string Rt()
-        {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < 6; i++)
-            {
-                sb.Append("key Mouse1\nwait 1\n");
-            }
-            return sb.Append("wait 30\n").ToString();
-        }
+        static readonly string Rt = Repeat("key Mouse1\nwait 1\n", 6) + "wait 30\n";
 
         // E1/D3：初始房间里调试面板给狙击改装和盾牌改装（后者装上），角色界面改装武器里换上狙击改装（右键关掉返回的菜单）；
         // 副本里 RT 射击，3 发打空后第 4 次不射击、希德说没子弹（固定自语 13），WeaponMgr 装填后再 RT 又能射击
@@ -77,24 +47,12 @@ namespace LORVETRO.Tests
             string give = "key RightShift\nwait 2\nclick {0}\nwait 2\nkey RightShift\nwait 20\nclick btnConfirm\nwait 10\n";
             string fit = string.Format(give, "使用狙击改装") + string.Format(give, "使用盾牌改装")
                 + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 改装武器\nwait 5\nclick 狙击改装\nwait 3\nclick settingBtn\nwait 5\nscreen\nkey Escape\nwait 30\nkey Mouse1\nwait 20\n";
-            var (_, output) = GameRun.Play(Dungeon(fit) + Rt() + Rt() + Rt() + Rt() + "wait 80\nscreen\n" + Rt(), 10);
+            var (_, output) = Play(NewGame + fit + ToDungeon + Rt + Rt + Rt + Rt + "wait 80\nscreen\n" + Rt, 10);
             Assert.Contains("ItemLabel \"已装备狙击改装\"", output);
             int screen = output.LastIndexOf("UI_Root(Clone)");
             Assert.Equal(3, Regex.Matches(output.Substring(0, screen), "希德\\(Clone\\)切换到射击状态").Count);
             Assert.Contains("    Model\n      Head\n        HeadGrid(Clone)\n        BubbleDialog(Clone)(Clone)\n", output.Substring(screen));
             Assert.Contains("希德(Clone)切换到射击状态", output.Substring(screen));
-            Assert.DoesNotContain("[Exception]", output);
-        }
-
-        // E6：进副本后战斗 HUD 显示希德的名字和血量；被史莱姆打后血量标签随 CV_HERO_HP 更新
-        [Fact]
-        public void HudShowsHeroHpAndUpdatesWhenHit()
-        {
-            var (_, output) = GameRun.Play(Dungeon() + "wait 400\nscreen\n", 10);
-            Assert.Contains("名称 \"[b]希德[/b]\"", output);
-            Match hp = Regex.Match(output, "hpLabel \"\\[b\\](\\d+)\\[/b\\]\"");
-            Assert.True(hp.Success);
-            Assert.True(int.Parse(hp.Groups[1].Value) < 100);
             Assert.DoesNotContain("[Exception]", output);
         }
     }

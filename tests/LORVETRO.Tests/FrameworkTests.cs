@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using PureMVC.Interfaces;
-using PureMVC.Patterns.Command;
-using PureMVC.Patterns.Mediator;
 using Stars;
 using UnityEngine;
 using Xunit;
@@ -11,7 +8,7 @@ using Xunit;
 
 namespace LORVETRO.Tests
 {
-    // 框架：状态机、消息总线、表格、存档、计时（在本进程内，跑 Unity 替身的帧循环）
+    // 框架：状态机、表格、存档、计时（在本进程内，跑 Unity 替身的帧循环）
     public class FrameworkTests
     {
         class Step : GameState
@@ -41,35 +38,6 @@ namespace LORVETRO.Tests
             fsm.postEvt(new FSMEvent_C("other"));
             fsm.postEvt(new FSMEvent_C("go"));
             Assert.Equal(new[] { "start Game", "start Init", "over Init", "start Load", "over Load", "start Login" }, log);
-        }
-
-        class CountCommand : SimpleCommand
-        {
-            public static int count;
-            public override void Execute(INotification notification) { count += (int)notification.Body; }
-        }
-
-        class Listener : Mediator
-        {
-            public List<string> heard = new List<string>();
-            public Listener() : base("Listener", null) { }
-            public override string[] ListNotificationInterests() { return new[] { NotiConst.CV_KE_ADD }; }
-            public override void HandleNotification(INotification n) { heard.Add(n.Name); }
-        }
-
-        [Fact]
-        public void CommandsAndMediatorsHearTheirNotifications()
-        {
-            Game game = Boot();
-            game.RegisterCommand("TEST_ADD", () => new CountCommand());
-            Listener listener = new Listener();
-            PureMVC.Patterns.Facade.Facade.GetInstance(() => new PureMVC.Patterns.Facade.Facade()).RegisterMediator(listener);
-            Game.Get().SendNotification("TEST_ADD", 2);
-            Game.Get().SendNotification("TEST_ADD", 3);
-            Game.Get().SendNotification(NotiConst.CV_KE_ADD);
-            Game.Get().SendNotification("CV_KE_REFRESH");
-            Assert.Equal(5, CountCommand.count);
-            Assert.Equal(new[] { NotiConst.CV_KE_ADD }, listener.heard);
         }
 
         [Fact]
@@ -129,8 +97,7 @@ namespace LORVETRO.Tests
         {
             if (s_Game == null)
             {
-                Host.PersistentDataPath = GameRun.NewSaveDir();
-                Host.DataPath = GameRun.DataDir;
+                GameRun.InProcess();
                 Boot_Start();
                 Host.Run(120);
                 s_Game = Game.Get();

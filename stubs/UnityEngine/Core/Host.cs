@@ -53,7 +53,6 @@ namespace UnityEngine
                 Directory.CreateDirectory(s_PersistentDataPath);
                 return s_PersistentDataPath;
             }
-            set { s_PersistentDataPath = value; }
         }
 
         public static string DataPath
@@ -70,7 +69,6 @@ namespace UnityEngine
                 }
                 return s_DataPath;
             }
-            set { s_DataPath = value; }
         }
 
         // The folder holding LORVETRO.csproj, above the running program (or above the current folder).
