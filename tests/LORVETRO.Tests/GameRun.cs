@@ -50,12 +50,12 @@ namespace LORVETRO.Tests
         // 与凡妮莎交互，选“听听看”接受委托，读完对白，关掉教程
         public const string Accept = "key E\nwait 200\nkey S\nwait 2\nkey E\nwait 90\nkey E\nwait 60\nkey E\nwait 60\nclick return\nwait 10\n";
 
-        // 每帧按一次（连续的帧里一直按住）
         public static string Repeat(string line, int count)
         {
             return string.Concat(Enumerable.Repeat(line, count));
         }
 
+        // 每帧按一次（连续的帧里一直按住）
         public static string Walk(string key, int frames)
         {
             return Repeat("key " + key + "\nwait 1\n", frames);

@@ -25,7 +25,7 @@ namespace LORVETRO.Tests
         [Fact]
         public void DoorLeadsToSecondMap()
         {
-            var (_, output) = Play(NewGame + Walk("D", 40) + "wait 10\nkey E\nwait 200\nscreen\n", 60);
+            var (_, output) = Play(NewGame + ToDungeon + "wait 2\nscreen\n", 60);
             Assert.Contains("读取演出文件：Movies/事件/场景传送.gmov", output);
             Assert.Contains("销毁地图：初始房间(Clone)", output);
             Assert.Contains("创建地图：关卡1_3", output);
