@@ -79,14 +79,14 @@ namespace LORVETRO.Tests
             string input = "click btnSetting\nwait 3\nclick keyMapBtn\nwait 4\nclick 交互Popup\nwait 1\nclick F\nwait 3\nscreen\n"
                 + "click closeBtn\nwait 3\n";
             var (_, output) = GameRun.Play(input, 10, dir);
-            Assert.Contains("mapF \"键盘交互\"", output);
-            Assert.Contains("mapE \"键盘时停\"", output);
+            Assert.Contains("mapF \"交互\"", output);
+            Assert.Contains("mapE \"时停\"", output);
             SystemSave save = ReadSystemSave(dir);
             Assert.Equal(EKeyMapKB.F, save.keyMapKBDic[EKeyMapFunction.交互]);
             Assert.Equal(EKeyMapKB.E, save.keyMapKBDic[EKeyMapFunction.时停]);
 
             (_, output) = GameRun.Play("click btnSetting\nwait 3\nclick keyMapBtn\nwait 4\nclick keyMapResettingBtn\nwait 4\nscreen\nclick closeBtn\nwait 3\n", 10, dir);
-            Assert.Contains("mapE \"键盘交互\"", output);
+            Assert.Contains("mapE \"交互\"", output);
             Assert.Equal(EKeyMapKB.E, ReadSystemSave(dir).keyMapKBDic[EKeyMapFunction.交互]);
             Assert.DoesNotContain("[Exception]", output);
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace LORVETRO
 {
     /// <summary>
-    /// 整段文字写进一个 UILabel 的文本（英文等）：按 wordInterval 逐字追加，间隔为 0 时一次写完
+    /// 整段文字写进一个 UILabel 的文本（英文等）：按 wordInterval 逐字追加，间隔为 0 时一次写完、下一帧结束
     /// </summary>
     public class WordText : WordBase
     {
@@ -34,6 +34,8 @@ namespace LORVETRO
                 if (wordInterval <= 0)
                 {
                     AddRest();
+                    //下一帧才算显示完：Show 的调用者（如 UIDialog.ClickDialog）返回之前不回调 finishAction
+                    yield return null;
                     break;
                 }
                 AddText(NextPiece());
