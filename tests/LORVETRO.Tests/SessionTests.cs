@@ -29,7 +29,7 @@ namespace LORVETRO.Tests
             Assert.Equal(0, code);
             Assert.Contains("OpenUI:UIGlobalTip", output);
             Assert.Contains("describeLabel \"是否退出游戏\"", output);
-            Assert.Contains("UIButton(Clone) \"确认键\"", output);
+            Assert.Contains("UIButton(Clone) \"确认\"", output);
             Assert.Equal(1, Count(output, "UI_Root(Clone)"));
             Assert.DoesNotContain("[Exception]", output);
         }
@@ -117,6 +117,22 @@ namespace LORVETRO.Tests
             Assert.Contains("Label \"" + exit + "\"", output);
             Assert.Contains("label \"" + language + "\"", output);
             Assert.Contains("languagePopup \"" + chosen + "\"", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        // A7：日语、英语里凡妮莎的对白与选项是该语言的文字，选“听听看”后剧情走到教程演出（英语整句显示）
+        [Theory]
+        [InlineData("日语", "ヴァニサ", "ハンター、港のほうから新しい依頼が来てるわ。", "1.聞かせてくれ")]
+        [InlineData("英语", "Vanessa", "Hunter, a new request has come in from the harbor.", "1.Tell me more")]
+        public void VanessasDialogInJapaneseAndEnglish(string item, string name, string line, string option)
+        {
+            string input = "click btnSetting\nwait 3\nclick languagePopup\nwait 1\nclick " + item + "\nwait 3\nkey Escape\nwait 5\nclick btnNew\nwait 400\n"
+                + string.Concat(Enumerable.Repeat("key A\nwait 1\n", 30)) + "wait 10\nkey E\nwait 320\nscreen\nkey S\nwait 2\nkey E\nwait 150\nkey E\nwait 100\nkey E\nwait 100\n";
+            var (_, output) = GameRun.Play(input, 10);
+            Assert.Contains("Name \"[b]" + name + "[/b]\"", output);
+            Assert.Contains("Text \"" + line + "\"", output);
+            Assert.Contains("text \"" + option + "\"", output);
+            Assert.Contains("读取演出文件：Movies/故事/凡妮莎教程.gmov", output);
             Assert.DoesNotContain("[Exception]", output);
         }
 
