@@ -21,7 +21,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("UIDescribe", cancelled);
             Assert.Contains("Label \"退出游戏\"", cancelled);
             Assert.Contains("describeLabel \"是否退出游戏\"", output);
-            Assert.Contains("UIButton(Clone) \"确认键\"", output);
+            Assert.Contains("UIButton(Clone) \"确认\"", output);
             Assert.DoesNotContain("保存统计数据", output);
             Assert.Empty(Directory.GetFiles(dir, "*.gstats", SearchOption.AllDirectories));
             Assert.DoesNotContain("[Exception]", output);
@@ -54,31 +54,55 @@ namespace LORVETRO.Tests
             string input = "click btnSetting\nwait 3\nclick keyMapBtn\nwait 4\nclick 交互Popup\nwait 1\nclick F\nwait 3\nscreen\n"
                 + "click closeBtn\nwait 3\n";
             var (_, output) = Play(input, 10, dir);
-            Assert.Contains("mapF \"键盘交互\"", output);
-            Assert.Contains("mapE \"键盘时停\"", output);
+            Assert.Contains("mapF \"交互\"", output);
+            Assert.Contains("mapE \"时停\"", output);
             SystemSave save = ReadSave<SystemSave>(dir, "System");
             Assert.Equal(EKeyMapKB.F, save.keyMapKBDic[EKeyMapFunction.交互]);
             Assert.Equal(EKeyMapKB.E, save.keyMapKBDic[EKeyMapFunction.时停]);
 
             (_, output) = Play("click btnSetting\nwait 3\nclick keyMapBtn\nwait 4\nclick keyMapResettingBtn\nwait 4\nscreen\nclick closeBtn\nwait 3\n", 10, dir);
-            Assert.Contains("mapE \"键盘交互\"", output);
+            Assert.Contains("mapE \"交互\"", output);
             Assert.Equal(EKeyMapKB.E, ReadSave<SystemSave>(dir, "System").keyMapKBDic[EKeyMapFunction.交互]);
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A7：换成英语后标题与设置的文字随之改变，重启后仍是英语
+        // A7：换成日语、繁体中文、英语（语言列表的项显示当前语言的名字）后标题与设置显示该语言的文字，重启后仍是英语
         [Fact]
         public void LanguageSwitchChangesLabels()
         {
             string dir = NewSaveDir();
-            var (_, output) = Play("click btnSetting\nwait 3\nclick languagePopup\nwait 1\nclick 英语\nwait 3\nscreen\nclick closeBtn\nwait 3\n", 10, dir);
-            Assert.Contains("Label \"New Game\"", output);
-            Assert.Contains("label \"[b]System[/b]\"", output);
-            Assert.Contains("label \"Language\"", output);
+            string choose = "click languagePopup\nwait 1\nclick {0}\nwait 3\nscreen\n";
+            var (_, output) = Play("click btnSetting\nwait 3\n" + string.Format(choose, "日语") + string.Format(choose, "繁体字中国語") + string.Format(choose, "英語")
+                + "click closeBtn\nwait 3\n", 10, dir);
+            string[] screens = output.Split("UI_Root(Clone)\n");
+            Assert.Contains("Label \"ニューゲーム\"", screens[1]);
+            Assert.Contains("label \"言語\"", screens[1]);
+            Assert.Contains("languagePopup \"日本語\"", screens[1]);
+            Assert.Contains("Label \"退出遊戲\"", screens[2]);
+            Assert.Contains("label \"語言\"", screens[2]);
+            Assert.Contains("Label \"New Game\"", screens[3]);
+            Assert.Contains("label \"[b]System[/b]\"", screens[3]);
+            Assert.Contains("label \"Language\"", screens[3]);
             Assert.DoesNotContain("[Exception]", output);
 
             (_, output) = Play("screen\n", 10, dir);
             Assert.Contains("Label \"Quit Game\"", output);
+        }
+
+        // A7：日语、英语里凡妮莎的对白与选项是该语言的文字，选“听听看”后剧情走到教程演出（日语逐字显示，英语整句显示）
+        [Theory]
+        [InlineData("日语", "ヴァニサ", "ハンター、港のほうから新しい依頼が来てるわ。", "1.聞かせてくれ")]
+        [InlineData("英语", "Vanessa", "Hunter, a new request has come in from the harbor.", "1.Tell me more")]
+        public void VanessasDialogInJapaneseAndEnglish(string item, string name, string line, string option)
+        {
+            string input = "click btnSetting\nwait 3\nclick languagePopup\nwait 1\nclick " + item + "\nwait 3\nkey Escape\nwait 5\n" + NewGame
+                + WalkToVanessa + "key E\nwait 320\nscreen\nkey S\nwait 2\nkey E\nwait 150\nkey E\nwait 100\nkey E\nwait 100\n";
+            var (_, output) = Play(input, 10);
+            Assert.Contains("Name \"[b]" + name + "[/b]\"", output);
+            Assert.Contains("Text \"" + line + "\"", output);
+            Assert.Contains("text \"" + option + "\"", output);
+            Assert.Contains("读取演出文件：Movies/故事/凡妮莎教程.gmov", output);
+            Assert.DoesNotContain("[Exception]", output);
         }
 
         // A8：没有存档时，死亡界面（调试面板打开）的“读取游戏”开始新游戏，死亡界面关闭，只剩新游戏的 UIGame 与 UIMiniMap；
