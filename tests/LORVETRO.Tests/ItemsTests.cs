@@ -38,17 +38,21 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "CloseUI:UIGuide");
         }
 
-        // D2/D3：Esc 打开暂停菜单，进角色界面，列出希德的装配，基础武器换成希德剑；Esc 退回菜单，再按一次关闭菜单
+        // D2/D3：Esc 打开暂停菜单，进角色界面，列出希德的装配，基础武器换成希德剑；Esc 退回菜单，再按一次关闭菜单；
+        // 再从菜单打开角色界面，装配与 HP 照常显示
         [Fact]
         public void RoleScreenChangesBasicWeapon()
         {
-            var (_, output) = Play(NewGame + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nscreen\nclick 基础武器\nwait 5\nclick 希德剑\nwait 3\nclick settingBtn\nwait 5\nscreen\n"
-                + Repeat("key Escape\nwait 10\n", 3), 10);
-            Assert.Contains("OpenUI:UIRole", output);
-            int changed = output.LastIndexOf("  UIRole\n");
-            Assert.Contains("itemName \"钉枪\"", output.Substring(0, changed));
+            string open = "key Escape\nwait 10\nclick RoleBtn\nwait 30\nscreen\n";
+            var (_, output) = Play(NewGame + open + "click 基础武器\nwait 5\nclick 希德剑\nwait 3\nclick settingBtn\nwait 5\nscreen\n"
+                + Repeat("key Escape\nwait 10\n", 3) + open, 10);
+            string[] screens = output.Split("\n  UIRole\n");
+            Assert.Equal(4, screens.Length);
+            Assert.Contains("itemName \"钉枪\"", screens[1]);
             Assert.Contains("attributePrefab(Clone) \"等级: 1\"", output);
-            Assert.Contains("itemName \"希德剑\"", output.Substring(changed));
+            Assert.Contains("itemName \"希德剑\"", screens[2]);
+            Assert.Contains("itemName \"希德剑\"", screens[3]);
+            Assert.Contains("hPNum \"[b]HP: 100 / 100[/b]\"", screens[3]);
             Assert.Contains("CloseUI:UIRole\nOpenUI:UIMenu\nCloseUI:UIMenu\n", output);
             NoExceptionAfter(output, "OpenUI:UIMenu");
         }

@@ -291,14 +291,10 @@ namespace UnityEngine
             string ns = type.Namespace ?? "";
             if (type.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate) && ns != "System" && !ns.StartsWith("System."))
             {
-                object copy = RuntimeHelpers.GetUninitializedObject(type);
-                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(Flags))
-                    {
-                        f.SetValue(copy, CopyValue(f.GetValue(value), map, depth + 1));
-                    }
-                }
+                // made with its field initializers; only the fields Unity serializes are copied
+                bool init = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+                object copy = init ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+                CopyFields(value, copy, map, depth + 1);
                 return copy;
             }
             return value;
