@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIProgressBar: a value from 0 to 1; onChange runs when it changes.
+// Stand-in for NGUI's UIProgressBar: a value from 0 to 1; onChange runs once when it starts and when it changes.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +8,11 @@ public class UIProgressBar : UIWidgetContainer
     float mAlpha = 1f;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    void Start()
+    {
+        EventDelegate.Execute(onChange);
+    }
 
     public float value
     {

@@ -27,12 +27,13 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A5：设置界面切换显示伤害，背景音乐的音量滑条拖到 0.3（音量 0.6），关闭时写系统存档；重启后滑条仍是 0.3
+        // A5：设置界面切换显示伤害，背景音乐的音量滑条拖到 0.3（音量 0.6），音效拖到右端 1（音量 2），关闭时写系统存档；
+        // 重启后滑条仍是 0.3 和 1，数字照常显示
         [Fact]
         public void SettingsSavedOnCloseAndKeptAfterRestart()
         {
             string dir = NewSaveDir();
-            var (_, output) = Play("click btnSetting\nwait 3\nscreen\nclick harm\nwait 2\ndrag bgm/slider 0.3\nwait 2\nclick closeBtn\nwait 5\n", 10, dir);
+            var (_, output) = Play("click btnSetting\nwait 3\nscreen\nclick harm\nwait 2\ndrag bgm/slider 0.3\nwait 2\ndrag effect/slider 1\nwait 2\nclick closeBtn\nwait 5\n", 10, dir);
             Assert.Contains("OpenUI:UISetUp", output);
             Assert.Contains("label \"显示伤害数值\"", output);
             Assert.Contains("自动游戏存档成功", output);
@@ -40,9 +41,11 @@ namespace LORVETRO.Tests
             SystemSave save = ReadSave<SystemSave>(dir, "System");
             Assert.True(save.showHarm);
             Assert.Equal(0.6f, save.volumeBgm, 3);
+            Assert.Equal(2f, save.volumeEffect, 3);
 
             (_, output) = Play("click btnSetting\nwait 3\nscreen\n", 10, dir);
             Assert.Contains("bgm\n          label \"背景音乐\"\n          slider\n            bg\n            fg\n          value \"0.3\"", output);
+            Assert.Contains("effect\n          label \"音效\"\n          slider\n            bg\n            fg\n          value \"1.0\"", output);
             Assert.DoesNotContain("[Exception]", output);
         }
 
