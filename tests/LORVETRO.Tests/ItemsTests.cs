@@ -100,17 +100,23 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UICooking");
         }
 
-        // D4：属性洗点（调试面板打开）：0 点的热血笨蛋按不了减号；街头习性减一点、理性思考加一点，确认后重开仍是 0 和 1
+        // D4：新游戏里对凡妮莎选“听听看”得 1 点街头习性；凯夏的“调整戏剧属性”（50 金币，接受委托的奖励够付）：0 点的热血笨蛋按不了减号；
+        // 街头习性减一点、理性思考加一点，确认后重开仍是 0 和 1
         [Fact]
         public void RespecMovesOnePoint()
         {
-            string output = LoadBag(DebugUI + "click 打开属性洗点UI\nwait 10\nclick 热血笨蛋\nwait 3\nclick Left\nwait 3\n"
+            string respec = "key E\nwait 200\n" + Repeat("key S\nwait 2\n", 4) + "key E\nwait 30\n";
+            var (_, output) = Play(NewGame + WalkToVanessa + Accept + Walk("D", 30) + RideElevator + Walk("S", 38) + "wait 10\n" + respec + "screen\nclick 热血笨蛋\nwait 3\nclick Left\nwait 3\n"
                 + "click 街头习性\nwait 3\nclick Left\nwait 3\nclick 理性思考\nwait 3\nclick Right\nwait 3\nclick btnOk\nwait 5\nclick btnConfirm\nwait 10\n"
-                + "click 打开属性洗点UI\nwait 10\nscreen\n");
+                + respec + "screen\n", 10);
+            Assert.Contains("对话选项：90101", output);
+            Assert.Contains("对话选项：10204", output);
+            int moved = output.LastIndexOf("UIAttributeReset\n");
+            Assert.Contains("街头习性\n        title \"街头习性\"\n        value \"1\"", output.Substring(0, moved));
             Assert.Contains("OpenUI:UIGlobalTip", output);
-            Assert.Contains("街头习性\n        title \"街头习性\"\n        value \"0\"", output);
-            Assert.Contains("理性思考\n        title \"理性思考\"\n        value \"1\"", output);
-            Assert.Contains("热血笨蛋\n        title \"热血笨蛋\"\n        value \"0\"", output);
+            Assert.Contains("街头习性\n        title \"街头习性\"\n        value \"0\"", output.Substring(moved));
+            Assert.Contains("理性思考\n        title \"理性思考\"\n        value \"1\"", output.Substring(moved));
+            Assert.Contains("热血笨蛋\n        title \"热血笨蛋\"\n        value \"0\"", output.Substring(moved));
             NoExceptionAfter(output, "OpenUI:UIAttributeReset");
         }
 

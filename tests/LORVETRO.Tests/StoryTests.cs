@@ -9,16 +9,30 @@ namespace LORVETRO.Tests
     {
         const string Talk = "key E\nwait 200\n";
 
-        // B4：生活区的凯夏（铁匠）的对话列出强化、重铸、装备、属性洗点和离开，选“强化武器”打开强化界面
+        // B4、D6、D4：生活区的凯夏（铁匠）的对话列出强化、重铸、装备、属性洗点、交易和离开；调试面板加金币、过半天（商店第二天起有货）。
+        // 选“交易”打开她的店（矿石、伤药、饰品扣），买一个赤藓矿石碎片；再选“强化武器”，钉枪的“打磨”用掉它
         [Fact]
         public void DialogOptionOpensServiceScreen()
         {
-            var (_, output) = Play(NewGame + RideElevator + Walk("S", 38) + "wait 10\n" + Talk + "screen\nkey S\nwait 2\nkey E\nwait 30\n", 10);
+            string cheats = "key RightShift\nwait 2\nclick 展示修改属性区域\nwait 2\nclick 金币+1000\nwait 2\nclick 时间+半天\nwait 2\nclick 隐藏修改属性区域\nwait 2\nkey RightShift\nwait 2\n";
+            string toKaixia = RideElevator + Walk("S", 38) + "wait 10\n" + Talk;
+            var (_, output) = Play(NewGame + cheats + toKaixia + "screen\n" + Repeat("key S\nwait 2\n", 5) + "key E\nwait 30\nclick 赤藓矿石碎片\nwait 3\nclick dealBtn\nwait 5\nclick btnConfirm\nwait 5\nscreen\n"
+                + "key Escape\nwait 20\n" + Talk + "key S\nwait 2\nkey E\nwait 30\nclick 钉枪\nwait 3\nclick 打磨\nwait 3\nclick strengthenBtn\nwait 5\nscreen\n", 10);
             Assert.Contains("对话：102001", output);
             Assert.Contains("text \"1.强化武器\"", output);
-            Assert.Contains("text \"5.离开\"", output);
+            Assert.Contains("text \"5.交易\"", output);
+            Assert.Contains("text \"6.离开\"", output);
+            Assert.Contains("对话选项：10206", output);
+            int deal = output.IndexOf("OpenUI:UIDeal");
+            int strengthen = output.IndexOf("OpenUI:UIEquipStrengthen");
+            Assert.True(deal >= 0 && strengthen > deal);
+            string shop = output.Substring(deal, strengthen - deal);
+            Assert.Contains("label \"[b]凯夏[/b]\"", shop);
+            Assert.Contains("赤藓矿石碎片\n              name \"赤藓矿石碎片\"\n              num \"x9\"", shop);
+            Assert.Contains("饰品扣\n              name \"饰品扣\"", shop);
             Assert.Contains("对话选项：10201", output);
-            Assert.Contains("OpenUI:UIEquipStrengthen", output);
+            Assert.Contains("time \"1/3\"", output.Substring(strengthen));
+            Assert.Contains("赤藓矿石碎片 0/1", output.Substring(strengthen));
             Assert.DoesNotContain("[Exception]", output);
         }
 
