@@ -5,13 +5,12 @@ namespace LORVETRO.Tests
 {
     public class ItemsTests : GameTest
     {
-        // 读手动存档（希德在 map，100 金币）后输入 input；背包：街头习性 1 点，3 个伤药（口袋第 1 格）、1 个赤藓矿石碎片、饰品“形”、
+        // 读手动存档（希德在 map，100 金币）后输入 input；背包：3 个伤药（口袋第 1 格）、1 个赤藓矿石碎片、饰品“形”、
         // 栗子牛奶食谱、2 个生栗子和 1 个白糖；希德体力 10
         string LoadBag(string input, EGameMap map = EGameMap.初始房间)
         {
             string dir = SaveDir(map, save =>
             {
-                save.characterStyle.jieTou = 1;
                 save.bagData.AddItem(new ItemData(90, 3, EItemType.消耗));
                 save.bagData.AddItem(new ItemData(200, 1, EItemType.材料));
                 save.bagData.AddItem(new ItemData(46, 1, EItemType.饰品));
