@@ -8,7 +8,8 @@ public class UICamera : MonoBehaviour
 
     public static int currentTouchID = -100;
 
-    // How far the touch being dragged moved this frame, in UI pixels (the host has no drags: zero).
+    // How far the touch being dragged moved this frame, in UI pixels: always zero (the host's drags put the pointer at a
+    // point across the dragged widget, Host.DragPoint, with no delta).
     internal static Vector2 dragDelta = Vector2.zero;
 
     // The camera of the first active UICamera.

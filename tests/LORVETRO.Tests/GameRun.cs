@@ -176,7 +176,7 @@ namespace LORVETRO.Tests
         }
     }
 
-    // 用自己的存档目录的测试：每个测试之后删除它（各测试类并行运行，每个测试只删自己的）
+    // 用自己的存档目录的测试：每个测试之后删除它自己建的存档目录（测试不并行，一次一个：FrameworkTests.cs 关掉了并行）
     public abstract class GameTest : IDisposable
     {
         readonly List<string> m_Dirs = new List<string>();

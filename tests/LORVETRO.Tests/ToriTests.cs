@@ -113,5 +113,17 @@ namespace LORVETRO.Tests
             Assert.Matches("史莱姆\\d死亡，死于希德", output);
             Assert.DoesNotContain("[Exception]", output);
         }
+
+        // 切换目标（R）：剧情带来托莉后按 F 时停，时停结束、史莱姆还静止时，鼠标指着史莱姆2 上方一点（它在屏幕 1320,503；
+        // 游戏从指着的点向下 1.5 找敌人），按住 R 的同一帧按左键：托莉的攻击目标换成史莱姆2（不按 R 时左键是希德的普攻）
+        [Fact]
+        public void HoldRAndClickSetsToriTarget()
+        {
+            var (_, output) = Play(ToriJoins + "key F\nwait 180\nmouse 1320 530\nkey R\nkey Mouse0\nwait 5\n", 10);
+            int end = output.IndexOf("-----------------时停结束");
+            Assert.True(end > 0);
+            Assert.Contains("红莲(Clone)切换攻击目标：史莱姆2", output.Substring(end));
+            Assert.DoesNotContain("[Exception]", output);
+        }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 using static LORVETRO.Tests.GameRun;
 
@@ -45,15 +44,15 @@ namespace LORVETRO.Tests
             return save.saveDic[save.newestSaveId].originMapData;
         }
 
-        // 地图范围与相机：关卡1_3（边界 -16..12）里希德向左走，手动存档记下的主相机 x 跟到他附近（相机起在出生点 x=-3）
+        // 地图范围与相机：生活区里希德向左走到左墙（x=-9.65），手动存档记下的主相机向左跟，停在地图里：
+        // 不越过相机的左限（地图左边界加半个视野宽，约 -1.36）
         [Fact]
-        public void CameraFollowsHeroWithinMapBounds()
+        public void CameraStopsInsideMapAtItsEdge()
         {
-            TempMapData map = SavedMap(NewGame + Doors + "click 关卡1_3-铁门\nwait 200\nclick 隐藏可跳转门口\nwait 2\nkey RightShift\nwait 2\nclick return\nwait 5\n" + Walk("A", 60));
-            float heroX = map.roleList.Find(r => r.characterId == 1).pos.x;
-            Assert.Equal(EGameMap.关卡1_3, map.mapId);
-            Assert.True(heroX < -5f);
-            Assert.True(map.cameraPos.x < -4f && Math.Abs(map.cameraPos.x - heroX) < 1.5f);
+            TempMapData map = SavedMap(NewGame + RideElevator + Walk("A", 200) + "wait 60\n");
+            Assert.Equal(EGameMap.生活区, map.mapId);
+            Assert.True(map.roleList.Find(r => r.characterId == 1).pos.x < -9.5f);
+            Assert.InRange(map.cameraPos.x, -1.37f, -1.2f);
         }
 
         // 墙：初始房间（右边界 x=5）里希德向右走 150 帧（不停会走到 x=7.5），停在右墙前
