@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 using static LORVETRO.Tests.GameRun;
 
@@ -14,11 +15,13 @@ namespace LORVETRO.Tests
             Assert.True(open > output.IndexOf("UI_Root(Clone)"));
         }
 
-        // C4：调试面板打开陆珊瑚大地图：据点和连线按配置生成，点已解锁的据点即前往，据点的演出关掉大地图、带希德进它的地图
+        // C4、H4：调试面板打开陆珊瑚大地图：据点和连线按配置生成，点已解锁的据点即前往，据点的演出关掉大地图、带希德进它的地图；
+        // 再打开沼泽大地图，沼泽深处的演出同样关掉大地图、带希德进地图
         [Fact]
         public void SecondMapShowsNodesAndMoves()
         {
-            var (_, output) = Play(NewGame + "key RightShift\nwait 2\nclick 陆珊瑚大地图\nwait 60\nscreen\nclick SecondMapNode(Clone)\nwait 200\n", 10);
+            var (_, output) = Play(NewGame + "key RightShift\nwait 2\nclick 陆珊瑚大地图\nwait 60\nscreen\nclick SecondMapNode(Clone)\nwait 200\n"
+                + "click 沼泽大地图\nwait 60\nclick SecondMapNode(Clone)\nwait 200\n", 10);
             Assert.Contains("OpenUI:UISecondMap", output);
             Assert.Equal(2, Count(output, "SecondMapNode(Clone)"));
             Assert.Contains("SecondMapLine(Clone)", output);
@@ -29,6 +32,12 @@ namespace LORVETRO.Tests
             Assert.Contains("CloseUI:UISecondMap", after);
             Assert.Contains("创建地图：关卡1_3", after);
             Assert.Contains("希德(Clone)创建", after);
+            Assert.Equal(2, Count(output, "OpenUI:UISecondMap"));
+            string swamp = output.Substring(output.LastIndexOf("OpenUI:UISecondMap"));
+            int swampMovie = swamp.IndexOf("读取演出文件：Movies/事件/大地图前往关卡1_3.gmov");
+            Assert.True(swampMovie > 0);
+            Assert.Contains("CloseUI:UISecondMap", swamp.Substring(swampMovie));
+            Assert.Contains("创建地图：关卡1_3", swamp.Substring(swampMovie));
         }
 
         // F2：初始房间的床打开休息界面（存档、睡觉、关闭）；Esc 只关闭休息界面，再走近床选“存档”，Esc 只关闭存档界面（不打开暂停菜单）；
@@ -62,25 +71,33 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("OpenUI:UISave", output);
         }
 
+        // 瞄准：鼠标移到屏幕 (x,y)，按住右键 hold 帧再松开（准镜动画 0.5 秒时标出暴击，0.75 秒时取消），等 35 帧射击冷却
+        static string Aim(int x, int y, int hold = 36)
+        {
+            return "mouse " + x + " " + y + "\n" + Repeat("key Mouse1\nwait 1\n", hold) + "wait 35\n";
+        }
+
         // F1：射击比赛：与凡妮莎交互，选“先比试一下枪法吧”（好感度提升），她答应后开始比赛；按E开始，凡妮莎自动射击得分；
-        // 希德把鼠标移到空处右键不得分，移到蓝靶子2（世界坐标 (-1,1,14)，主摄像机在原点、视角 60°：屏幕 (893,607)）右键得 1 分；
-        // 时间到显示结果，确认后回到原地图
+        // 希德瞄准红靶子3、4（世界坐标 (1,1,14)、(3,1,14)，主摄像机在原点、视角 60°：屏幕 (1027,607)、(1161,607)），
+        // 按住右键到准镜标出暴击时松开，打中得 3 分（红靶子只算暴击）；时间到希德赢，结果说“你赢了！”，确认后回到原地图
         [Fact]
         public void ShootingContestPlaysToResultAndReturns()
         {
             string challenge = WalkToVanessa + "key E\nwait 200\nscreen\nkey S\nwait 2\nkey S\nwait 2\nkey S\nwait 2\nkey E\nwait 120\nkey E\nwait 200\n";
-            string shots = "mouse 960 200\nkey Mouse1\nwait 40\nmouse 893 607\nkey Mouse1\nwait 40\n";
-            var (_, output) = Play(NewGame + challenge + "key E\nwait 300\n" + shots + "wait 1320\nscreen\nkey Return\nwait 300\nscreen\n", 10);
+            string shots = Repeat(Aim(1027, 607) + Aim(1161, 607), 9);
+            var (_, output) = Play(NewGame + challenge + "key E\nwait 300\n" + shots + "wait 100\nscreen\nkey Return\nwait 300\nscreen\n", 10);
             Assert.Contains("num \"好感度提升\"", output);
             Assert.Contains("对话选项：90103", output);
             Assert.Contains("对话：900105", output);
-            Assert.Contains("describeLabel \"你", output);
             Assert.Contains("创建地图：射击场地", output);
             Assert.Contains("OpenUI:UIShootingGame", output);
-            Assert.Contains("roleName \"[b]凡妮莎[/b]\"", output);
             Assert.Contains("titleLabel \"[b]战斗结果[/b]\"", output);
-            Assert.Matches("roleName \"\\[b\\]凡妮莎\\[/b\\]\"\\s+score \"\\[b\\]: [1-9]", output);
-            Assert.Contains("roleName \"[b]希德[/b]\"\n      score \"[b]: 1[/b]\"", output);
+            Assert.Contains("describeLabel \"你赢了！", output);
+            var sid = Regex.Match(output, "roleName \"\\[b\\]希德\\[/b\\]\"\\s+score \"\\[b\\]: (\\d+)");
+            var vanessa = Regex.Match(output, "roleName \"\\[b\\]凡妮莎\\[/b\\]\"\\s+score \"\\[b\\]: (\\d+)");
+            Assert.True(sid.Success && vanessa.Success);
+            Assert.True(int.Parse(sid.Groups[1].Value) > int.Parse(vanessa.Groups[1].Value));
+            Assert.Equal(0, int.Parse(sid.Groups[1].Value) % 3);
             Assert.Contains("CloseUI:UIShootingGame", output);
             int back = output.LastIndexOf("创建地图：初始房间");
             Assert.True(back > output.IndexOf("创建地图：射击场地"));
@@ -115,17 +132,23 @@ namespace LORVETRO.Tests
             Assert.Matches("关卡1_3\\s+name \"\\[b\\]下水道\\[/b\\]\"\\s+hero\\(Clone\\)", floor);
         }
 
-        // C4：调试面板“进入打塔”：读塔数据，传送到门240（塔战斗房），按第1层配置出怪；第一波死光后出第二波
+        // C4：调试面板“进入打塔”：读塔数据，传送到门240（塔战斗房的铁门右边），按第1层配置出怪；第一波死光后出第二波；
+        // 两波都死光后向左走到铁门，E 键由门240 回到它通向的门1（初始房间）
         [Fact]
         public void TowerEntersBattleRoomAndSpawnsWaves()
         {
-            var (_, output) = Play(NewGame + "key RightShift\nwait 2\nclick 进入打塔\nwait 300\nclick 怪物全部死亡\nwait 120\n", 10);
+            var (_, output) = Play(NewGame + "key RightShift\nwait 2\nclick 进入打塔\nwait 300\nclick 怪物全部死亡\nwait 120\nclick 怪物全部死亡\nwait 120\n"
+                + Walk("A", 15) + "wait 10\nkey E\nwait 300\n", 10);
             int room = output.IndexOf("创建地图：塔战斗房");
             Assert.True(room > 0);
             int first = output.IndexOf("史莱姆(Clone)创建", room);
             int dead = output.IndexOf("史莱姆1死亡", room);
             Assert.True(first > 0 && dead > first);
-            Assert.Contains("史莱姆(Clone)创建", output.Substring(dead));
+            int second = output.IndexOf("史莱姆(Clone)创建", dead);
+            int door = output.IndexOf("读取演出文件：Movies/事件/场景传送.gmov", room);
+            Assert.True(second > 0 && door > output.IndexOf("史莱姆2死亡", second));
+            Assert.Contains("销毁地图：塔战斗房(Clone)\n创建地图：初始房间", output.Substring(door));
+            NoExceptionAfter(output, "创建地图：塔战斗房");
         }
 
         // C6：流浪商人（调试面板，第二天起有货）买第二种墙面；在酒馆二楼的家居装饰里选墙面列出两种，换成新买的，重建酒馆里的墙面组件
