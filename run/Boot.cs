@@ -29,7 +29,7 @@ public static class Boot
         main.AddComponent<UIGameDebug>();
     }
 
-    // 屏幕：活动对象的树，以及每个标签显示的文字
+    // 屏幕：活动对象的树，以及每个标签（NGUI 的 UILabel、uGUI 的 Text）显示的文字
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -44,8 +44,10 @@ public static class Boot
             return;
         sb.Append(' ', depth * 2).Append(t.name);
         UILabel label = t.GetComponent<UILabel>();
-        if (label != null && !string.IsNullOrEmpty(label.text))
-            sb.Append(" \"").Append(label.text).Append('"');
+        UnityEngine.UI.Text text = t.GetComponent<UnityEngine.UI.Text>();
+        string shown = label != null ? label.text : text != null ? text.text : null;
+        if (!string.IsNullOrEmpty(shown))
+            sb.Append(" \"").Append(shown).Append('"');
         sb.AppendLine();
         for (int i = 0; i < t.childCount; i++)
             Print(t.GetChild(i), depth + 1, sb);

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using static LORVETRO.Tests.GameRun;
@@ -12,12 +13,20 @@ namespace LORVETRO.Tests
             return Repeat("key Mouse0\nwait 10\n", count);
         }
 
+        // 屏幕里缓存夹（GoCache）下活动的伤害数字个数
+        static int Numbers(string screen)
+        {
+            int cache = screen.IndexOf("\nGoCache\n");
+            return Count(screen.Substring(cache, screen.IndexOf("\nMain\n", cache) - cache), "数字(Clone)");
+        }
+
         // E4、E6、E5：副本里两只史莱姆出怪，发现希德后靠近并用技能1打他，战斗 HUD 的血量标签随 CV_HERO_HP 更新；希德（朝右）的射击打中史莱姆并打死；
-        // 史莱姆都死后 Boss 奇恩倒计时出场，打开 Boss 血条；第一次打空血进入二阶段（幕布、提示、回满血），再打死得到成就
+        // 史莱姆都死后 Boss 奇恩倒计时出场，打开 Boss 血条；第一次打空血进入二阶段（幕布、提示、回满血），再打死得到成就；
+        // 每次命中的伤害数字片刻后隐藏（动画事件 DeactiveOnStop）、再被复用：战斗中活动的数字始终只有几个，战斗结束一秒后一个也没有
         [Fact]
         public void SlimesAndBossFightHero()
         {
-            var (_, output) = Play(NewGame + ToDungeon + "wait 170\n" + Shots(200) + "wait 10\nscreen\n", 10);
+            var (_, output) = Play(NewGame + ToDungeon + "wait 170\n" + Repeat(Shots(40) + "screen\n", 5) + "wait 10\nscreen\nwait 60\nscreen\n", 10);
             Assert.Contains("史莱姆1切换到AI状态-靠近", output);
             Assert.Matches("希德\\(Clone\\)被史莱姆\\d攻击", output);
             Assert.Matches("史莱姆\\d(正面|背面)被希德\\(Clone\\)攻击", output);
@@ -30,8 +39,12 @@ namespace LORVETRO.Tests
             Assert.Matches("奇恩\\d死亡，死于希德", output);
             Assert.Contains("CloseUI:UIBoss", output);
             Assert.Contains("获得成就：击败奇恩", output);
-            Assert.Contains("名称 \"[b]希德[/b]\"", output);
-            Match hp = Regex.Match(output, "hpLabel \"\\[b\\](\\d+)\\[/b\\]\"");
+            string[] screens = output.Split("\nAudio\n");
+            Assert.Equal(8, screens.Length);
+            Assert.All(screens.Skip(1), screen => Assert.InRange(Numbers(screen), 0, 6));
+            Assert.Equal(0, Numbers(screens[7]));
+            Assert.Contains("名称 \"[b]希德[/b]\"", screens[6]);
+            Match hp = Regex.Match(screens[6], "hpLabel \"\\[b\\](\\d+)\\[/b\\]\"");
             Assert.True(hp.Success && int.Parse(hp.Groups[1].Value) < 100);
             Assert.DoesNotContain("[Exception]", output);
         }

@@ -4,8 +4,8 @@ using static LORVETRO.Tests.GameRun;
 namespace LORVETRO.Tests
 {
     // 剧情：全局流程让凡妮莎在初始房间出场；与她交互播放委托演出（图片、屏幕文字、对白和选项），
-    // 对白结束的后续演出打开教程；靠近她时有自语
-    public class StoryTests
+    // 对白结束的后续演出打开教程；靠近她时有自语；跟随的托莉在初始房间说随机自语
+    public class StoryTests : GameTest
     {
         const string Talk = "key E\nwait 200\n";
 
@@ -54,6 +54,30 @@ namespace LORVETRO.Tests
             Assert.Contains("任务命中：凡妮莎的委托/寻找黑市商人", output);
             Assert.Contains("自语命中：伤药备好了，心里踏实多了。", output);
             Assert.DoesNotContain("[Exception]", output);
+        }
+
+        // B5：读手动存档，托莉（红莲）在初始房间跟随希德；随机自语表 900 号的条件是地图名（初始房间），
+        // 每隔自语间隔（30 秒）有一半机会说出：她头上的气泡显示这句话（气泡约 2.5 秒，每 140 帧看一次屏幕）
+        [Fact]
+        public void ToriFollowingSaysRandomMurmur()
+        {
+            string dir = SaveDir(change: save =>
+            {
+                save.OpenCharacter(2);
+                save.OpenCharacter((int)EPlayerId.红莲);
+                save.currentShiLingId = EPlayerId.红莲;
+                save.originMapData.roleList.Add(new TempRoleData { characterId = (int)EPlayerId.红莲, pos = new SVector3(1, 0, 0) });
+            });
+            var (_, output) = Play(Load + "wait 1500\n" + Repeat("wait 140\nscreen\n", 30), 10, dir);
+            Assert.Contains("红莲(Clone)切换到AI状态-跟随", output);
+            int line = output.IndexOf("text \"这个房间好安静啊。\"");
+            Assert.True(line > 0);
+            // 这一行在托莉（地图下的 红莲(Clone)）头上的气泡里
+            string before = output.Substring(0, line);
+            string tori = before.Substring(before.LastIndexOf("\n  红莲(Clone)\n") + 1);
+            Assert.DoesNotMatch("\n  \\S", tori);
+            Assert.Contains("    Model\n      Head\n        HeadGrid(Clone)\n        BubbleDialog(Clone)(Clone)\n", tori);
+            NoExceptionAfter(output, "读档");
         }
 
         // B4、B6、B3：选“听听看”接到下一句对白，对白结束关闭对话并由后续演出打开移动交互教程；支线任务完成（奖励金币），

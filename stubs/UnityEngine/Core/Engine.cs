@@ -208,6 +208,7 @@ namespace UnityEngine
         // Awake (once) and OnEnable of a component on an object that became active.
         internal static void Activate(Component c)
         {
+            (c as Animator)?.ActiveChanged(true);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || mb.m_Destroyed)
             {
@@ -228,6 +229,7 @@ namespace UnityEngine
 
         static void Deactivate(Component c)
         {
+            (c as Animator)?.ActiveChanged(false);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null)
             {

@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Animator: it keeps its parameters by name and plays nothing but the animation events
-// that a prefab description gives for a value of an int parameter (the clip's length and its events).
+// that a prefab description gives for a value of an int parameter (the clip's length and its events), or for its
+// default state (a clip with no parameter, played each time its object becomes active). As in Unity, an animator
+// whose object becomes inactive forgets its parameters and its clip.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -42,14 +44,36 @@ namespace UnityEngine
                 AnimatorClipEvents clip = clips.Find(c => c.parameter == name && c.value == value);
                 if (clip != null || (m_Clip != null && m_Clip.parameter == name))
                 {
-                    m_Clip = clip;
-                    m_ClipTime = -1f;
-                    if (clip != null && !s_Playing.Contains(this))
-                    {
-                        s_Playing.Add(this);
-                    }
+                    Play(clip);
                 }
             }
+        }
+
+        void Play(AnimatorClipEvents clip)
+        {
+            m_Clip = clip;
+            m_ClipTime = -1f;
+            if (clip != null && !s_Playing.Contains(this))
+            {
+                s_Playing.Add(this);
+            }
+        }
+
+        // The object became active (the default state plays) or inactive (parameters and clip are dropped).
+        internal void ActiveChanged(bool active)
+        {
+            if (active)
+            {
+                AnimatorClipEvents clip = clips?.Find(c => string.IsNullOrEmpty(c.parameter));
+                if (clip != null)
+                {
+                    Play(clip);
+                }
+                return;
+            }
+            m_Ints.Clear();
+            m_Bools.Clear();
+            m_Clip = null;
         }
 
         // Each frame: the playing clips advance by deltaTime * speed and send the events they pass.
