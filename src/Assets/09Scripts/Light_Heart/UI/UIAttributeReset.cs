@@ -189,6 +189,7 @@ namespace LORVETRO
                 this.sceneProxy.StyleAttribute.jieTou = styleValue.jieTou;
                 this.sceneProxy.StyleAttribute.reXue = styleValue.reXue;
                 this.sceneProxy.StyleAttribute.liXing = styleValue.liXing;
+                this.sceneProxy.StyleAttribute.leftPoint = styleValue.leftPoint;
                 GameFacade.GetBagMgr().DecreaseItemInBag(999, coinNeed, EItemType.金币);
                 base.Close(null);
             },
