@@ -11,7 +11,7 @@ namespace LORVETRO
         public override void OnStart()
         {
             base.OnStart();
-            var continueY = (hongLian.info.skill.GetStrengthen((int)currentState).equipTime == 2 ? true : false);
+            var continueY = (hongLian.info.skill.GetStrengthen((int)currentState)?.equipTime == 2 ? true : false);
             var ai = (HongLianAIPolicy)hongLian.aiPolicy;
             ai.realeaseY = true;
             ai.continueY = continueY;
