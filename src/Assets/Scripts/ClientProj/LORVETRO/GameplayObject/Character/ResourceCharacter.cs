@@ -609,7 +609,7 @@ namespace LORVETRO
                                 }
                             }
                         }
-                        List<ItemData> kvItemList = GameFacade.GetBagMgr().GetItemDrop(resourcePoint.resourcePointData.dropConfigs);
+                        List<ItemData> kvItemList = sceneProxy.saveData.GetResourceStatus(MapMgr.nowMapId, this.CharacterId) != EResourceStatus.已交互 ? GameFacade.GetBagMgr().GetItemDrop(resourcePoint.resourcePointData.dropConfigs) : null;
                         if (kvItemList != null)
                         {
                             dropItems.AddRange(kvItemList);
