@@ -23,7 +23,7 @@ namespace LORVETRO
         /// <param name="character"></param>
         void Enqueue(RoleCharacter character)
         {
-            if (character != null)
+            if (character != null && !roleCharacterList.Contains(character))
             {
                 roleCharacterList.Add(character);
             }
@@ -97,10 +97,6 @@ namespace LORVETRO
         }
         void OnTriggerExit2D(Collider2D collision)
         {
-            if (!isUsable || FTConfig.stopTimeFlag) //角色和资源点分离，只是暂停到刷新布刺的时间逻辑,供布刺和范围索敌使用
-            {
-                return;
-            }
             if (collision.CompareTag("Player") || collision.CompareTag("Enemy"))
             {
                 RoleCharacter character = collision.GetComponentInParent<RoleCharacter>();
