@@ -687,7 +687,7 @@ namespace LORVETRO
 				}
 			}
 
-			return failCount >= 2;
+			return failCount == weaponIds.Length;
 		}
 		#endregion
 
