@@ -332,7 +332,7 @@ namespace LORVETRO
                 float attackValue = (attackData.attackBuff + explodeAtkBuffRate) * (attackData.dropHarmRate + dropAtkBuffRate);
                 Debug.Log("娃娃砸击攻击加成" + attackValue.ToString() + "=（爆炸加成" + attackData.attackBuff.ToString() + "+强化加成" + explodeAtkBuffRate.ToString() + ")*(砸击伤害基础比例" + attackData.dropHarmRate.ToString() + "+砸击伤害强化比例" + dropAtkBuffRate.ToString() + ")");
                 List<Character> hitTargetList = HandleHarm(chaList);
-                AttackParam attackParam = new AttackParam(attackData.attackBuff, 0);
+                AttackParam attackParam = new AttackParam(attackValue, 0);
                 hero.AttackHarm(hitTargetList, attackParam);
                 //恢复站立
                 if (hitTargetList.Count > 0)
