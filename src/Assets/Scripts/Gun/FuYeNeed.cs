@@ -29,22 +29,22 @@ namespace LORVETRO
                 float currentX;
                 if (x < 90)
                 {
-                    currentX = angle % 90;
+                    currentX = x % 90;
                     r = Mathf.Lerp(20, 90, currentX / 90f);
                 }
                 else if (x < 180)
                 {
-                    currentX = angle % 90;
+                    currentX = x % 90;
                     r = Mathf.Lerp(90, 20, currentX / 90f);
                 }
                 else if (x < 270)
                 {
-                    currentX = angle % 90;
+                    currentX = x % 90;
                     r = Mathf.Lerp(20, 90, currentX / 90f);
                 }
                 else if (x < 360)
                 {
-                    currentX = angle % 90;
+                    currentX = x % 90;
                     r = Mathf.Lerp(90, 20, currentX / 90f);
                 }
 
