@@ -506,6 +506,7 @@ namespace LORVETRO
             {
                 Debug.LogError("节点未解锁");
             }
+            clickFlag = false;
         }
         private void GUIhover()
         {
