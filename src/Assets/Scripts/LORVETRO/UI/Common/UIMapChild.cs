@@ -89,7 +89,10 @@ namespace LORVETRO
                     {
                         pointerTrans.gameObject.SetActive(true);
                         //如果指示器隐藏则从地图中心移动
-                        pointerTrans.position = currentInteractiveMapInfo.transform.TransformPoint(currentInteractiveMapInfo.GetCenterOffset());
+                        if (currentInteractiveMapInfo != null)
+                        {
+                            pointerTrans.position = currentInteractiveMapInfo.transform.TransformPoint(currentInteractiveMapInfo.GetCenterOffset());
+                        }
                     }
                     Vector3 newP = pointerTrans.position + new Vector3(xx, yy, 0).normalized * movePointerScale;
 
