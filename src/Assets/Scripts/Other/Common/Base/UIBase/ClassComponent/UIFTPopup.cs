@@ -135,7 +135,7 @@ namespace LORVETRO
 			{
 				this.SetInfoFocus(false);
 			}
-			if (this.uiParent != null && this.parentNowInteractive != null)
+			if (this.uiParent != null && this.parentInteractiveArr != null)
 			{
 				this.uiParent.nowUIInteractive = null;
 				this.uiParent.InteractiveUIInit(this.parentInteractiveArr, false);
