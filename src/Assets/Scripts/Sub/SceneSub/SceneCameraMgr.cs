@@ -803,6 +803,7 @@ namespace LORVETRO
         {
             MoveVect3 = mov;
             costTime = _costTime;
+            moveFlag = true;
             now = 0;
             moveType = ECameraMoveType.Move;
         }
@@ -815,6 +816,7 @@ namespace LORVETRO
         {
             MoveVect3 = mov / _costTime;
             costTime = _costTime;
+            moveFlag = true;
             now = 0;
             moveType = ECameraMoveType.Move;
         }
