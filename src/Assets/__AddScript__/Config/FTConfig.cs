@@ -119,6 +119,8 @@ namespace LORVETRO
             OrnamentStrengthen orS = ornamentStrengthens[itemId];
             if (level == 3)
             {
+                int oldSetType = orS.entrySetType;
+                uint oldSetId = orS.entrySetId;
                 orS.entrySetId = entryId;
                 var num = GetOrnamentEntryNum(entryId);
                 bool open = num >= 3;
@@ -139,6 +141,8 @@ namespace LORVETRO
                         entryCritOpen = open;
                         break;
                 }
+                if (oldSetId != 0 && oldSetType != orS.entrySetType)
+                    SetEntrySetOpen(oldSetType, GetOrnamentEntryNum(oldSetId) >= 3);
             }
 
             orS.UpdateStrengthen(level, entryId);
@@ -208,6 +212,25 @@ namespace LORVETRO
         private bool entryHpOpen;
         private bool entryCritOpen;
         private bool entryMoveOpen;
+
+        private void SetEntrySetOpen(int setType, bool open)
+        {
+            switch (setType)
+            {
+                case 1:
+                    entryHpOpen = open;
+                    break;
+                case 2:
+                    entryAttackOpen = open;
+                    break;
+                case 3:
+                    entryMoveOpen = open;
+                    break;
+                case 4:
+                    entryCritOpen = open;
+                    break;
+            }
+        }
 
         /// <summary>
         /// 有开启词条集
