@@ -113,6 +113,10 @@ namespace LORVETRO
 				{
 					hitDic = newHitDic;
 				}
+				else
+				{
+					hitDic.Clear();
+				}
 
 				foreach (var player in roles)
 				{
@@ -121,7 +125,7 @@ namespace LORVETRO
 					{
 						hitDic.Add(id, now);
 						AttackParam attackParam = new AttackParam(attackData.attackBuff, attackData.beAttackedMove);
-						kian.AttackHarm(roles, attackParam);
+						kian.AttackHarm(new List<RoleCharacter> { player }, attackParam);
 					}
 				}
 			}
