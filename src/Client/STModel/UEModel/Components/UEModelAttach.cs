@@ -100,6 +100,9 @@ namespace Stars
 					if (flag5)
 					{
 						STModelAttach.msAttachHelper = new GameObject("AttachHelper");
+					}
+					if (null == STModelAttach.msAttachHelperChild)
+					{
 						STModelAttach.msAttachHelperChild = new GameObject("AttachHelperChild");
 						STModelAttach.msAttachHelperChild.transform.parent = STModelAttach.msAttachHelper.transform;
 					}
