@@ -45,6 +45,7 @@ namespace Stars
 			this.mIsSplitAnim = data.mIsSplitAnim;
 			this.mAnimLength = data.mAnimLength;
 			this.AnimList.Clear();
+			this.AnimList.AddRange(data.AnimList);
 			return true;
 		}
 
