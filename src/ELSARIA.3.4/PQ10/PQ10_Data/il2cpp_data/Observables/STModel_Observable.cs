@@ -687,6 +687,8 @@ namespace Stars
 				}
 				Entity.GameObject = Skeleton.CompObject;
 				Entity.SetGameObjectState();
+				LoadingState = MODEL_LOAD_STATE.LOADING_SUCCED;
+				SendLoadCallBack();
 			}
 		}
 
@@ -872,7 +874,7 @@ namespace Stars
 		private void SendLoadCallBack()
 		{
 			Entity.SetGameObjectState();
-			bool succeeded = LoadingState != MODEL_LOAD_STATE.LOADING_MODEL_DATA_ERROR;
+			bool succeeded = LoadingState != MODEL_LOAD_STATE.LOADING_MODEL_DATA_ERROR && LoadingState != MODEL_LOAD_STATE.LOADING_SKELETON_ERROR && LoadingState != MODEL_LOAD_STATE.LOADING_SKIN_ATTACH_ANIM_ERROR;
 			Entity.SendModelLoaded(STMODEL_TYPE.ENTITY, Entity.FileName, Entity.OnLoadResource, string.Empty, succeeded);
 		}
 
