@@ -73,7 +73,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIDeal");
         }
 
-        // D5：炼金把两个伤药和 20 金币炼成好伤药，动画结束时放进背包；只剩一个伤药，再炼时开始按钮不响应（不开始炼金动画）
+        // D5：炼金把两个伤药和 20 金币炼成好伤药，动画结束时放进背包并显示结果；只剩一个伤药，再炼时开始按钮不响应（不开始炼金动画）
         [Fact]
         public void AlchemyMakesPotionOnlyWithMaterials()
         {
@@ -84,6 +84,7 @@ namespace LORVETRO.Tests
             Assert.Contains("hasNumValue \"1\"", alchemy);
             Assert.Contains("number \"2 / 1\"", alchemy);
             Assert.Contains("number \"20 / 80\"", alchemy);
+            Assert.Contains("resultLabel \"好伤药 x 1\"", alchemy);
             Assert.Contains("startButton", alchemy);
             NoExceptionAfter(output, "OpenUI:UIAlchemy");
         }

@@ -113,7 +113,7 @@ namespace LORVETRO
                 makingResult = itemStr + "\r\n" + makingResult;
             }
             resultLabel.text = makingResult;
-            resultLabel.gameObject.SetActive(false);
+            resultLabel.gameObject.SetActive(true);
         }
 
         public override void Trigger(GameObject obj)
