@@ -386,7 +386,9 @@ namespace LORVETRO
             m_PointList = new List<Vector3>();
             m_OriLength = Vector3.Distance(start, end);
             m_AxisZ = (end - start).normalized;
-            m_AxisY = new Vector3(1f, 1f, -(m_AxisZ.x + m_AxisZ.y) / m_AxisZ.z).normalized;
+            m_AxisY = Mathf.Approximately(m_AxisZ.z, 0f)
+                ? Vector3.Cross(m_AxisZ, Vector3.forward).normalized
+                : new Vector3(1f, 1f, -(m_AxisZ.x + m_AxisZ.y) / m_AxisZ.z).normalized;
             m_AxisX = Vector3.Cross(m_AxisZ, m_AxisY).normalized;
 
             m_PointList.Add(start);

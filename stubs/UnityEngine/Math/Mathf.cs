@@ -77,5 +77,10 @@ namespace UnityEngine
         {
             return a + (b - a) * Clamp01(t);
         }
+
+        public static bool Approximately(float a, float b)
+        {
+            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+        }
     }
 }
