@@ -472,14 +472,25 @@ namespace LORVETRO
                 actor.transform.position = dest;
             } else if (moveMode == EMoveMode.同步)
             {
+                List<Vector3> moveLine = new List<Vector3>();
+                moveLine.Add(actor.transform.position);
+                moveLine.Add(dest);
                 if (moveType == EMoveType.跑步)
                 {
                     List<Vector3> findLine = GameFacade.GetMapMgr().GetMoveLine(actor as RoleCharacter, dest, true);
+                    if (findLine == null || findLine.Count == 0)
+                    {
+                        findLine = moveLine;
+                    }
                     (actor as RoleCharacter).StartRunning(findLine);
                 }
                 else if (moveType == EMoveType.走路)
                 {
                     List<Vector3> findLine = GameFacade.GetMapMgr().GetMoveLine(actor as RoleCharacter, dest, true);
+                    if (findLine == null || findLine.Count == 0)
+                    {
+                        findLine = moveLine;
+                    }
                     (actor as RoleCharacter).StartWalking(findLine);
                 }
                 else
