@@ -63,6 +63,7 @@ namespace LORVETRO {
                         chainLine.sortingOrder = hero.roleSortingOrder;
                         chainAttack = chainLine.gameObject.FindChildNodeComponent<ChainAttack>("collider");
                         ChangeChainShader(false);
+                        chainAttacking = false;
                     }
                     Player player = shiLing;
                     //世灵有星链时，以英雄的位置来计算
@@ -107,6 +108,11 @@ namespace LORVETRO {
 
         void HandleChain(Hero hero, ShiLing shiLing) {
             if (MapMgr.currentMapType == EMapType.副本) {
+                if (chainLine == null) {
+                    openChain = false;
+                    RefreshOrnament();
+                    return;
+                }
                 //中间由两个点相距够远，才会有曲线弧度的表现，所以对世灵的位置进行偏移
                 _linePosList = new List<Vector3>();
                 AddPos(hero.transform.position + new Vector3(0, 0.4f, 0), shiLing.transform.position + new Vector3(0, 0.4f, 0), 1);
