@@ -123,6 +123,8 @@ namespace LORVETRO
             FTHelper.FindChildNode(at.tipGo, "label1").gameObject.SetActive(flag1);
             leaveObj.transform.localPosition = new Vector3(offsetX, 0, 0);
             allowLeaving = true;
+            leaveClicked = false;
+            bCount = 0;
             Hero hero = Stars.SingletonMonoBehaviour<PlayerService>.Instance.Hero;
             if (hero)
             {
