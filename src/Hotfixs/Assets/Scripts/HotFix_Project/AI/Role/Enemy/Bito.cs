@@ -55,7 +55,7 @@ namespace LORVETRO
 			}
 			else if (this.lockPlayer)
 			{
-				BuffInfo buff = this.info.GetBuff(EBuff.比陶锁敌);
+				BuffInfo buff = this.lockPlayer.info.GetBuff(EBuff.比陶锁敌);
 				if (buff != null)
 				{
 					this.lockPlayer.info.DeleteBuff(buff, this.lockPlayer);
