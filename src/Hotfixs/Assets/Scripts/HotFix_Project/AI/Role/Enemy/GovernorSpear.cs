@@ -64,7 +64,10 @@ namespace LORVETRO
 				return;
 			}
 			base.Die(attackerId);
-			SaveService.UpdateAchievement(EAchievement.击败总督);
+			if (this.isDead)
+			{
+				SaveService.UpdateAchievement(EAchievement.击败总督);
+			}
 		}
 
 		private bool changeMapMotion;
