@@ -223,7 +223,12 @@ namespace LORVETRO
                     buffDic.Add(buffTable.id, new Dictionary<string, BuffInfo>());
                 }
 
-                buffInfo.goName = buffTable.id + "-" + System.DateTime.Now.ToFileTime();
+                long stamp = System.DateTime.Now.ToFileTime();
+                while (buffDic[buffTable.id].ContainsKey(buffTable.id + "-" + stamp))
+                {
+                    stamp++;
+                }
+                buffInfo.goName = buffTable.id + "-" + stamp;
                 buffDic[buffTable.id].Add(buffInfo.goName, buffInfo);
 
                 roleCharacter.BuffColorBegin((EBuff)targetId);
