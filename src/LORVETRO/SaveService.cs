@@ -26,8 +26,8 @@ namespace LORVETRO
 			int hWndInsertAfter,
 			int X, int Y, int cx, int cy,
 			uint uFlags);
-		private const int WS_BORDER = 0x00000001;
-		private const int WS_POPUP = 0x00800000;
+		private const int WS_BORDER = 0x00800000;
+		private const int WS_POPUP = unchecked((int)0x80000000);
 		private const int GWL_STYLE = -16;
 		private const uint SWP_SHOWWINDOW = 0x0040;
 
