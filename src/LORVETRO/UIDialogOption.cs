@@ -685,6 +685,10 @@ namespace LORVETRO
 
 		public void LastOption()
 		{
+			if (disableOptionIndexList.Count >= optionList.Count)
+			{
+				return;
+			}
 			currentOptionIndex--;
 			if (currentOptionIndex < 0)
 			{
@@ -702,6 +706,10 @@ namespace LORVETRO
 
 		public void NextOption()
 		{
+			if (disableOptionIndexList.Count >= optionList.Count)
+			{
+				return;
+			}
 			currentOptionIndex++;
 			if (currentOptionIndex >= optionList.Count)
 			{
