@@ -21,7 +21,7 @@ namespace LORVETRO
         {
 
             Vector3 pos = Pos;
-            float moveDist = 0.001f * Time.deltaTime * CAM_MOVE_SPEED;
+            float moveDist = Time.deltaTime * CAM_MOVE_SPEED;
             uint cmd = (uint)msg.param1;
 
             if ((cmd & PUSH_FORWARD) != 0)
@@ -72,7 +72,7 @@ namespace LORVETRO
             STCamera camera = SingletonNewFirst<CamCtrlSystem>.Get().GetCamera();
             if(camera != null)
              {
-                mPitch = camera.Camera.transform.eulerAngles.x;
+                mPitch = Mathf.DeltaAngle(0.0f, camera.Camera.transform.eulerAngles.x);
                 mYaw = camera.Camera.transform.eulerAngles.y;
                 Quaternion rot = Quaternion.Euler(mPitch, mYaw, 0);
                 SetDir(rot * Vector3.forward);
