@@ -157,8 +157,8 @@ namespace LORVETRO
         {
 
             Camera camera = Camera.main;
-            pos = camera.transform.position.ToString().Replace("(", "").Replace(")", "");
-            rot = camera.transform.rotation.eulerAngles.ToString().Replace("(", "").Replace(")", "");
+            pos = (Quaternion.Inverse(this.transform.rotation) * (camera.transform.position - this.transform.position)).ToString().Replace("(", "").Replace(")", "");
+            rot = (Quaternion.Inverse(this.transform.rotation) * camera.transform.rotation).eulerAngles.ToString().Replace("(", "").Replace(")", "");
             Debug.Log("pos = " + pos);
             Debug.Log("rotation = " + rot);
 
