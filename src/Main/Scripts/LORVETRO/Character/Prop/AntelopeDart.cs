@@ -20,6 +20,7 @@ namespace LORVETRO
         int beAttackCount;
         Vector3 reAttackDirection;
         bool reAttackFlag;
+        bool returnFlag;
         float hitRadius = 2f;
         #endregion
 
@@ -53,14 +54,17 @@ namespace LORVETRO
                     if (!reAttackFlag)
                     {
                         reAttackFlag = true;
-                        var reAttackPos = reAttackDirection * 20;
+                        var reAttackPos = transform.position + reAttackDirection * 20;
                         StartCoroutine(ToTarget(reAttackPos, true));
                     }
                 }
                 else
                 {
-                    if (liveTimeCount > liveTime)
+                    if (liveTimeCount > liveTime && !returnFlag)
+                    {
+                        returnFlag = true;
                         StartCoroutine(ToTarget(shooter.transform.position, true));
+                    }
 
                     // 伤害飞镖
                     var toCheck = false;
@@ -92,6 +96,7 @@ namespace LORVETRO
             harmInterval = 0;
             beAttackCount = 0;
             reAttackFlag = false;
+            returnFlag = false;
             arrowGo.SetActive(false);
         }
 
