@@ -67,7 +67,7 @@ namespace LORVETRO
                     {
                         if (hit.collider != null && hit.collider.CompareTag("Map"))
                         {
-                            float dis = Vector3.Distance(startPos, hit.transform.position);
+                            float dis = hit.distance;
                             if (dis < minMapDis)
                             {
                                 minMapDis = dis;
