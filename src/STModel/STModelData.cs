@@ -142,6 +142,10 @@ namespace Stars
             {
                 mSkeleton.LoadModelPart(OnSkeletonLoaded);
             }
+            else
+            {
+                SendCallBack();
+            }
         }
 
         private void OnPreCacheSkeletonLoaded()
