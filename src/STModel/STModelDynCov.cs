@@ -75,15 +75,14 @@ namespace Stars
         {
             UnLoadConvex();
 
-            if (!string.IsNullOrEmpty(DynCovName))
-            {
-                STLog.LogError(DynCovName + "重复加载！", LoggerFile.LF_DEFAULT);
-                return true;
-            }
             mResOK = true;
             if (Model.Entity != null)
             {
                 Model.Entity.SendModelLoaded(ModelType, Name, OnResLoaded, string.Empty, true);
+            }
+            if (!string.IsNullOrEmpty(DynCovName))
+            {
+                return true;
             }
             STLog.LogError("DynCovName 为空！", LoggerFile.LF_DEFAULT);
             return false;
