@@ -146,6 +146,7 @@ namespace Stars
                 {
                     // 添加Animation
                     Animation anim = mCompObj.AddComponent<Animation>();
+                    innerAnimation = anim;
                     anim.playAutomatically = false;
                     anim.cullingType = AnimationCullingType.AlwaysAnimate;
                 }
