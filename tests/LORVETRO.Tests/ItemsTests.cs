@@ -145,7 +145,7 @@ namespace LORVETRO.Tests
         [Fact]
         public void ToriSkillStrengthenAndReset()
         {
-            string input = ToriJoins + "key F\nwait 200\n" + Repeat("key Mouse0\nwait 10\n", 4) + "wait 100\n"
+            string input = ToriJoins + "key F\nwait 200\n" + Repeat("key Mouse0\nwait 10\n", 5) + "wait 100\n"
                 + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick 刻之技艺\nwait 10\nclick 洪刃\nwait 5\nclick strengthenBtn\nwait 10\nscreen\n"
                 + "click resetBtn\nwait 5\nclick btnConfirm\nwait 10\nscreen\n";
             var (_, output) = Play(input, 10);

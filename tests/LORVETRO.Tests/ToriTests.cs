@@ -31,7 +31,7 @@ namespace LORVETRO.Tests
         [Fact]
         public void StoryBringsToriThenMister()
         {
-            var (_, output) = Play(ToriJoins + "wait 60\nscreen\nkey F\nwait 200\n" + Repeat("key Mouse0\nwait 10\n", 4) + "wait 300\nscreen\n", 10);
+            var (_, output) = Play(ToriJoins + "wait 60\nscreen\nkey F\nwait 200\n" + Repeat("key Mouse0\nwait 10\n", 5) + "wait 150\nscreen\n", 10);
             int join = output.IndexOf("任务命中：模糊世界中的人们/前往下水道");
             Assert.True(join > 0);
             Assert.Matches("读取演出文件：Movies/故事/托莉加入.gmov\n(.*\n)*红莲\\(Clone\\)创建\n红莲\\(Clone\\)切换到AI状态-跟随", output.Substring(join));
@@ -43,6 +43,8 @@ namespace LORVETRO.Tests
             Assert.True(start > qte && end > start);
             Assert.Matches("史莱姆\\d切换到AI状态-静止", output.Substring(qte, start - qte));
             Assert.Contains("红莲(Clone)切换到AI状态-跟随", output.Substring(end));
+            // 钉枪一发打中近处的资源和远处的史莱姆：史莱姆的伤害按它自己的距离算，不沿用资源的近距离加成
+            Assert.Contains("史莱姆1失血6，剩余血量34", output.Substring(end));
             int mister = output.IndexOf("任务命中：模糊世界中的人们/击退史莱姆");
             Assert.True(mister > end);
             string after = output.Substring(mister);

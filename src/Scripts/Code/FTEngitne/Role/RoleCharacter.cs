@@ -349,7 +349,12 @@ namespace LORVETRO
         {
             if (behaviour == EAIState.无)
             {
+                if (aiBehaviour != null)
+                {
+                    aiBehaviour.OnEnd();
+                }
                 aiBehaviour = null;
+                aiState = EAIState.无;
                 return;
             }
             if (aiState == behaviour)
@@ -1067,7 +1072,7 @@ namespace LORVETRO
                             }
                         }
 
-                        if (beAttackParam == null)
+                        if (param.buffDistance != 0 || param.attackEnemyDebuff != 0)
                         {
                             beAttackParam = CalculateHarm(param);
                         }
@@ -1211,7 +1216,7 @@ namespace LORVETRO
             Vector3 pos = center + direction * length * 0.5f;
             var attackBoxSize = new Vector2(length, wight);
             // 求取碰撞到的点集通过count判定敌方数量
-            RaycastHit2D[] targetHitArray = Physics2D.BoxCastAll(pos, attackBoxSize, angle, Vector2.zero, FTConfig.hitLayerRoleMap);
+            RaycastHit2D[] targetHitArray = Physics2D.BoxCastAll(pos, attackBoxSize, angle, Vector2.zero, Mathf.Infinity, FTConfig.hitLayerRoleMap);
             List<RaycastHit2D> hitList = new List<RaycastHit2D>();
             // 碰撞到的敌对角色
             List<Character> targetList = new List<Character>();
