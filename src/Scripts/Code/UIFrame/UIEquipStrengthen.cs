@@ -163,7 +163,7 @@ namespace LORVETRO
 				spriteName = "花纹已锁定";
 				locked = true;
 			}
-			else if (Stars.SingletonMonoBehaviour<PlayerService>.Instance.Hero.info.attr.Level < item.openLevel)
+			else if (Stars.SingletonMonoBehaviour<PlayerService>.Instance.Hero != null && Stars.SingletonMonoBehaviour<PlayerService>.Instance.Hero.info.attr.Level < item.openLevel)
 			{
 				tooLow = true;
 			}
