@@ -16,6 +16,7 @@ namespace LORVETRO
         private   Vector2  cameraOffset;
         private   bool     hideUI;
         private   Vector3  lastMousePos;
+        private   bool     stateActive;
 
         public SidStateAim( RoleCharacter character, ERoleState roleState )
         : base( character, roleState )
@@ -30,6 +31,7 @@ namespace LORVETRO
             targetFocus = false;
             finishShooting = false;
             hideUI = false;
+            stateActive = true;
             cameraOffset = Vector3.zero;
             FTConfig.cameraLock = true;
         }
@@ -37,6 +39,7 @@ namespace LORVETRO
         public override void OnStop( )
         {
             base.OnStop();
+            stateActive = false;
             HideTarget();
             FTConfig.cameraLock = false;
             if (hideUI)
@@ -58,7 +61,7 @@ namespace LORVETRO
         private IEnumerator IEHideUI()
         {
             yield return new WaitForSeconds(0.1f);
-            if (!finishShooting)
+            if (!finishShooting && stateActive)
             {
                 hideUI = true;
                 if (!FTConfig.MobileMode)
