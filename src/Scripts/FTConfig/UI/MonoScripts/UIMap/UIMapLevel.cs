@@ -75,6 +75,8 @@ namespace LORVETRO
                 UnityEngine.Object.Destroy(item);
             }
             mapDic.Clear();
+            mapItemIdDic.Clear();
+            mapItemPopup.items.Clear();
             string firstName = "";
             foreach (var miniId in miniMapSet)
             {
