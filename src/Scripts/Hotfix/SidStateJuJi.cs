@@ -292,6 +292,7 @@ namespace LORVETRO
                 else
                 {
                     targetEnemy = null;
+                    targetFocus = false;
                     targetIcon.transform.position = GetTargetPos(true);
                 }
             }
