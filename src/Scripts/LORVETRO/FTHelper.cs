@@ -541,7 +541,7 @@ namespace LORVETRO
           maxHeight = availableResolutions[i].height;
         }
 
-        if (availableResolutions[i].width == maxWidth && maxHeight > availableResolutions[i].height)
+        if (availableResolutions[i].width == maxWidth && maxHeight < availableResolutions[i].height)
         {
           maxWidth = availableResolutions[i].width;
           maxHeight = availableResolutions[i].height;
