@@ -528,11 +528,6 @@ namespace LORVETRO {
                     sceneProxy.OpenData.CloseCharacter(pair.characterId);
                 }
             }
-            if (missionReset.closeCharacter) {
-                foreach (var pair in missionReset.characterListOpen) {
-                    sceneProxy.OpenData.CloseCharacter(pair.characterId);
-                }
-            }
             if (missionReset.setNpcPos) {
                 foreach (var pair in missionReset.npcPosOperationList) {
                     trackMgr.HandleNpcPos(pair);
