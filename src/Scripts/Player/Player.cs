@@ -1101,13 +1101,12 @@ namespace LORVETRO
                 {
                     del = -1;
                 }
-                float angle = Mathf.Acos(del) * Mathf.Rad2Deg;
 #if UNITY_EDITOR
                 Debug.DrawRay(this.transform.position, direction1.normalized, Color.red, 0.5f);
 #endif
                 if (del > 0)
                 {
-                    if (angle < 90)
+                    if (Vector3.Dot(this.transform.right, direction1) >= 0)
                     {
                         direction[0]++;
                     }
@@ -1118,7 +1117,7 @@ namespace LORVETRO
                 }
                 else
                 {
-                    if (angle < 90)
+                    if (Vector3.Dot(this.transform.right, direction1) < 0)
                     {
                         direction[2]++;
                     }
