@@ -49,7 +49,7 @@ namespace LORVETRO
                     break;
                 case EDirection.下左:
                 case EDirection.下右:
-                    motion = EMotion.斜上技能2;
+                    motion = EMotion.斜下技能2;
                     break;
             }
             if (motion != EMotion.None)
