@@ -37,7 +37,7 @@ namespace LORVETRO.Tests
         }
 
         // B5、B2、B1、B4：靠近凡妮莎时她说一句自语（气泡），出现交互提示；按交互键播放委托演出：图片、屏幕文字，然后是带两个选项的对白；
-        // Tab 切换自动播放，鼠标右键打开历史记录
+        // Tab 切换自动播放，鼠标右键打开历史记录（已播的对白只记一次）
         [Fact]
         public void InteractingWithNpcPlaysMovieWithDialog()
         {
@@ -55,6 +55,7 @@ namespace LORVETRO.Tests
             Assert.Contains("text \"2.以后再说\"", output);
             Assert.Contains("label \"自动播放中\"", output);
             Assert.Contains("titleLabel \"[b]历史记录[/b]\"", output);
+            Assert.Contains("describeLabel \"凡妮莎\r\n猎人，港口那边来了一份新的委托。\r\n\r\n\"", output);
             Assert.DoesNotContain("[Exception]", output);
         }
 

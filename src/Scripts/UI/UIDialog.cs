@@ -741,11 +741,14 @@ namespace LORVETRO
                 }
             }
             sceneProxy.saveData.AddDialogLog(characterId, dialogTable.id);
-            if(!string.IsNullOrEmpty(speekerName))
+            if (logLoaded)
             {
-                logDescribe.AddInfo(speekerName + "\r\n");
+                if(!string.IsNullOrEmpty(speekerName))
+                {
+                    logDescribe.AddInfo(speekerName + "\r\n");
+                }
+                logDescribe.AddInfo(dialogText.Trim() + "\r\n\r\n");
             }
-            logDescribe.AddInfo(dialogText.Trim() + "\r\n\r\n");
         }
 
         public void NextDialog()
