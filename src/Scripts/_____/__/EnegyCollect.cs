@@ -37,6 +37,7 @@ namespace LORVETRO
                 var angle = FTGraphic.LineToStartXAngle(linePoints[pathIndex], linePoints[pathIndex + 1]);
                 gameObject.transform.localEulerAngles = new Vector3(0, 0, angle);
                 gameObject.transform.position = Vector3.Lerp(linePoints[pathIndex], linePoints[pathIndex + 1], 1f);
+                moveFrom = gameObject.transform.position;
                 yield return Stars.SingletonMonoBehaviour<TimerService>.Instance.WaitWithTimeStop(Time.fixedDeltaTime);
                 pathIndex++;
             }
