@@ -245,12 +245,20 @@ namespace LORVETRO
             {
                 task.Addition();
                 saveAfterNext |= saveFlag;
+                if (currentTask == task)
+                {
+                    currentTask = null;
+                }
                 return;
             }
             rn.action = () =>
             {
                 task.Addition();
                 saveAfterNext |= saveFlag;
+                if (currentTask == task)
+                {
+                    currentTask = null;
+                }
             };
             GameFacade.GetEventMgr().Play(rn);
         }
