@@ -611,7 +611,7 @@ namespace LORVETRO
 						enemyPoint.level = level;
 						if (loadDelay)
 						{
-							StartCoroutine(LoadEnemyDelay(enemyPoint, 0f));
+							StartCoroutine(LoadEnemyDelay(enemyPoint, 0f, enemyId));
 						}
 						else
 						{
@@ -674,7 +674,7 @@ namespace LORVETRO
 		/// 延时出怪
 		/// </summary>
 		/// <returns></returns>
-		private IEnumerator LoadEnemyDelay(MapEnemyPoint movePoint, float waitTimeMax)
+		private IEnumerator LoadEnemyDelay(MapEnemyPoint movePoint, float waitTimeMax, int enemyId = 0)
 		{
 			Vector3 posBorn = movePoint.position.V2;
 			posBorn.z = FTConfig.mapZ;
@@ -746,7 +746,7 @@ namespace LORVETRO
 				}
 				if (createFlag)
 				{
-					CreateEnemy((int)movePoint.enemyId, movePoint.level, movePoint);
+					CreateEnemy(enemyId != 0 ? enemyId : (int)movePoint.enemyId, movePoint.level, movePoint);
 				}
 				countDown.SetActive(false);
 			}
