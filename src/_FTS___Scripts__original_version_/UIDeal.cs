@@ -477,6 +477,10 @@ namespace LORVETRO
 
         private void EnableDeal(bool flag)
         {
+            if (selectedInteractive == null)
+            {
+                flag = false;
+            }
             countParent.gameObject.SetActive(flag);
             enableChoosNum = flag;
             forbiddenCrossMove = flag;
