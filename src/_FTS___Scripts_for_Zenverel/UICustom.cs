@@ -13,6 +13,7 @@ namespace LORVETRO
         private UITexture imageSprite;
         private UIOperation uiOperation;
         private float closeTime;
+        private bool isAutoClosing;
 
         #region  设定边界
         private float maxX;
@@ -49,8 +50,9 @@ namespace LORVETRO
         {
             if(uiOperation!=null&&uiOperation.AutoClose)
             {
-                if ( closeTime>uiOperation.RunTime )
+                if ( !isAutoClosing && closeTime>uiOperation.RunTime )
                 {
+                    isAutoClosing = true;
                     CheckClose(uiOperation);
                 }
             }
