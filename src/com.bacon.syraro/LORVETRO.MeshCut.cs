@@ -207,7 +207,9 @@ namespace LORVETRO
             for (int i = 0; i < transform.childCount; i++)
             {
                 //添加向心力
-                transform.GetChild(i).GetComponent<Rigidbody>().AddExplosionForce(force, ran, 10);
+                Rigidbody rb = transform.GetChild(i).GetComponent<Rigidbody>();
+                if (rb != null)
+                    rb.AddExplosionForce(force, transform.TransformPoint(ran), 10);
             }
 
         }
