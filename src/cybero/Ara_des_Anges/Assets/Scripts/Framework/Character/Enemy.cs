@@ -974,6 +974,10 @@ namespace LORVETRO
                     //冰冻状态不进硬直
                     Log(sequentState + "状态不进硬直", LogType.Log);
                     SetSequentState(ERoleState.闲置);
+                    if (!FTConfig.stopTimeFlag)
+                    {
+                        CheckDie(attacker);
+                    }
                     return;
                 }
             }
@@ -1003,7 +1007,7 @@ namespace LORVETRO
             }
             else if (!FTConfig.stopTimeFlag)
             {
-                CheckDie();
+                CheckDie(beAttackParam.attacker);
             }
             return result;
         }
@@ -1101,7 +1105,7 @@ namespace LORVETRO
             {
                 nohp = true;
                 result[0] = ea.Ke;
-                result[1] = atkVale - result[0];
+                result[1] = Mathf.Max(0, atkVale - result[0]);
                 ea.Ke = 0;
                 UpdateKe(0);
             }
