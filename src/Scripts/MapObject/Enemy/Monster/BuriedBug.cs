@@ -81,7 +81,7 @@ namespace LORVETRO
                     this.SetSequentState(ERoleState.被攻击, beAttackParam);
                 }
                 else
-                    this.CheckDie(null);
+                    this.CheckDie(beAttackParam.attacker);
             }
             return false;
         }

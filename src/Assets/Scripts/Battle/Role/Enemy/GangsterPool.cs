@@ -60,7 +60,7 @@ namespace LORVETRO
 
                 if (!FTConfig.stopTimeFlag)
                 {
-                    CheckDie(null);
+                    CheckDie(beAttackParam.attacker);
                 }
 
                 return false;

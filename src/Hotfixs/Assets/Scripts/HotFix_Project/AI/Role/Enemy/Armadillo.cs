@@ -41,7 +41,7 @@ namespace LORVETRO
 			}
 			if (!FTConfig.stopTimeFlag)
 			{
-				this.CheckDie(null);
+				this.CheckDie(beAttackParam.attacker);
 			}
 			return false;
 		}
