@@ -223,7 +223,7 @@ namespace LORVETRO
 
         public void Shoot(int characterIndex, bool CRIT)
         {
-            var all = Physics2D.CircleCastAll(zhunXing.transform.position, range, Vector2.zero, FTConfig.hitLayerMap);
+            var all = Physics2D.CircleCastAll(zhunXing.transform.position, range, Vector2.zero, Mathf.Infinity, FTConfig.hitLayerMap);
             if (all != null)
             {
                 for (int i = 0; i < all.Length; i++)
