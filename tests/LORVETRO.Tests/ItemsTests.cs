@@ -73,7 +73,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIDeal");
         }
 
-        // D5：炼金把两个伤药和 20 金币炼成好伤药，动画结束时放进背包；只剩一个伤药，再炼时开始按钮不响应（不开始炼金动画）
+        // D5：炼金把两个伤药和 20 金币炼成好伤药，动画结束时放进背包并显示结果；只剩一个伤药，再炼时开始按钮不响应（不开始炼金动画）
         [Fact]
         public void AlchemyMakesPotionOnlyWithMaterials()
         {
@@ -84,6 +84,7 @@ namespace LORVETRO.Tests
             Assert.Contains("hasNumValue \"1\"", alchemy);
             Assert.Contains("number \"2 / 1\"", alchemy);
             Assert.Contains("number \"20 / 80\"", alchemy);
+            Assert.Contains("resultLabel \"好伤药 x 1\"", alchemy);
             Assert.Contains("startButton", alchemy);
             NoExceptionAfter(output, "OpenUI:UIAlchemy");
         }
@@ -144,7 +145,7 @@ namespace LORVETRO.Tests
         [Fact]
         public void ToriSkillStrengthenAndReset()
         {
-            string input = ToriJoins + "key F\nwait 200\n" + Repeat("key Mouse0\nwait 10\n", 4) + "wait 100\n"
+            string input = ToriJoins + "key F\nwait 200\n" + Repeat("key Mouse0\nwait 10\n", 5) + "wait 100\n"
                 + "key Escape\nwait 10\nclick RoleBtn\nwait 30\nclick 红莲\nwait 10\nclick 刻之技艺\nwait 10\nclick 洪刃\nwait 5\nclick strengthenBtn\nwait 10\nscreen\n"
                 + "click resetBtn\nwait 5\nclick btnConfirm\nwait 10\nscreen\n";
             var (_, output) = Play(input, 10);
