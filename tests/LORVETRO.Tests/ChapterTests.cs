@@ -6,7 +6,7 @@ namespace LORVETRO.Tests
     // 章节：接受凡妮莎的委托后再与她交互，播放序章结束演出（可跳过），进入第一章
     public class ChapterTests : GameTest
     {
-        // B3：序章结束演出的“进入下一章”：第一章的任务载入（HUD 主线“前往下水道”），演出后自动存档，存档在第一章
+        // 序章结束演出的“进入下一章”：第一章的任务载入（HUD 主线“前往下水道”），演出后自动存档，存档在第一章
         [Fact]
         public void PrologueEndMovieEntersChapterOneAndSaves()
         {
@@ -20,7 +20,7 @@ namespace LORVETRO.Tests
             Assert.Equal(EChapter.第一章, ReadSave<SystemSave>(dir, "System").defaultSave.currentChapter);
         }
 
-        // B3：序章里的存档读回后，序章的流程还在（序章的流程文件是 flowOverture）：再与凡妮莎交互播放序章结束演出
+        // 序章里的存档读回后，序章的流程还在（序章的流程文件是 flowOverture）：再与凡妮莎交互播放序章结束演出
         [Fact]
         public void PrologueSaveKeepsPrologueFlow()
         {
@@ -31,7 +31,7 @@ namespace LORVETRO.Tests
             Assert.Contains("读取演出文件：Movies/序章-演出/序章-结束.gmov", output);
         }
 
-        // B1：演出中按住空格 1 秒跳过：4 秒的镜头移动没走完，跳过提示就关闭，演出直接做完结尾（进入第一章）
+        // 演出中按住空格 1 秒跳过：4 秒的镜头移动没走完，跳过提示就关闭，演出直接做完结尾（进入第一章）
         [Fact]
         public void HoldingSpaceSkipsMovie()
         {

@@ -20,7 +20,7 @@ namespace LORVETRO.Tests
             return Count(screen.Substring(cache, screen.IndexOf("\nMain\n", cache) - cache), "数字(Clone)");
         }
 
-        // E4、E6、E5：副本里两只史莱姆出怪，发现希德后靠近并用技能1打他，战斗 HUD 的血量标签随 CV_HERO_HP 更新；希德（朝右）的射击打中史莱姆并打死；
+        // 副本里两只史莱姆出怪，发现希德后靠近并用技能1打他，战斗 HUD 的血量标签随 CV_HERO_HP 更新；希德（朝右）的射击打中史莱姆并打死；
         // 史莱姆都死后 Boss 奇恩倒计时出场，打开 Boss 血条；第一次打空血进入二阶段（幕布、提示、回满血），再打死得到成就；
         // 每次命中的伤害数字片刻后隐藏（动画事件 DeactiveOnStop）、再被复用：战斗中活动的数字始终只有几个，战斗结束一秒后一个也没有
         [Fact]
@@ -58,7 +58,7 @@ namespace LORVETRO.Tests
         // 调试面板的按钮给一件改装武器（并装上），确认弹窗
         const string Give = "key RightShift\nwait 2\nclick {0}\nwait 2\nkey RightShift\nwait 20\nclick btnConfirm\nwait 10\n";
 
-        // E1/D3：初始房间里调试面板给狙击改装和盾牌改装（后者装上），角色界面改装武器里换上狙击改装（右键关掉返回的菜单）；
+        // 初始房间里调试面板给狙击改装和盾牌改装（后者装上），角色界面改装武器里换上狙击改装（右键关掉返回的菜单）；
         // 副本里 RT 射击，3 发打空后第 4 次不射击、希德说没子弹（固定自语 13），WeaponMgr 装填后再 RT 又能射击
         [Fact]
         public void RefitFittedOnRoleScreenFiresWithRtAndReloads()
@@ -74,7 +74,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // E1：装上娃娃改装，史莱姆靠近后鼠标瞄准画面中央（希德身边）RT 投出娃娃：落地后吸引史莱姆，到时爆炸打伤它们
+        // 装上娃娃改装，史莱姆靠近后鼠标瞄准画面中央（希德身边）RT 投出娃娃：落地后吸引史莱姆，到时爆炸打伤它们
         [Fact]
         public void DollRefitLandsAttractsAndExplodes()
         {

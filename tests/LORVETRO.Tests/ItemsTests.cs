@@ -24,7 +24,7 @@ namespace LORVETRO.Tests
             return Play(Load + input, 10, dir).output;
         }
 
-        // D1：副本里按 1 用掉口袋第 1 格的伤药，按 2 的空格子什么也不用；再按 B 打开背包，选中伤药“使用”，又用掉一个
+        // 副本里按 1 用掉口袋第 1 格的伤药，按 2 的空格子什么也不用；再按 B 打开背包，选中伤药“使用”，又用掉一个
         [Fact]
         public void QuickSlotAndBagUsePotions()
         {
@@ -37,7 +37,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "CloseUI:UIGuide");
         }
 
-        // D2/D3：Esc 打开暂停菜单，进角色界面，列出希德的装配，基础武器换成希德剑；Esc 退回菜单，再按一次关闭菜单；
+        // Esc 打开暂停菜单，进角色界面，列出希德的装配，基础武器换成希德剑；Esc 退回菜单，再按一次关闭菜单；
         // 再从菜单打开角色界面，装配与 HP 照常显示
         [Fact]
         public void RoleScreenChangesBasicWeapon()
@@ -56,7 +56,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIMenu");
         }
 
-        // D6：黑市商人（调试面板）：100 金币买不起急速齿轮（300），交易按钮不响应；买一个好伤药（80）：商人少一个，背包多一个，剩 20 金币
+        // 黑市商人（调试面板）：100 金币买不起急速齿轮（300），交易按钮不响应；买一个好伤药（80）：商人少一个，背包多一个，剩 20 金币
         [Fact]
         public void MerchantSellsOnlyForEnoughGold()
         {
@@ -73,7 +73,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIDeal");
         }
 
-        // D5：炼金把两个伤药和 20 金币炼成好伤药，动画结束时放进背包并显示结果；只剩一个伤药，再炼时开始按钮不响应（不开始炼金动画）
+        // 炼金把两个伤药和 20 金币炼成好伤药，动画结束时放进背包并显示结果；只剩一个伤药，再炼时开始按钮不响应（不开始炼金动画）
         [Fact]
         public void AlchemyMakesPotionOnlyWithMaterials()
         {
@@ -89,7 +89,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIAlchemy");
         }
 
-        // D5：烹饪（调试面板）：栗子牛奶食谱用两个生栗子和一个白糖做出栗子牛奶；食材用完，再做时开始按钮不响应（不开始烹饪动画）
+        // 烹饪（调试面板）：栗子牛奶食谱用两个生栗子和一个白糖做出栗子牛奶；食材用完，再做时开始按钮不响应（不开始烹饪动画）
         [Fact]
         public void CookingMakesFoodOnlyWithIngredients()
         {
@@ -104,7 +104,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UICooking");
         }
 
-        // D4：新游戏里对凡妮莎选“听听看”得 1 点街头习性；凯夏的“调整戏剧属性”（50 金币，接受委托的奖励够付）：0 点的热血笨蛋按不了减号；
+        // 新游戏里对凡妮莎选“听听看”得 1 点街头习性；凯夏的“调整戏剧属性”（50 金币，接受委托的奖励够付）：0 点的热血笨蛋按不了减号；
         // 街头习性减一点、理性思考加一点，确认后重开仍是 0 和 1
         [Fact]
         public void RespecMovesOnePoint()
@@ -124,7 +124,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIAttributeReset");
         }
 
-        // D4：强化钉枪的“打磨”（扣 1 个矿石和 50 金币）；矿石用完，再强化时按钮不响应；重置路线退回矿石
+        // 强化钉枪的“打磨”（扣 1 个矿石和 50 金币）；矿石用完，再强化时按钮不响应；重置路线退回矿石
         [Fact]
         public void StrengthenOnlyWithOreAndResetLine()
         {
@@ -141,7 +141,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIEquipStrengthen");
         }
 
-        // D2：剧情里托莉加入、击杀第一只怪物的任务奖励经验，托莉升到 2 级得 1 个技能点；刻之技艺里强化“洪刃”用掉它，重置后退回
+        // 剧情里托莉加入、击杀第一只怪物的任务奖励经验，托莉升到 2 级得 1 个技能点；刻之技艺里强化“洪刃”用掉它，重置后退回
         [Fact]
         public void ToriSkillStrengthenAndReset()
         {
@@ -159,7 +159,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "OpenUI:UIMenu");
         }
 
-        // D3：角色界面把饰品“形”装进饰品槽 1，再在刻纹界面给它铸刻第一道纹路（扣 1 个矿石）
+        // 角色界面把饰品“形”装进饰品槽 1，再在刻纹界面给它铸刻第一道纹路（扣 1 个矿石）
         [Fact]
         public void OrnamentEquipAndRestructure()
         {

@@ -6,7 +6,7 @@ namespace LORVETRO.Tests
     // 新游戏：序章开场演出创建初始房间和希德；门通往关卡1_3
     public class NewGameTests
     {
-        // A2：新游戏进入初始房间，希德出现，游戏界面和小地图显示
+        // 新游戏进入初始房间，希德出现，游戏界面和小地图显示
         [Fact]
         public void NewGameReachesFirstMap()
         {
@@ -21,7 +21,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // C1：走到铁门前按交互键，进入关卡1_3，显示地图名
+        // 走到铁门前按交互键，进入关卡1_3，显示地图名
         [Fact]
         public void DoorLeadsToSecondMap()
         {

@@ -8,7 +8,7 @@ namespace LORVETRO.Tests
 {
     public class SavesTests : GameTest
     {
-        // A3：存档目录里有一个自动存档（系统存档里）和一个较新的手动存档（1号位）：标题出现“继续游戏”，打开读档界面列出两者，确认键询问是否读取
+        // 存档目录里有一个自动存档（系统存档里）和一个较新的手动存档（1号位）：标题出现“继续游戏”，打开读档界面列出两者，确认键询问是否读取
         [Fact]
         public void ContinueListsSavesAndAsksToLoad()
         {
@@ -30,7 +30,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A4 手动存档 + A3 读档：游戏中存档，下次启动从标题“继续游戏”读取，回到存档时的地图；演出创建的凡妮莎（已开放的 NPC）随地图一起恢复
+        // 手动存档 + 读档：游戏中存档，下次启动从标题“继续游戏”读取，回到存档时的地图；演出创建的凡妮莎（已开放的 NPC）随地图一起恢复
         [Fact]
         public void ManualSaveLoadsFromTitle()
         {
@@ -51,7 +51,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A4 自动存档 + 系统存档：主城里闲置够久（超过 FTConfig.saveTime，300秒）自动存档，退出游戏时写入系统存档，下次启动可继续
+        // 自动存档 + 系统存档：主城里闲置够久（超过 FTConfig.saveTime，300秒）自动存档，退出游戏时写入系统存档，下次启动可继续
         [Fact]
         public void AutoSaveIsWrittenOnQuit()
         {
@@ -66,7 +66,7 @@ namespace LORVETRO.Tests
             Assert.Contains("savetype \"[b]自动存档[/b]\"", output);
         }
 
-        // A9：原地转两圈得到成就“原地转圈圈”，只记一次；Steam 没有运行，解锁失败
+        // 原地转两圈得到成就“原地转圈圈”，只记一次；Steam 没有运行，解锁失败
         [Fact]
         public void SpinningGivesAchievementOnce()
         {

@@ -8,7 +8,7 @@ namespace LORVETRO.Tests
     // 标题菜单、设置、按键映射、语言、统计、调试控制台
     public class SessionTests : GameTest
     {
-        // A1、A10：退出按钮弹出确认框，取消只关闭确认框；再退出并确认，程序结束（确认之后的 screen 不再执行）；正常版本退出时不写统计（只在 EnableTest 时写）
+        // 退出按钮弹出确认框，取消只关闭确认框；再退出并确认，程序结束（确认之后的 screen 不再执行）；正常版本退出时不写统计（只在 EnableTest 时写）
         [Fact]
         public void ExitAsksAndQuitsWithoutStatistics()
         {
@@ -27,7 +27,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A5：设置界面切换显示伤害，背景音乐的音量滑条拖到 0.3（音量 0.6），音效拖到右端 1（音量 2），关闭时写系统存档；
+        // 设置界面切换显示伤害，背景音乐的音量滑条拖到 0.3（音量 0.6），音效拖到右端 1（音量 2），关闭时写系统存档；
         // 重启后滑条仍是 0.3 和 1，数字照常显示
         [Fact]
         public void SettingsSavedOnCloseAndKeptAfterRestart()
@@ -49,7 +49,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A6：交互键改成 F（时停换到 E），存进系统存档；恢复默认后回到 E
+        // 交互键改成 F（时停换到 E），存进系统存档；恢复默认后回到 E
         [Fact]
         public void KeyMapChangeAndReset()
         {
@@ -69,7 +69,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A7：换成日语、繁体中文、英语（语言列表的项显示当前语言的名字）后标题与设置显示该语言的文字，重启后仍是英语
+        // 换成日语、繁体中文、英语（语言列表的项显示当前语言的名字）后标题与设置显示该语言的文字，重启后仍是英语
         [Fact]
         public void LanguageSwitchChangesLabels()
         {
@@ -92,7 +92,7 @@ namespace LORVETRO.Tests
             Assert.Contains("Label \"Quit Game\"", output);
         }
 
-        // A7：日语、英语里凡妮莎的对白与选项是该语言的文字，选“听听看”后剧情走到教程演出（日语逐字显示，英语整句显示）
+        // 日语、英语里凡妮莎的对白与选项是该语言的文字，选“听听看”后剧情走到教程演出（日语逐字显示，英语整句显示）
         [Theory]
         [InlineData("日语", "ヴァニサ", "ハンター、港のほうから新しい依頼が来てるわ。", "1.聞かせてくれ")]
         [InlineData("英语", "Vanessa", "Hunter, a new request has come in from the harbor.", "1.Tell me more")]
@@ -108,7 +108,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A8：没有存档时，死亡界面（调试面板打开）的“读取游戏”开始新游戏，死亡界面关闭，只剩新游戏的 UIGame 与 UIMiniMap；
+        // 没有存档时，死亡界面（调试面板打开）的“读取游戏”开始新游戏，死亡界面关闭，只剩新游戏的 UIGame 与 UIMiniMap；
         // 再打开死亡界面，“返回首页”回到标题
         [Fact]
         public void GameOverWithoutSaveStartsNewGameAndGoesHome()
@@ -125,7 +125,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // G2：控制台命令 ui/gm/home 与未知命令
+        // 控制台命令 ui/gm/home 与未知命令
         [Fact]
         public void ConsoleAnswersCommands()
         {

@@ -9,7 +9,7 @@ namespace LORVETRO.Tests
     {
         const string Talk = "key E\nwait 200\n";
 
-        // B4、D6、D4：生活区的凯夏（铁匠）的对话列出强化、重铸、装备、属性洗点、交易和离开；调试面板加金币、过半天（商店第二天起有货）。
+        // 生活区的凯夏（铁匠）的对话列出强化、重铸、装备、属性洗点、交易和离开；调试面板加金币、过半天（商店第二天起有货）。
         // 选“交易”打开她的店（矿石、伤药、饰品扣），买一个赤藓矿石碎片；再选“强化武器”，钉枪的“打磨”用掉它
         [Fact]
         public void DialogOptionOpensServiceScreen()
@@ -36,7 +36,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // B5、B2、B1、B4：靠近凡妮莎时她说一句自语（气泡），出现交互提示；按交互键播放委托演出：图片、屏幕文字，然后是带两个选项的对白；
+        // 靠近凡妮莎时她说一句自语（气泡），出现交互提示；按交互键播放委托演出：图片、屏幕文字，然后是带两个选项的对白；
         // Tab 切换自动播放，鼠标右键打开历史记录（已播的对白只记一次）
         [Fact]
         public void InteractingWithNpcPlaysMovieWithDialog()
@@ -59,7 +59,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // B5、B3：接受委托后黑市商人出现在生活区；找到他完成任务并得到一瓶伤药，希德说一句得到伤药的自语
+        // 接受委托后黑市商人出现在生活区；找到他完成任务并得到一瓶伤药，希德说一句得到伤药的自语
         [Fact]
         public void ItemFromMerchantPlaysMurmur()
         {
@@ -71,7 +71,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // B5：读手动存档，托莉（红莲）在初始房间跟随希德；随机自语表 900 号的条件是地图名（初始房间），
+        // 读手动存档，托莉（红莲）在初始房间跟随希德；随机自语表 900 号的条件是地图名（初始房间），
         // 每隔自语间隔（30 秒）有一半机会说出：她头上的气泡显示这句话（气泡约 2.5 秒，每 140 帧看一次屏幕）
         [Fact]
         public void ToriFollowingSaysRandomMurmur()
@@ -95,7 +95,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "读档");
         }
 
-        // B4、B6、B3：选“听听看”接到下一句对白，对白结束关闭对话并由后续演出打开移动交互教程；支线任务完成（奖励金币），
+        // 选“听听看”接到下一句对白，对白结束关闭对话并由后续演出打开移动交互教程；支线任务完成（奖励金币），
         // HUD 显示新任务，U 键日志里列出“凡妮莎的委托”
         [Fact]
         public void AcceptingRequestAddsMissionToLog()
@@ -114,7 +114,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // B6：对话过的角色解锁图鉴
+        // 对话过的角色解锁图鉴
         [Fact]
         public void TalkedNpcAppearsInIllustration()
         {

@@ -6,7 +6,7 @@ namespace LORVETRO.Tests
 {
     public class ToolsTests
     {
-        // G1：调试面板要按右Shift才出现：之前点它的按钮什么也不做；按下后面板按钮打开存档界面
+        // 调试面板要按右Shift才出现：之前点它的按钮什么也不做；按下后面板按钮打开存档界面
         [Fact]
         public void DebugPanelOpensWithRightShift()
         {
@@ -15,7 +15,7 @@ namespace LORVETRO.Tests
             Assert.True(open > output.IndexOf("UI_Root(Clone)"));
         }
 
-        // C4、H4：调试面板打开陆珊瑚大地图：据点和连线按配置生成，点已解锁的据点即前往，据点的演出关掉大地图、带希德进它的地图；
+        // 调试面板打开陆珊瑚大地图：据点和连线按配置生成，点已解锁的据点即前往，据点的演出关掉大地图、带希德进它的地图；
         // 再打开沼泽大地图，沼泽深处的演出同样关掉大地图、带希德进地图
         [Fact]
         public void SecondMapShowsNodesAndMoves()
@@ -40,7 +40,7 @@ namespace LORVETRO.Tests
             Assert.Contains("创建地图：关卡1_3", swamp.Substring(swampMovie));
         }
 
-        // F2：初始房间的床打开休息界面（存档、睡觉、关闭）；Esc 只关闭休息界面，再走近床选“存档”，Esc 只关闭存档界面（不打开暂停菜单）；
+        // 初始房间的床打开休息界面（存档、睡觉、关闭）；Esc 只关闭休息界面，再走近床选“存档”，Esc 只关闭存档界面（不打开暂停菜单）；
         // 再选“睡觉”：淡入黑屏，播放睡眠演出，淡出后交还控制（能再走近床打开休息界面）
         [Fact]
         public void BedOpensSleepMenuToSaveOrSleep()
@@ -62,7 +62,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // G3：正式版不开测试功能：标题界面按F2不会打开读档界面
+        // 正式版不开测试功能：标题界面按F2不会打开读档界面
         [Fact]
         public void ReleaseHasNoTestShortcuts()
         {
@@ -77,7 +77,7 @@ namespace LORVETRO.Tests
             return "mouse " + x + " " + y + "\n" + Repeat("key Mouse1\nwait 1\n", hold) + "wait 35\n";
         }
 
-        // F1：射击比赛：与凡妮莎交互，选“先比试一下枪法吧”（好感度提升），她答应后开始比赛；按E开始，凡妮莎自动射击得分；
+        // 射击比赛：与凡妮莎交互，选“先比试一下枪法吧”（好感度提升），她答应后开始比赛；按E开始，凡妮莎自动射击得分；
         // 希德瞄准红靶子3、4（世界坐标 (1,1,14)、(3,1,14)，主摄像机在原点、视角 60°：屏幕 (1027,607)、(1161,607)），
         // 按住右键到准镜标出暴击时松开，打中得 3 分（红靶子只算暴击）；时间到希德赢，结果说“你赢了！”，确认后回到原地图
         [Fact]
@@ -103,7 +103,7 @@ namespace LORVETRO.Tests
             Assert.True(back > output.IndexOf("创建地图：射击场地"));
         }
 
-        // G1：调试面板发送物品：两个输入框填好类型和编号（1 消耗、90 伤药）才出现“发送物品”按钮，点它伤药进背包
+        // 调试面板发送物品：两个输入框填好类型和编号（1 消耗、90 伤药）才出现“发送物品”按钮，点它伤药进背包
         [Fact]
         public void DebugPanelGivesItem()
         {
@@ -114,7 +114,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // G1、C3：调试面板的门列表传送到门所在的地图；按M打开地图：在酒馆二楼是阿斯特拉大陆，酒馆区域标出玩家所在；
+        // 调试面板的门列表传送到门所在的地图；按M打开地图：在酒馆二楼是阿斯特拉大陆，酒馆区域标出玩家所在；
         // 在副本关卡1_3是楼层地图，下水道一带的小地图里标出玩家所在的房间
         [Fact]
         public void DoorTeleportAndMKeyMapShowPlayer()
@@ -132,7 +132,7 @@ namespace LORVETRO.Tests
             Assert.Matches("关卡1_3\\s+name \"\\[b\\]下水道\\[/b\\]\"\\s+hero\\(Clone\\)", floor);
         }
 
-        // C4：调试面板“进入打塔”：读塔数据，传送到门240（塔战斗房的铁门右边），按第1层配置出怪；第一波死光后出第二波；
+        // 调试面板“进入打塔”：读塔数据，传送到门240（塔战斗房的铁门右边），按第1层配置出怪；第一波死光后出第二波；
         // 两波都死光后向左走到铁门，E 键由门240 回到它通向的门1（初始房间）
         [Fact]
         public void TowerEntersBattleRoomAndSpawnsWaves()
@@ -151,7 +151,7 @@ namespace LORVETRO.Tests
             NoExceptionAfter(output, "创建地图：塔战斗房");
         }
 
-        // C6：流浪商人（调试面板，第二天起有货）买第二种墙面；在酒馆二楼的家居装饰里选墙面列出两种，换成新买的，重建酒馆里的墙面组件
+        // 流浪商人（调试面板，第二天起有货）买第二种墙面；在酒馆二楼的家居装饰里选墙面列出两种，换成新买的，重建酒馆里的墙面组件
         [Fact]
         public void HouseDecorateSwapsTavernWall()
         {

@@ -25,7 +25,7 @@ namespace LORVETRO.Tests
             return output;
         }
 
-        // E2、B1、B3、E3：第一章第一次进关卡1_3，任务“前往下水道”完成：托莉加入并跟随希德，演出开放时停，QTE 提示按时停键，游戏停在 QTE 上；
+        // 第一章第一次进关卡1_3，任务“前往下水道”完成：托莉加入并跟随希德，演出开放时停，QTE 提示按时停键，游戏停在 QTE 上；
         // 按 F 时停（史莱姆静止），时停结束后托莉继续跟随。击杀第一只怪物，任务“击退史莱姆”完成：米斯特加入，登记为 PlayerService.Teammate，
         // 战斗界面的队友血条显示他的名字、血量和等级（默认 5 级），他按自己的 AI 靠近并打中怪物
         [Fact]
@@ -54,7 +54,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // E2：副本里按 F 时停：敌人静止，用掉时停点（刻），连击数显示；托莉以时停技（置换）和希德换位、由玩家操控，
+        // 副本里按 F 时停：敌人静止，用掉时停点（刻），连击数显示；托莉以时停技（置换）和希德换位、由玩家操控，
         // 右键用飞燕冲向史莱姆，时停中不死；时停结束时再置换，操控回到希德，托莉跟随，史莱姆恢复行动
         [Fact]
         public void TimeStopAndToriFeiYan()
@@ -75,7 +75,7 @@ namespace LORVETRO.Tests
             Assert.Matches("史莱姆\\d切换到AI状态-(靠近|战斗)", output.Substring(end));
         }
 
-        // E2：浮叶（存档里的时灵）在时停中向右走，左键（普攻）放时停攻击（额外X技能）：飞弹打中史莱姆并给它挂上匕首
+        // 浮叶（存档里的时灵）在时停中向右走，左键（普攻）放时停攻击（额外X技能）：飞弹打中史莱姆并给它挂上匕首
         [Fact]
         public void FuYeTimeStopAttackHits()
         {
@@ -89,7 +89,7 @@ namespace LORVETRO.Tests
             Assert.Contains("爆炸型", during);
         }
 
-        // D2：剧情带来托莉（红莲、浮叶两种风格）后，角色界面托莉页签的风格按钮：红莲换成浮叶（地图里的托莉换成浮叶和她的刀偶），再换回红莲
+        // 剧情带来托莉（红莲、浮叶两种风格）后，角色界面托莉页签的风格按钮：红莲换成浮叶（地图里的托莉换成浮叶和她的刀偶），再换回红莲
         [Fact]
         public void RoleScreenSwitchesToriStyle()
         {

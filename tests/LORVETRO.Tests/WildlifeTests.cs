@@ -5,7 +5,7 @@ namespace LORVETRO.Tests
 {
     public class WildlifeTests : GameTest
     {
-        // C5：生活区夜晚的野生动物（wildlife.gcfg）随地图创建；希德往下走，广场猫抖耳朵，兔子跳走后消失
+        // 生活区夜晚的野生动物（wildlife.gcfg）随地图创建；希德往下走，广场猫抖耳朵，兔子跳走后消失
         [Fact]
         public void CatTwitchesAndHareRunsAwayWhenHeroComes()
         {
@@ -25,7 +25,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // A8：存档里希德只剩 1 点血；读档后从初始房间的铁门进副本关卡1_3，站着不动，史莱姆打死他：死亡状态打开 UIGameOver（死于史莱姆攻击）；
+        // 存档里希德只剩 1 点血；读档后从初始房间的铁门进副本关卡1_3，站着不动，史莱姆打死他：死亡状态打开 UIGameOver（死于史莱姆攻击）；
         // “读取游戏”读回最新的存档
         [Fact]
         public void SlimeKillsHeroAndGameOverLoadsSave()
@@ -42,7 +42,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // C5 采集点与宝箱：酒馆二楼的绿水晶（资源51）走近出现交互提示，按E采集，水晶进背包并提示；床边的宝箱（资源50）按E打开，掉落的金币进背包并提示
+        // 采集点与宝箱：酒馆二楼的绿水晶（资源51）走近出现交互提示，按E采集，水晶进背包并提示；床边的宝箱（资源50）按E打开，掉落的金币进背包并提示
         [Fact]
         public void CrystalAndChestGiveItems()
         {
@@ -58,7 +58,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // C5 可破坏点：副本关卡1_3 铁门旁的木箱（资源52），希德射击打碎它，掉出的金币落在地上，走过去捡起进背包
+        // 可破坏点：副本关卡1_3 铁门旁的木箱（资源52），希德射击打碎它，掉出的金币落在地上，走过去捡起进背包
         [Fact]
         public void CrateBreaksAndDroppedGoldIsPickedUp()
         {

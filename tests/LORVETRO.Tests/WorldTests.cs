@@ -5,7 +5,7 @@ namespace LORVETRO.Tests
 {
     public class WorldTests : GameTest
     {
-        // C2：初始房间的升降机打开电梯界面，选择楼层后播放离开演出，到达生活区
+        // 初始房间的升降机打开电梯界面，选择楼层后播放离开演出，到达生活区
         [Fact]
         public void ElevatorTakesHeroToLivingArea()
         {
@@ -21,7 +21,7 @@ namespace LORVETRO.Tests
             Assert.DoesNotContain("[Exception]", output);
         }
 
-        // B7：时间在地图里流动（600 秒为半天），换到主城地图时切换成白天，显示天气界面，凡妮莎在白天的站位（生活区）
+        // 时间在地图里流动（600 秒为半天），换到主城地图时切换成白天，显示天气界面，凡妮莎在白天的站位（生活区）
         [Fact]
         public void HalfDayLaterItIsDayAndVanessaIsInLivingArea()
         {
