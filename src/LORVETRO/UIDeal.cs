@@ -379,9 +379,9 @@ namespace LORVETRO
             int cost = 0;
             discount_Money.gameObject.SetActive(false);
 
-            UIInteractiveItem iii = (UIInteractiveItem)nowUIInteractive;
-            ItemTable itemTable = TableService.GetItemTable(iii.id);
-            switch (iii.dealCharacter)
+            UIInteractiveItem interactiveItem = (UIInteractiveItem)nowUIInteractive;
+            ItemTable itemTable = TableService.GetItemTable(interactiveItem.id);
+            switch (interactiveItem.dealCharacter)
             {
                 case 0:
                     cost += itemTable.price * chooseNum; // -
@@ -420,19 +420,19 @@ namespace LORVETRO
         {
             UIService.Instance.ShowGlobalTip(LocalizationService.GetUIText(EUIText.操作确认), LocalizationService.GetUIText(EUIText.是否确定交易), () =>
             {
-                UIInteractiveItem iii = (UIInteractiveItem)nowUIInteractive;
-                selectedCharacter = iii.dealCharacter;
-                selectedItemIndex = iii.y;
+                UIInteractiveItem interactiveItem = (UIInteractiveItem)nowUIInteractive;
+                selectedCharacter = interactiveItem.dealCharacter;
+                selectedItemIndex = interactiveItem.y;
 
-                switch (iii.dealCharacter)
+                switch (interactiveItem.dealCharacter)
                 {
                     case 0: // 商品传到玩家背包，同时加入交易事实
-                        GameFacade.GetBagMgr().IncreaseItemInBag(iii.id, chooseNum, iii.itemType);
-                        dealInfo.RemoveItem(iii.id, chooseNum, iii.itemType, iii.businessManItemType);
+                        GameFacade.GetBagMgr().IncreaseItemInBag(interactiveItem.id, chooseNum, interactiveItem.itemType);
+                        dealInfo.RemoveItem(interactiveItem.id, chooseNum, interactiveItem.itemType, interactiveItem.businessManItemType);
                         break;
                     case 1: //玩家物品传到商品仓库，同时减少交易事实
-                        GameFacade.GetBagMgr().DecreaseItemInBag(iii.id, chooseNum, iii.itemType);
-                        dealInfo.AddItem(iii.id, chooseNum, iii.itemType, iii.businessManItemType);
+                        GameFacade.GetBagMgr().DecreaseItemInBag(interactiveItem.id, chooseNum, interactiveItem.itemType);
+                        dealInfo.AddItem(interactiveItem.id, chooseNum, interactiveItem.itemType, interactiveItem.businessManItemType);
                         break;
                 }
 
@@ -487,8 +487,8 @@ namespace LORVETRO
             forbiddenJoystickMove = flag;
             if (flag)
             {
-                UIInteractiveItem iii = selectedInteractive;
-                if (iii.dealCharacter == 1)
+                UIInteractiveItem interactiveItem = selectedInteractive;
+                if (interactiveItem.dealCharacter == 1)
                 {
                     hasNumTitle.gameObject.SetActive(false);
                     numParent.transform.localPosition = Vector3.zero;
@@ -502,7 +502,7 @@ namespace LORVETRO
                     int hasCount = 0;
                     foreach (ItemData itemData in playerItems)
                     {
-                        if (itemData.itemId == iii.id && itemData.itemType == iii.itemType)
+                        if (itemData.itemId == interactiveItem.id && itemData.itemType == interactiveItem.itemType)
                         {
                             hasCount = itemData.num;
                             break;

@@ -62,15 +62,14 @@ namespace LORVETRO
 			{
 				DialogOptionTable dialogOptionTable = (DialogOptionTable)item.Value;
 				string dialogIdPre = dialogOptionTable.dialogIdPre;
-				if (!string.IsNullOrEmpty(dialogIdPre) && dialogIdPre.Contains(dialogInfo.dialogId.ToString() ?? ""))
+				if (!string.IsNullOrEmpty(dialogIdPre) && dialogIdPre.Contains(dialogInfo.dialogId.ToString()))
 				{
-					string[] array = dialogOptionTable.dialogIdPre.Split(';');
-					if (array != null && array.Length > 0)
+					string[] preDialogIds = dialogOptionTable.dialogIdPre.Split(';');
+					if (preDialogIds != null && preDialogIds.Length > 0)
 					{
-						string[] array2 = array;
-						foreach (string text in array2)
+						foreach (string preDialogId in preDialogIds)
 						{
-							if (uint.Parse(text) == dialogInfo.dialogId)
+							if (uint.Parse(preDialogId) == dialogInfo.dialogId)
 							{
 								allOptionList.Add(dialogOptionTable);
 
@@ -84,375 +83,374 @@ namespace LORVETRO
 
 		public void InitOption()
 		{
-			Vector3 zero = Vector3.zero;
+			Vector3 position = Vector3.zero;
 			optionGo = new GameObject();
 			optionGo.name = "对话" + dialogInfo.dialogId + "选项";
 			optionGo.transform.SetParent(base.transform);
 			optionGo.transform.localPosition = Vector3.zero;
 			optionGo.transform.localScale = Vector3.one;
 			optionList = new List<DialogOptionTable>();
-			List<DialogOptionTable> list = FilterOptionTable();
-			List<DialogOptionTable> list2 = new List<DialogOptionTable>();
+			List<DialogOptionTable> filteredOptions = FilterOptionTable();
+			List<DialogOptionTable> closeOptions = new List<DialogOptionTable>();
 			disableOptionIndexList = new List<int>();
 			defaultDloseOptionIndex = -1;
-			uint num = 0u;
-			foreach (DialogOptionTable item in list)
+			uint defaultCloseOptionId = 0u;
+			foreach (DialogOptionTable item in filteredOptions)
 			{
 				if (CheckOptionTime(item))
 				{
-					bool flag = true;
-					bool flag2 = item.repeatable == 1;
-					if (!flag2)
+					bool addOption = true;
+					bool repeatable = item.repeatable == 1;
+					if (!repeatable)
 					{
-						if (sceneProxy.CheckOptionChoosed(item.id, flag2))
+						if (sceneProxy.CheckOptionChoosed(item.id, repeatable))
 						{
-							flag = false;
+							addOption = false;
 						}
 					}
 					else if (CheckOptionEnable(item) && ParseNext(item)[0] == 0)
 					{
-						list2.Add(item);
-						flag = false;
+						closeOptions.Add(item);
+						addOption = false;
 					}
-					if (flag)
+					if (addOption)
 					{
 						optionList.Add(item);
 					}
 				}
 			}
-			if (list2.Count > 0)
+			if (closeOptions.Count > 0)
 			{
-				if (list2.Count == 1)
+				if (closeOptions.Count == 1)
 				{
-					num = list2[0].id;
+					defaultCloseOptionId = closeOptions[0].id;
 				}
-				optionList.AddRange(list2);
+				optionList.AddRange(closeOptions);
 			}
-			float num2 = 0f;
+			float totalHeight = 0f;
 			for (int i = 0; i < optionList.Count; i++)
 			{
 				DialogOptionTable dialogOptionTable = optionList[i];
 
-				string text = LocalizationService.GetDialogOptionText(dialogOptionTable);
+				string optionText = LocalizationService.GetDialogOptionText(dialogOptionTable);
 
 				if (optionList.Count > 1)
 				{
-					text = i + 1 + "." + text;
+					optionText = i + 1 + "." + optionText;
 				}
-				bool flag3 = CheckOptionEnable(dialogOptionTable);
-				if (!flag3)
+				bool enable = CheckOptionEnable(dialogOptionTable);
+				if (!enable)
 				{
 					disableOptionIndexList.Add(i);
 				}
 				bool selected = sceneProxy.CheckOptionChoosed(dialogOptionTable.id, dialogOptionTable.repeatable == 1);
-				GameObject gameObject = CreateOption(dialogOptionTable, text, flag3, selected);
+				GameObject option = CreateOption(dialogOptionTable, optionText, enable, selected);
 
-				float num3 = FTHelper.FindChildNodeComponent<UILabel>(gameObject, "text").localSize.y + (float)optionSpace;
+				float optionHeight = FTHelper.FindChildNodeComponent<UILabel>(option, "text").localSize.y + optionSpace;
 
-				num2 += num3;
-				zero.y = -(num2 - num3 * 0.5f);
-				gameObject.transform.localPosition = zero;
-				if (dialogOptionTable.id == num)
+				totalHeight += optionHeight;
+				position.y = -(totalHeight - optionHeight * 0.5f);
+				option.transform.localPosition = position;
+				if (dialogOptionTable.id == defaultCloseOptionId)
 				{
 					defaultDloseOptionIndex = i;
 				}
 			}
-			optionGo.transform.localPosition = new Vector3(0f, num2 * 0.5f + 100f, 0f);
+			optionGo.transform.localPosition = new Vector3(0f, totalHeight * 0.5f + 100f, 0f);
 		}
 
 		private GameObject CreateOption(DialogOptionTable optionTable, string text, bool enable, bool selected)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(optionTemplate);
-			gameObject.name = optionTable.id.ToString() ?? "";
-			gameObject.SetActive(value: true);
-			gameObject.transform.SetParent(optionGo.transform);
-			FTConfig.AddLabelMono(gameObject);
+			GameObject option = UnityEngine.Object.Instantiate(optionTemplate);
+			option.name = optionTable.id.ToString();
+			option.SetActive(value: true);
+			option.transform.SetParent(optionGo.transform);
+			FTConfig.AddLabelMono(option);
 
-			Transform transform = FTHelper.FindChildNode(gameObject, "icon");
-			int attributePrefix = GetAttributePrefix(transform, optionTable);
-			GetAttributeSuffix(transform, optionTable);
-			UILabel uILabel = FTHelper.FindChildNodeComponent<UILabel>(gameObject, "text");
+			Transform iconParent = FTHelper.FindChildNode(option, "icon");
+			int attributePrefix = GetAttributePrefix(iconParent, optionTable);
+			GetAttributeSuffix(iconParent, optionTable);
+			UILabel label = FTHelper.FindChildNodeComponent<UILabel>(option, "text");
 
-			uILabel.text = text;
+			label.text = text;
 			if (attributePrefix > 0)
 			{
-				int num = 1 + 2 * (attributePrefix - 1);
-				uILabel.transform.localPosition = new Vector3((float)(-wordWidth * num - 20), 0f, 0f);
-				uILabel.width -= num * wordWidth * 2;
+				int prefixWordCount = 1 + 2 * (attributePrefix - 1);
+				label.transform.localPosition = new Vector3(-wordWidth * prefixWordCount - 20, 0f, 0f);
+				label.width -= prefixWordCount * wordWidth * 2;
 			}
 			else
 			{
-				uILabel.transform.localPosition -= new Vector3((float)(wordWidth / 2), 0f, 0f);
+				label.transform.localPosition -= new Vector3(wordWidth / 2, 0f, 0f);
 			}
-			float num2 = -475f;
-			float num3 = 0f;
-			float y = uILabel.localSize.y;
-			GameObject gameObject2;
-			if (y <= (float)wordWidth)
+			float missionIconX = -475f;
+			float missionIconY = 0f;
+			float labelHeight = label.localSize.y;
+			GameObject optionBg;
+			if (labelHeight <= wordWidth)
 			{
-				gameObject2 = FTHelper.FindChildNode(gameObject, "1").gameObject;
+				optionBg = FTHelper.FindChildNode(option, "1").gameObject;
 			}
-			else if (y <= (float)(wordWidth * 2))
+			else if (labelHeight <= wordWidth * 2)
 			{
-				gameObject2 = FTHelper.FindChildNode(gameObject, "2").gameObject;
+				optionBg = FTHelper.FindChildNode(option, "2").gameObject;
 			}
 			else
 			{
-				gameObject2 = FTHelper.FindChildNode(gameObject, "3").gameObject;
+				optionBg = FTHelper.FindChildNode(option, "3").gameObject;
 			}
-			gameObject2.SetActive(value: true);
+			optionBg.SetActive(value: true);
 
 			if (FTConfig.MobileMode)
 			{
-				uiDialog.RegisterPress(gameObject2, "OptionPress", this, gameObject);
-				uiDialog.RegisterRelease(gameObject2, "OptionRelease", this, gameObject);
+				uiDialog.RegisterPress(optionBg, "OptionPress", this, option);
+				uiDialog.RegisterRelease(optionBg, "OptionRelease", this, option);
 			}
 			else
 			{
-				uiDialog.RegisterMouseHoverOver(gameObject2, "OptionHover", this, gameObject);
-				uiDialog.RegisterClick(gameObject2, "OptionAction", this);
+				uiDialog.RegisterMouseHoverOver(optionBg, "OptionHover", this, option);
+				uiDialog.RegisterClick(optionBg, "OptionAction", this);
 			}
 
-			GetMissionSuffix(gameObject.transform, optionTable, num2, num3);
-			gameObject.transform.localScale = Vector3.one;
+			GetMissionSuffix(option.transform, optionTable, missionIconX, missionIconY);
+			option.transform.localScale = Vector3.one;
 			if (!enable)
 			{
-				DisableOption(gameObject);
+				DisableOption(option);
 			}
 			else if (selected)
 			{
 				Color color = new Color(0.47058824f, 0.6117647f, 0.7882353f, 1f);
-				FTHelper.FindChildNodeComponent<UILabel>(gameObject, "text").color = color;
+				FTHelper.FindChildNodeComponent<UILabel>(option, "text").color = color;
 			}
-			allOption.Add(gameObject);
-			allOptionBg.Add(gameObject2);
+			allOption.Add(option);
+			allOptionBg.Add(optionBg);
 
-			return gameObject;
+			return option;
 		}
 
 		private List<DialogOptionTable> FilterOptionTable()
 		{
-			List<DialogOptionTable> list = new List<DialogOptionTable>();
+			List<DialogOptionTable> filteredOptions = new List<DialogOptionTable>();
 			foreach (DialogOptionTable item in allOptionList)
 			{
-				bool flag = true;
+				bool available = true;
 				string triggerCondition = item.triggerCondition;
 				if (!string.IsNullOrEmpty(triggerCondition))
 				{
 					if (sceneProxy.CurrentChapter == EChapter.试玩)
 					{
-						flag = false;
+						available = false;
 					}
 					else
 					{
-						bool flag2 = true;
-						string[] array = null;
+						bool requireAll = true;
+						string[] conditions = null;
 						if (triggerCondition.Contains("#"))
 						{
-							flag2 = false;
-							flag = false;
-							array = triggerCondition.Split('#');
+							requireAll = false;
+							available = false;
+							conditions = triggerCondition.Split('#');
 						}
 						else if (triggerCondition.Contains("|"))
 						{
-							flag2 = true;
-							array = triggerCondition.Split('|');
+							requireAll = true;
+							conditions = triggerCondition.Split('|');
 						}
-						if (array == null)
+						if (conditions == null)
 						{
-							array = new string[1]
+							conditions = new string[1]
 							{
 								triggerCondition
 							};
 						}
-						string[] array2 = array;
-						foreach (string text in array2)
+						foreach (string condition in conditions)
 						{
-							bool flag4 = true;
-							string[] array3 = text.Split(',');
-							if (array3[0] == "task")
+							bool conditionMet = true;
+							string[] parts = condition.Split(',');
+							if (parts[0] == "task")
 							{
-								int missionId = int.Parse(array3[1]);
-								int num = int.Parse(array3[2]);
-								bool flag5 = num == 1;
-								bool flag6 = sceneProxy.CheckMissionFinished(missionId);
-								if (flag5 != flag6)
+								int missionId = int.Parse(parts[1]);
+								int missionState = int.Parse(parts[2]);
+								bool expectFinished = missionState == 1;
+								bool missionFinished = sceneProxy.CheckMissionFinished(missionId);
+								if (expectFinished != missionFinished)
 								{
-									flag4 = false;
+									conditionMet = false;
 								}
-								else if (num == -1 && !GameFacade.GetTrackMgr().trackMission.ContainMission(missionId))
+								else if (missionState == -1 && !GameFacade.GetTrackMgr().trackMission.ContainMission(missionId))
 								{
-									flag4 = false;
-								}
-							}
-							else if (array3[0] == "branch")
-							{
-								int groupId = int.Parse(array3[1]);
-								bool flag7 = int.Parse(array3[2]) != 0;
-								bool flag8 = GameFacade.GetTrackMgr().trackMission.CheckMissionGroupClosed(groupId);
-								if (flag7 != flag8)
-								{
-									flag4 = false;
+									conditionMet = false;
 								}
 							}
-							else if (array3[0] == "item")
+							else if (parts[0] == "branch")
 							{
-								uint itemId = uint.Parse(array3[1]);
-								bool flag9 = int.Parse(array3[2]) != 0;
-								bool flag10 = GameFacade.GetBagMgr().HasItem(itemId, 1);
-								if (flag9 != flag10)
+								int groupId = int.Parse(parts[1]);
+								bool expectGroupClosed = int.Parse(parts[2]) != 0;
+								bool groupClosed = GameFacade.GetTrackMgr().trackMission.CheckMissionGroupClosed(groupId);
+								if (expectGroupClosed != groupClosed)
 								{
-									flag4 = false;
+									conditionMet = false;
 								}
 							}
-							else if (array3[0] == "attributeChangeable" && int.Parse(array3[1]) != 0 != sceneProxy.saveData.allowStyleAttributeSetting)
+							else if (parts[0] == "item")
 							{
-								flag4 = false;
-							}
-							if (flag2)
-							{
-								if (!flag4)
+								uint itemId = uint.Parse(parts[1]);
+								bool expectHasItem = int.Parse(parts[2]) != 0;
+								bool hasItem = GameFacade.GetBagMgr().HasItem(itemId, 1);
+								if (expectHasItem != hasItem)
 								{
-									flag = false;
+									conditionMet = false;
+								}
+							}
+							else if (parts[0] == "attributeChangeable" && int.Parse(parts[1]) != 0 != sceneProxy.saveData.allowStyleAttributeSetting)
+							{
+								conditionMet = false;
+							}
+							if (requireAll)
+							{
+								if (!conditionMet)
+								{
+									available = false;
 									break;
 								}
 								continue;
 							}
-							if (flag4)
+							if (conditionMet)
 							{
-								flag = true;
+								available = true;
 								break;
 							}
 						}
 					}
 				}
-				if (flag)
+				if (available)
 				{
 					string triggerState = item.chapterCondition;
-					flag = sceneProxy.CheckChapter(triggerState);
+					available = sceneProxy.CheckChapter(triggerState);
 				}
-				if (flag)
+				if (available)
 				{
-					ETimePeriod triggerTimePeriod = (ETimePeriod)(int)item.triggerTimePeriod;
-					flag = (triggerTimePeriod == 0 || triggerTimePeriod == sceneProxy.CurrentTimePeriod);
+					ETimePeriod triggerTimePeriod = (ETimePeriod)item.triggerTimePeriod;
+					available = (triggerTimePeriod == 0 || triggerTimePeriod == sceneProxy.CurrentTimePeriod);
 				}
-				if (flag && item.id == 10064 && FTConfig.IsDemo)
+				if (available && item.id == 10064 && FTConfig.IsDemo)
 				{
-					flag = false;
+					available = false;
 				}
-				if (flag)
+				if (available)
 				{
-					list.Add(item);
+					filteredOptions.Add(item);
 				}
 			}
-			return list;
+			return filteredOptions;
 		}
 
 		private int GetAttributePrefix(Transform parent, DialogOptionTable optionTable)
 		{
-			int num = 0;
-			string text = optionTable.attributeCondition.Trim();
-			if (!string.IsNullOrEmpty(text))
+			int prefixCount = 0;
+			string attributeCondition = optionTable.attributeCondition.Trim();
+			if (!string.IsNullOrEmpty(attributeCondition))
 			{
-				if (text.Contains("#"))
+				if (attributeCondition.Contains("#"))
 				{
-					string[] array = text.Split('#');
-					foreach (string condStr in array)
+					string[] conditions = attributeCondition.Split('#');
+					foreach (string condStr in conditions)
 					{
-						GameObject gameObject = InitConditionPrefix(condStr, parent, num);
-						if (num > 0)
+						GameObject prefix = InitConditionPrefix(condStr, parent, prefixCount);
+						if (prefixCount > 0)
 						{
-							FTHelper.FindChildNodeComponent<UILabel>(gameObject, "link").text = "|";
+							FTHelper.FindChildNodeComponent<UILabel>(prefix, "link").text = "|";
 						}
-						num++;
+						prefixCount++;
 					}
 				}
-				else if (text.Contains("|"))
+				else if (attributeCondition.Contains("|"))
 				{
-					string[] array2 = text.Split('|');
-					foreach (string condStr2 in array2)
+					string[] conditions = attributeCondition.Split('|');
+					foreach (string condStr in conditions)
 					{
-						GameObject gameObject2 = InitConditionPrefix(condStr2, parent, num);
-						if (num > 0)
+						GameObject prefix = InitConditionPrefix(condStr, parent, prefixCount);
+						if (prefixCount > 0)
 						{
-							FTHelper.FindChildNodeComponent<UILabel>(gameObject2, "link").text = "+";
+							FTHelper.FindChildNodeComponent<UILabel>(prefix, "link").text = "+";
 						}
-						num++;
+						prefixCount++;
 					}
 				}
 				else
 				{
-					InitConditionPrefix(text, parent, num);
-					num++;
+					InitConditionPrefix(attributeCondition, parent, prefixCount);
+					prefixCount++;
 				}
 			}
-			string text2 = optionTable.attributeBuff.Trim();
-			if (!string.IsNullOrEmpty(text2))
+			string attributeBuff = optionTable.attributeBuff.Trim();
+			if (!string.IsNullOrEmpty(attributeBuff))
 			{
 				PrefixAttribute prefixAttribute = new PrefixAttribute
 				{
 					parent = parent,
 					atlasName = "属性图标"
 				};
-				string[] array3 = text2.Split(',');
-				int num2 = int.Parse(array3[0]);
-				int num3 = int.Parse(array3[1]);
-				if (num2 <= 6)
+				string[] buffParts = attributeBuff.Split(',');
+				int buffType = int.Parse(buffParts[0]);
+				int buffValue = int.Parse(buffParts[1]);
+				if (buffType <= 6)
 				{
-					EAttributeType eAttributeType = (EAttributeType)num2;
-					prefixAttribute.iconName = (eAttributeType.ToString() ?? "");
+					EAttributeType attributeType = (EAttributeType)buffType;
+					prefixAttribute.iconName = attributeType.ToString();
 					prefixAttribute.attributeContent = LocalizationService.GetUIText(EUIText.提升);
 				}
-				else if (num2 == 7)
+				else if (buffType == 7)
 				{
 					prefixAttribute.attributeContent = "好感度提升";
 				}
-				prefixAttribute.index = num;
+				prefixAttribute.index = prefixCount;
 				InitAttributePrefix(prefixAttribute);
-				num++;
+				prefixCount++;
 			}
-			return num;
+			return prefixCount;
 		}
 
 		private GameObject InitConditionPrefix(string condStr, Transform parent, int index)
 		{
-			string[] array = condStr.Split(',');
-			EAttributeType none = EAttributeType.None;
+			string[] parts = condStr.Split(',');
+			EAttributeType attributeType = EAttributeType.None;
 			PrefixAttribute prefixAttribute = new PrefixAttribute
 			{
 				parent = parent,
 				index = index
 			};
-			int num = int.Parse(array[0]);
-			if (num <= 6)
+			int conditionType = int.Parse(parts[0]);
+			if (conditionType <= 6)
 			{
-				int num2 = int.Parse(array[1]);
-				none = (EAttributeType)num;
-				prefixAttribute.iconName = (none.ToString() ?? "");
+				int requireValue = int.Parse(parts[1]);
+				attributeType = (EAttributeType)conditionType;
+				prefixAttribute.iconName = attributeType.ToString();
 				prefixAttribute.atlasName = "属性图标";
-				prefixAttribute.attributeContent = num2.ToString() ?? "";
-				prefixAttribute.goName = (none.ToString() ?? "");
+				prefixAttribute.attributeContent = requireValue.ToString();
+				prefixAttribute.goName = attributeType.ToString();
 			}
-			else if (num == 7)
+			else if (conditionType == 7)
 			{
-				uint itemId = uint.Parse(array[1]);
-				int num3 = int.Parse(array[2]);
-				prefixAttribute.attributeContent = num3.ToString() ?? "";
+				uint itemId = uint.Parse(parts[1]);
+				int requireCount = int.Parse(parts[2]);
+				prefixAttribute.attributeContent = requireCount.ToString();
 				prefixAttribute.itemId = itemId;
 				prefixAttribute.goName = "物品";
 			}
-			else if (num == 8)
+			else if (conditionType == 8)
 			{
 				prefixAttribute.atlasName = "属性图标";
 				prefixAttribute.iconName = "钱币";
-				prefixAttribute.attributeContent = array[1];
+				prefixAttribute.attributeContent = parts[1];
 				prefixAttribute.goName = "金币";
 			}
-			else if (num == 9)
+			else if (conditionType == 9)
 			{
 				prefixAttribute.atlasName = "属性图标";
 				prefixAttribute.iconName = "hp";
-				prefixAttribute.attributeContent = array[1];
+				prefixAttribute.attributeContent = parts[1];
 				prefixAttribute.goName = "hp";
 			}
 			return InitAttributePrefix(prefixAttribute);
@@ -460,106 +458,106 @@ namespace LORVETRO
 
 		private GameObject InitAttributePrefix(PrefixAttribute prefixAttribute)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(attributeIconTmplate);
-			gameObject.name = prefixAttribute.goName;
+			GameObject attributeIcon = UnityEngine.Object.Instantiate(attributeIconTmplate);
+			attributeIcon.name = prefixAttribute.goName;
 			if (prefixAttribute.itemId > 0)
 			{
-				UITexture uITexture = FTHelper.FindChildNodeComponent<UITexture>(gameObject, "texture");
-				FTConfig.SetItemTexture(uITexture, prefixAttribute.itemId);
-				uITexture.gameObject.SetActive(value: true);
+				UITexture texture = FTHelper.FindChildNodeComponent<UITexture>(attributeIcon, "texture");
+				FTConfig.SetItemTexture(texture, prefixAttribute.itemId);
+				texture.gameObject.SetActive(value: true);
 			}
 			else
 			{
-				UISprite uISprite = FTHelper.FindChildNodeComponent<UISprite>(gameObject, "icon");
+				UISprite sprite = FTHelper.FindChildNodeComponent<UISprite>(attributeIcon, "icon");
 				UIAtlas atlasRelative = Stars.SingletonMonoBehaviour<AtlasService>.Instance.GetAtlasRelative(prefixAttribute.atlasName);
 				if (atlasRelative != null)
 				{
-					uISprite.atlas = atlasRelative;
+					sprite.atlas = atlasRelative;
 				}
-				uISprite.spriteName = prefixAttribute.iconName;
-				uISprite.gameObject.SetActive(value: true);
+				sprite.spriteName = prefixAttribute.iconName;
+				sprite.gameObject.SetActive(value: true);
 			}
-			UILabel uILabel = FTHelper.FindChildNodeComponent<UILabel>(gameObject, "num");
-			uILabel.fontSize = prefixAttribute.textSize;
-			uILabel.text = prefixAttribute.attributeContent;
-			gameObject.transform.SetParent(prefixAttribute.parent);
-			gameObject.transform.localPosition = new Vector3(330 - 125 * prefixAttribute.index, 0f, 0f);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.SetActive(value: true);
-			FTConfig.AddLabelMono(gameObject);
-			return gameObject;
+			UILabel label = FTHelper.FindChildNodeComponent<UILabel>(attributeIcon, "num");
+			label.fontSize = prefixAttribute.textSize;
+			label.text = prefixAttribute.attributeContent;
+			attributeIcon.transform.SetParent(prefixAttribute.parent);
+			attributeIcon.transform.localPosition = new Vector3(330 - 125 * prefixAttribute.index, 0f, 0f);
+			attributeIcon.transform.localScale = Vector3.one;
+			attributeIcon.SetActive(value: true);
+			FTConfig.AddLabelMono(attributeIcon);
+			return attributeIcon;
 		}
 
 		private void GetAttributeSuffix(Transform parent, DialogOptionTable optionTable)
 		{
-			string text = null;
-			string text2 = "";
+			string iconName = null;
+			string labelText = "";
 			switch (ParseNext(optionTable)[0])
 			{
 				case 2:
-					text = "交易";
-					text2 = LocalizationService.GetUIText(EUIText.交易);
+					iconName = "交易";
+					labelText = LocalizationService.GetUIText(EUIText.交易);
 					break;
 				case 3:
-					text = "强化";
-					text2 = LocalizationService.GetUIText(EUIText.强化);
+					iconName = "强化";
+					labelText = LocalizationService.GetUIText(EUIText.强化);
 					break;
 				case 4:
-					text = "炼金";
-					text2 = LocalizationService.GetUIText(EUIText.炼金);
+					iconName = "炼金";
+					labelText = LocalizationService.GetUIText(EUIText.炼金);
 					break;
 			}
-			if (text != null)
+			if (iconName != null)
 			{
-				Color clear = Color.white;
-				GameObject gameObject = UnityEngine.Object.Instantiate(attributeIconTmplate);
-				gameObject.name = text;
-				UISprite uISprite = FTHelper.FindChildNodeComponent<UISprite>(gameObject, "icon");
-				uISprite.spriteName = text;
-				uISprite.color = clear;
-				uISprite.gameObject.SetActive(value: true);
-				UILabel uILabel = FTHelper.FindChildNodeComponent<UILabel>(gameObject, "num");
-				uILabel.text = text2;
-				uILabel.color = clear;
+				Color color = Color.white;
+				GameObject attributeIcon = UnityEngine.Object.Instantiate(attributeIconTmplate);
+				attributeIcon.name = iconName;
+				UISprite sprite = FTHelper.FindChildNodeComponent<UISprite>(attributeIcon, "icon");
+				sprite.spriteName = iconName;
+				sprite.color = color;
+				sprite.gameObject.SetActive(value: true);
+				UILabel label = FTHelper.FindChildNodeComponent<UILabel>(attributeIcon, "num");
+				label.text = labelText;
+				label.color = color;
 				if (SaveService.Language == ELanguageName.英语)
 				{
-					uILabel.gameObject.SetActive(value: false);
+					label.gameObject.SetActive(value: false);
 				}
-				gameObject.transform.SetParent(parent);
+				attributeIcon.transform.SetParent(parent);
 
-				gameObject.transform.localPosition = new Vector3(320f, 0f, 0f);
+				attributeIcon.transform.localPosition = new Vector3(320f, 0f, 0f);
 
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.SetActive(value: true);
-				FTConfig.AddLabelMono(gameObject);
+				attributeIcon.transform.localScale = Vector3.one;
+				attributeIcon.SetActive(value: true);
+				FTConfig.AddLabelMono(attributeIcon);
 			}
 		}
 
 		private void GetMissionSuffix(Transform parent, DialogOptionTable optionTable, float posX, float posY)
 		{
-			string text = null;
+			string missionType = null;
 			if (optionTable.missionIcon == 1)
 			{
-				text = "主线";
+				missionType = "主线";
 			}
 			else if (optionTable.missionIcon == 2)
 			{
-				text = "支线";
+				missionType = "支线";
 			}
-			if (text != null)
+			if (missionType != null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(missionIconTmplate);
-				FTHelper.FindChildNode(gameObject, text).gameObject.SetActive(value: true);
-				gameObject.transform.SetParent(parent);
-				gameObject.transform.localPosition = new Vector3(posX, posY, 0f);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.SetActive(value: true);
+				GameObject missionIcon = UnityEngine.Object.Instantiate(missionIconTmplate);
+				FTHelper.FindChildNode(missionIcon, missionType).gameObject.SetActive(value: true);
+				missionIcon.transform.SetParent(parent);
+				missionIcon.transform.localPosition = new Vector3(posX, posY, 0f);
+				missionIcon.transform.localScale = Vector3.one;
+				missionIcon.SetActive(value: true);
 			}
 		}
 
 		private bool CheckOptionTime(DialogOptionTable optionTable)
 		{
-			ETimePeriod triggerTimePeriod = (ETimePeriod)(int)optionTable.triggerTimePeriod;
+			ETimePeriod triggerTimePeriod = (ETimePeriod)optionTable.triggerTimePeriod;
 			if (triggerTimePeriod != 0 && triggerTimePeriod != sceneProxy.CurrentTimePeriod)
 			{
 				return false;
@@ -569,16 +567,15 @@ namespace LORVETRO
 
 		private bool CheckOptionEnable(DialogOptionTable optionTable)
 		{
-			string text = optionTable.attributeCondition.Trim();
-			if (string.IsNullOrEmpty(text))
+			string attributeCondition = optionTable.attributeCondition.Trim();
+			if (string.IsNullOrEmpty(attributeCondition))
 			{
 				return true;
 			}
-			if (text.Contains("#"))
+			if (attributeCondition.Contains("#"))
 			{
-				string[] array = text.Split('#');
-				string[] array2 = array;
-				foreach (string condStr in array2)
+				string[] conditions = attributeCondition.Split('#');
+				foreach (string condStr in conditions)
 				{
 					if (CheckOptionCondtionEnable(condStr))
 					{
@@ -587,97 +584,96 @@ namespace LORVETRO
 				}
 				return false;
 			}
-			if (text.Contains("|"))
+			if (attributeCondition.Contains("|"))
 			{
-				string[] array3 = text.Split('|');
-				string[] array4 = array3;
-				foreach (string condStr2 in array4)
+				string[] conditions = attributeCondition.Split('|');
+				foreach (string condStr in conditions)
 				{
-					if (!CheckOptionCondtionEnable(condStr2))
+					if (!CheckOptionCondtionEnable(condStr))
 					{
 						return false;
 					}
 				}
 				return true;
 			}
-			return CheckOptionCondtionEnable(text);
+			return CheckOptionCondtionEnable(attributeCondition);
 		}
 
 		private bool CheckOptionCondtionEnable(string condStr)
 		{
 			bool result = true;
-			string[] array = condStr.Split(',');
-			int num = int.Parse(array[0]);
-			if (num <= 6)
+			string[] parts = condStr.Split(',');
+			int conditionType = int.Parse(parts[0]);
+			if (conditionType <= 6)
 			{
-				EAttributeType attrType = (EAttributeType)int.Parse(array[0]);
-				int num2 = int.Parse(array[1]);
-				if (sceneProxy.GetStyleAttribute(attrType) < num2)
+				EAttributeType attrType = (EAttributeType)int.Parse(parts[0]);
+				int requireValue = int.Parse(parts[1]);
+				if (sceneProxy.GetStyleAttribute(attrType) < requireValue)
 				{
 					result = false;
 				}
 			}
-			else if (num == 7)
+			else if (conditionType == 7)
 			{
-				uint itemId = uint.Parse(array[1]);
-				int requireNum = int.Parse(array[2]);
+				uint itemId = uint.Parse(parts[1]);
+				int requireNum = int.Parse(parts[2]);
 				result = GameFacade.GetBagMgr().HasItem(itemId, requireNum);
 			}
-			else if (num == 8)
+			else if (conditionType == 8)
 			{
-				int num3 = int.Parse(array[1]);
-				result = (sceneProxy.PlayerData.goldCoin >= num3);
+				int requireGold = int.Parse(parts[1]);
+				result = (sceneProxy.PlayerData.goldCoin >= requireGold);
 			}
-			else if (num == 9)
+			else if (conditionType == 9)
 			{
-				int num4 = int.Parse(array[1]);
+				int requireHp = int.Parse(parts[1]);
 				Hero hero = Stars.SingletonMonoBehaviour<PlayerService>.Instance.Hero;
-				result = (hero != null && hero.info.attr.HP > num4);
+				result = (hero != null && hero.info.attr.HP > requireHp);
 			}
 			return result;
 		}
 
 		private void CheckOptionBuff(DialogOptionTable optionTable)
 		{
-			string text = optionTable.attributeBuff.Trim();
-			if (string.IsNullOrEmpty(text))
+			string attributeBuff = optionTable.attributeBuff.Trim();
+			if (string.IsNullOrEmpty(attributeBuff))
 			{
 				return;
 			}
-			string[] array = text.Split(',');
-			int num = int.Parse(array[0]);
-			if (num <= 6)
+			string[] parts = attributeBuff.Split(',');
+			int buffType = int.Parse(parts[0]);
+			if (buffType <= 6)
 			{
-				EAttributeType attrType = (EAttributeType)num;
-				int value = int.Parse(array[1]);
+				EAttributeType attrType = (EAttributeType)buffType;
+				int value = int.Parse(parts[1]);
 				sceneProxy.SetStyleAttribute(attrType, value);
 			}
-			else if (num == 7)
+			else if (buffType == 7)
 			{
-				int id = int.Parse(array[1]);
-				int count = int.Parse(array[2]);
+				int id = int.Parse(parts[1]);
+				int count = int.Parse(parts[2]);
 				sceneProxy.AddHaoGanDu(id, count);
 			}
 		}
 
 		private int[] ParseNext(DialogOptionTable optionTable)
 		{
-			string[] array = optionTable.dialogIdNext.Split(',');
-			int[] array2 = new int[2];
-			array2[0] = int.Parse(array[0]);
-			if (array.Length == 2)
+			string[] parts = optionTable.dialogIdNext.Split(',');
+			int[] next = new int[2];
+			next[0] = int.Parse(parts[0]);
+			if (parts.Length == 2)
 			{
-				array2[1] = int.Parse(array[1]);
+				next[1] = int.Parse(parts[1]);
 			}
-			return array2;
+			return next;
 		}
 
 		private void DisableOption(GameObject optionGo)
 		{
-			BoxCollider2D[] componentsInChildren = optionGo.GetComponentsInChildren<BoxCollider2D>(includeInactive: true);
-			foreach (BoxCollider2D boxCollider2D in componentsInChildren)
+			BoxCollider2D[] colliders = optionGo.GetComponentsInChildren<BoxCollider2D>(includeInactive: true);
+			foreach (BoxCollider2D boxCollider in colliders)
 			{
-				boxCollider2D.enabled = false;
+				boxCollider.enabled = false;
 			}
 			uiDialog.DisableSprite(optionGo, isReset: true, "IgnoreFocus");
 			uiDialog.DisableLabel(optionGo, isReset: true);
@@ -733,30 +729,30 @@ namespace LORVETRO
 				{
 					FTHelper.FindChildNode(allOptionBg[i], "normal").gameObject.SetActive(value: true);
 					FTHelper.FindChildNode(allOptionBg[i], "focus").gameObject.SetActive(value: false);
-					GameObject gameObject = allOptionBg[i].transform.parent.gameObject;
-					UILabel uILabel = FTHelper.FindChildNodeComponent<UILabel>(gameObject, "text");
-					if ((Color)uILabel.color == FTConfig.uiPickOnColor)
+					GameObject option = allOptionBg[i].transform.parent.gameObject;
+					UILabel label = FTHelper.FindChildNodeComponent<UILabel>(option, "text");
+					if (label.color == FTConfig.uiPickOnColor)
 					{
-						uILabel.color = Color.white;
+						label.color = Color.white;
 					}
-					GameObject gameObject2 = FTHelper.FindChildNode(gameObject, "icon").gameObject;
-					FTHelper.SetUIWidgetColor<UILabel>(gameObject2, Color.white);
-					FTHelper.SetUIWidgetColor<UISprite>(gameObject2, Color.white);
-					FTHelper.SetUIWidgetColor<UITexture>(gameObject2, Color.white);
+					GameObject icon = FTHelper.FindChildNode(option, "icon").gameObject;
+					FTHelper.SetUIWidgetColor<UILabel>(icon, Color.white);
+					FTHelper.SetUIWidgetColor<UISprite>(icon, Color.white);
+					FTHelper.SetUIWidgetColor<UITexture>(icon, Color.white);
 				}
 			}
 			FTHelper.FindChildNode(allOptionBg[index], "normal").gameObject.SetActive(value: false);
 			FTHelper.FindChildNode(allOptionBg[index], "focus").gameObject.SetActive(value: true);
-			GameObject gameObject3 = allOptionBg[index].transform.parent.gameObject;
-			UILabel uILabel2 = FTHelper.FindChildNodeComponent<UILabel>(gameObject3, "text");
-			if ((Color)uILabel2.color == Color.white)
+			GameObject selectedOption = allOptionBg[index].transform.parent.gameObject;
+			UILabel selectedLabel = FTHelper.FindChildNodeComponent<UILabel>(selectedOption, "text");
+			if (selectedLabel.color == Color.white)
 			{
-				uILabel2.color = FTConfig.uiPickOnColor;
+				selectedLabel.color = FTConfig.uiPickOnColor;
 			}
-			GameObject gameObject4 = FTHelper.FindChildNode(gameObject3, "icon").gameObject;
-			FTHelper.SetUIWidgetColor<UILabel>(gameObject4, FTConfig.uiPickOnColor);
-			FTHelper.SetUIWidgetColor<UISprite>(gameObject4, FTConfig.uiPickOnColor);
-			FTHelper.SetUIWidgetColor<UITexture>(gameObject4, FTConfig.uiPickOnColor);
+			GameObject selectedIcon = FTHelper.FindChildNode(selectedOption, "icon").gameObject;
+			FTHelper.SetUIWidgetColor<UILabel>(selectedIcon, FTConfig.uiPickOnColor);
+			FTHelper.SetUIWidgetColor<UISprite>(selectedIcon, FTConfig.uiPickOnColor);
+			FTHelper.SetUIWidgetColor<UITexture>(selectedIcon, FTConfig.uiPickOnColor);
 			if (playAudio)
 			{
 				Stars.SingletonNewFirst<AudioSystem>.Get().PlayClipByVolumePercent(316u, 1f, loop: false, EAudioType.音效, 0f);
@@ -766,23 +762,23 @@ namespace LORVETRO
 
 		public void OptionHover(GameObject go)
 		{
-			int num = int.Parse(go.name);
-			int num2 = -1;
+			int optionId = int.Parse(go.name);
+			int optionIndex = -1;
 			for (int i = 0; i < optionList.Count; i++)
 			{
-				if (optionList[i].id == num)
+				if (optionList[i].id == optionId)
 				{
-					num2 = i;
+					optionIndex = i;
 					break;
 				}
 			}
-			if (num2 >= 0)
+			if (optionIndex >= 0)
 			{
-				if (!disableOptionIndexList.Contains(num2))
+				if (!disableOptionIndexList.Contains(optionIndex))
 				{
-					bool flag = currentOptionIndex != num2;
-					currentOptionIndex = num2;
-					SetCurrentOption(currentOptionIndex, flag);
+					bool playAudio = currentOptionIndex != optionIndex;
+					currentOptionIndex = optionIndex;
+					SetCurrentOption(currentOptionIndex, playAudio);
 				}
 			}
 		}
@@ -801,39 +797,38 @@ namespace LORVETRO
 		{
 			if (!(currentOption == null))
 			{
-				GameObject gameObject = currentOption;
+				GameObject option = currentOption;
 				currentOption = null;
-				uint num = uint.Parse(gameObject.name);
-				DialogOptionTable dialogOptionTable = TableService.GetDialogOptionTable(num);
-				bool flag = dialogOptionTable.repeatable == 1;
-				if (!flag)
+				uint optionId = uint.Parse(option.name);
+				DialogOptionTable dialogOptionTable = TableService.GetDialogOptionTable(optionId);
+				bool repeatable = dialogOptionTable.repeatable == 1;
+				if (!repeatable)
 				{
-					sceneProxy.SaveDialogOption(num, flag);
+					sceneProxy.SaveDialogOption(optionId, repeatable);
 				}
-				Stars.SingletonMonoBehaviour<LogOutService>.Instance.LogInfo("对话选项：" + num);
+				Stars.SingletonMonoBehaviour<LogOutService>.Instance.LogInfo("对话选项：" + optionId);
 				GameFacade.GetTrackMgr().CheckMission(EMissionCondition.NPC对话, EDialogType.对话选项, dialogOptionTable.id);
-				int[] array = ParseNext(dialogOptionTable);
-				int num2 = array[0];
-				switch (num2)
+				int[] next = ParseNext(dialogOptionTable);
+				switch (next[0])
 				{
 					case 0:
 						uiDialog.FinishDialog();
 						Stars.SingletonNewFirst<AudioSystem>.Get().PlayClipByVolumePercent(317u, 1f, loop: false, EAudioType.音效, 0f);
 						break;
 					case 1:
-						if (flag)
+						if (repeatable)
 						{
-							sceneProxy.SaveDialogOption(num, flag);
+							sceneProxy.SaveDialogOption(optionId, repeatable);
 						}
 						CheckOptionBuff(dialogOptionTable);
 						ResetOption();
-						dialogInfo.dialogId = (uint)array[1];
+						dialogInfo.dialogId = (uint)next[1];
 						LoadOption();
 						InitOption();
 						break;
 					case 2:
 						{
-							int dealId = array[1];
+							int dealId = next[1];
 							Stars.SingletonMonoBehaviour<UIService>.Instance.OpenUI(UIName.UIDeal, dealId);
 							uiDialog.FinishDialog();
 							break;
@@ -863,15 +858,15 @@ namespace LORVETRO
 						}
 					default:
 						{
-							if (flag)
+							if (repeatable)
 							{
-								sceneProxy.SaveDialogOption(num, flag);
+								sceneProxy.SaveDialogOption(optionId, repeatable);
 							}
 							CheckOptionBuff(dialogOptionTable);
 							ResetOption();
 							uiDialog.HandleDialogMovie();
 							DialogOperation dialogOperation = new DialogOperation();
-							dialogOperation.dialogId = array[0];
+							dialogOperation.dialogId = next[0];
 							GameFacade.GetDialogueMgr().ShowDialog(dialogOperation);
 							break;
 						}
