@@ -75,8 +75,8 @@ namespace Stars
 
 		internal bool NeedRelativeName(string path)
 		{
-			bool flag = !path.Contains("Model&") && !path.Contains("MapRes&");
-			return !flag;
+			bool noResPrefix = !path.Contains("Model&") && !path.Contains("MapRes&");
+			return !noResPrefix;
 		}
 
 		public void PlayAnim()
@@ -90,8 +90,7 @@ namespace Stars
 
 		public void SearchName(string searchpar)
 		{
-			bool flag = string.IsNullOrEmpty(searchpar);
-			if (flag)
+			if (string.IsNullOrEmpty(searchpar))
 			{
 				this.mSearchDisplay = true;
 			}
@@ -115,32 +114,28 @@ namespace Stars
 
 		public bool SetAnimDataState()
 		{
-			bool flag = string.IsNullOrEmpty(this.AnimName);
 			bool result;
-			if (flag)
+			if (string.IsNullOrEmpty(this.AnimName))
 			{
 				result = false;
 			}
 			else
 			{
 				Animation parasitiferAnimation = this.mParent.GetParasitiferAnimation();
-				bool flag2 = null == parasitiferAnimation;
-				if (flag2)
+				if (null == parasitiferAnimation)
 				{
 					result = false;
 				}
 				else
 				{
 					STModelSkeleton skeleton = this.mParent.GetSkeleton();
-					bool flag3 = skeleton == null;
-					if (flag3)
+					if (skeleton == null)
 					{
 						result = false;
 					}
 					else
 					{
-						bool flag4 = this.mIsSplitAnim;
-						if (flag4)
+						if (this.mIsSplitAnim)
 						{
 							result = this.SetSplitState(parasitiferAnimation, skeleton);
 						}
@@ -160,9 +155,8 @@ namespace Stars
 
 		private bool SetNotSplitState(Animation owneranim, STModelSkeleton sken)
 		{
-			bool flag = this.AnimList.Count == 0;
 			bool result;
-			if (flag)
+			if (this.AnimList.Count == 0)
 			{
 				result = false;
 			}
@@ -235,8 +229,7 @@ namespace Stars
 			}
 			set
 			{
-				bool flag = value != this.mIsSplitAnim;
-				if (flag)
+				if (value != this.mIsSplitAnim)
 				{
 					this.mIsSplitAnim = value;
 					this.CreateClipData(this.mIsSplitAnim);

@@ -73,19 +73,16 @@ namespace Stars
 
 		public static bool AttachNodeInOffset(GameObject attachObj, Transform attach, Transform attached, bool setScale = false)
 		{
-			bool flag = null == attachObj || null == attach || null == attached;
 			bool result;
-			if (flag)
+			if (null == attachObj || null == attach || null == attached)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = attachObj.transform == attach;
-				if (flag2)
+				if (attachObj.transform == attach)
 				{
-					bool flag3 = attachObj.transform.parent != attached.transform;
-					if (flag3)
+					if (attachObj.transform.parent != attached.transform)
 					{
 						attachObj.transform.parent = attached.transform;
 					}
@@ -95,9 +92,8 @@ namespace Stars
 				else
 				{
 					Vector3 localScale = attachObj.transform.localScale;
-					bool flag4 = attachObj.transform.parent == attached.transform;
-					bool flag5 = null == STModelAttach.msAttachHelper;
-					if (flag5)
+					bool wasChildOfAttached = attachObj.transform.parent == attached.transform;
+					if (null == STModelAttach.msAttachHelper)
 					{
 						STModelAttach.msAttachHelper = new GameObject("AttachHelper");
 					}
@@ -113,15 +109,13 @@ namespace Stars
 					STModelAttach.msAttachHelperChild.transform.position = attachObj.transform.position;
 					STModelAttach.msAttachHelper.transform.rotation = attached.rotation;
 					STModelAttach.msAttachHelper.transform.position = attached.position;
-					bool flag6 = !flag4;
-					if (flag6)
+					if (!wasChildOfAttached)
 					{
 						attachObj.transform.parent = attached.transform;
 					}
 					attachObj.transform.rotation = STModelAttach.msAttachHelperChild.transform.rotation;
 					attachObj.transform.position = STModelAttach.msAttachHelperChild.transform.position;
-					bool flag7 = flag4 | setScale;
-					if (flag7)
+					if (wasChildOfAttached | setScale)
 					{
 						attachObj.transform.localScale = localScale;
 					}
@@ -133,26 +127,23 @@ namespace Stars
 
 		internal bool AttachToSkeleton(bool needboardcast = true)
 		{
-			bool flag = false;
-			bool flag2 = this.IsCompMatchSkeleton();
-			if (flag2)
+			bool isBound = false;
+			if (this.IsCompMatchSkeleton())
 			{
 				this.RemoveFromSkeleton();
 				this.BindToSkeleton();
-				flag = true;
+				isBound = true;
 			}
-			bool flag3 = flag;
-			if (flag3)
+			if (isBound)
 			{
 				this.mResOK = true;
 			}
-			bool flag4 = this.Model.Entity != null & needboardcast;
-			if (flag4)
+			if (this.Model.Entity != null & needboardcast)
 			{
 				this.Model.Entity.SendModelLoaded(this.ModelType, this.Name, new STEntityLoadedDelegate(this.OnResLoaded), this.mLastHangerName, true);
 				this.Model.DoChangeHanger();
 			}
-			return flag;
+			return isBound;
 		}
 
 		protected void BeginMove()
@@ -161,56 +152,49 @@ namespace Stars
 
 		public override bool BindToSkeleton()
 		{
-			STModel stmodel = this.mOwner as STModel;
-			bool flag = stmodel == null || stmodel.Skeleton == null || (this.ChildEntity == null && null == this.CompObject);
+			STModel ownerModel = this.mOwner as STModel;
 			bool result;
-			if (flag)
+			if (ownerModel == null || ownerModel.Skeleton == null || (this.ChildEntity == null && null == this.CompObject))
 			{
 				result = false;
 			}
 			else
 			{
 				this.ResetFloatTrans();
-				this.mHHTrans = stmodel.GetSkeletonTransform(this.ParentHangPoint);
-				bool flag3 = this.mHHTrans == null;
-				if (flag3)
+				this.mHHTrans = ownerModel.GetSkeletonTransform(this.ParentHangPoint);
+				if (this.mHHTrans == null)
 				{
-					this.mHHTrans = stmodel.Skeleton.CompObject.transform;
+					this.mHHTrans = ownerModel.Skeleton.CompObject.transform;
 				}
-				GameObject gameObject = null;
+				GameObject childObject = null;
 				Vector3 localScale = Vector3.one;
-				bool flag4 = this.ChildEntity != null;
-				if (flag4)
+				if (this.ChildEntity != null)
 				{
 					localScale = this.ChildEntity.Scale;
-					gameObject = this.ChildEntity.GameObject;
+					childObject = this.ChildEntity.GameObject;
 				}
 				else
 				{
-					bool flag5 = null != this.CompObject;
-					if (flag5)
+					if (null != this.CompObject)
 					{
 						this.CompObject.SetActive(true);
 						localScale = this.CompObject.transform.localScale;
-						gameObject = this.CompObject;
+						childObject = this.CompObject;
 					}
 				}
-				this.mCCTrans = STGameObjectUtil.GetGameObjectTransform(gameObject, this.ChildHangPoint);
-				bool flag6 = this.mCCTrans == null;
-				if (flag6)
+				this.mCCTrans = STGameObjectUtil.GetGameObjectTransform(childObject, this.ChildHangPoint);
+				if (this.mCCTrans == null)
 				{
-					bool flag7 = null != gameObject;
-					if (flag7)
+					if (null != childObject)
 					{
-						this.mCCTrans = gameObject.transform;
+						this.mCCTrans = childObject.transform;
 					}
-					string msg = "cant find point: " + this.ChildHangPoint + " in attach: " + ((null == gameObject) ? string.Empty : gameObject.name);
+					string msg = "cant find point: " + this.ChildHangPoint + " in attach: " + ((null == childObject) ? string.Empty : childObject.name);
 					STLog.LogError(msg, LoggerFile.LF_DEFAULT);
 				}
-				bool flag8 = !STModelAttach.DoAttach(gameObject, this.mCCTrans, this.mHHTrans, false);
-				if (flag8)
+				if (!STModelAttach.DoAttach(childObject, this.mCCTrans, this.mHHTrans, false))
 				{
-					string msg2 = string.Concat(new string[]
+					string errorMsg = string.Concat(new string[]
 					{
 						"AttachNodeInOffset error of attachname: ",
 						this.HangerName,
@@ -221,23 +205,21 @@ namespace Stars
 						" attach bone: ",
 						this.ChildHangPoint
 					});
-					STLog.LogError(msg2, LoggerFile.LF_DEFAULT);
+					STLog.LogError(errorMsg, LoggerFile.LF_DEFAULT);
 					result = false;
 				}
 				else
 				{
-					bool flag9 = this.ChildEntity != null;
-					if (flag9)
+					if (this.ChildEntity != null)
 					{
 						this.ChildEntity.ResetEntityScale();
 					}
 					this.mLastHangerName = this.HangerName;
 					this.mLastParentHangPoint = this.ParentHangPoint;
 					this.mLastChildHangPoint = this.ChildHangPoint;
-					bool flag10 = !this.CurPos.Equals(Vector3.zero) && this.FollowType != ATTACH_FOLLOW_TYPE.ATTACHED;
-					if (flag10)
+					if (!this.CurPos.Equals(Vector3.zero) && this.FollowType != ATTACH_FOLLOW_TYPE.ATTACHED)
 					{
-						gameObject.transform.position = this.CurPos;
+						childObject.transform.position = this.CurPos;
 					}
 					result = true;
 				}
@@ -248,19 +230,16 @@ namespace Stars
 		internal void ChangeAttacherHangPoint(ATTACH_FOLLOW_TYPE type)
 		{
 			this.FollowType = type;
-			bool flag = type == ATTACH_FOLLOW_TYPE.FLOAT;
-			if (flag)
+			if (type == ATTACH_FOLLOW_TYPE.FLOAT)
 			{
 				this.ResetFloatTrans();
 				this.BeginMove();
 			}
 			else
 			{
-				bool flag2 = type == ATTACH_FOLLOW_TYPE.SURROUND;
-				if (flag2)
+				if (type == ATTACH_FOLLOW_TYPE.SURROUND)
 				{
-					bool flag3 = this.mLastParentHangPoint != "CC_Stand";
-					if (flag3)
+					if (this.mLastParentHangPoint != "CC_Stand")
 					{
 						this.AttachToSkeleton(false);
 					}
@@ -275,25 +254,23 @@ namespace Stars
 
 		internal override bool CloneData(STModelComponent comp)
 		{
-			bool flag = !base.CloneData(comp);
 			bool result;
-			if (flag)
+			if (!base.CloneData(comp))
 			{
 				result = false;
 			}
 			else
 			{
-				STModelAttach stmodelAttach = comp as STModelAttach;
-				bool flag2 = stmodelAttach == null;
-				if (flag2)
+				STModelAttach srcAttach = comp as STModelAttach;
+				if (srcAttach == null)
 				{
 					result = false;
 				}
 				else
 				{
-					this.HangerName = stmodelAttach.HangerName;
-					this.ParentHangPoint = stmodelAttach.ParentHangPoint;
-					this.ChildHangPoint = stmodelAttach.ChildHangPoint;
+					this.HangerName = srcAttach.HangerName;
+					this.ParentHangPoint = srcAttach.ParentHangPoint;
+					this.ChildHangPoint = srcAttach.ChildHangPoint;
 					result = true;
 				}
 			}
@@ -302,8 +279,7 @@ namespace Stars
 
 		public static void Coincide(GameObject attachObj, Transform attach, Transform attached)
 		{
-			bool flag = null != attachObj && null != attach && null != attached;
-			if (flag)
+			if (null != attachObj && null != attach && null != attached)
 			{
 				Matrix4x4 identity = Matrix4x4.identity;
 				attachObj.transform.rotation = attached.rotation;
@@ -314,8 +290,7 @@ namespace Stars
 		internal override void Destroy(bool delobj = true)
 		{
 			base.Destroy(delobj);
-			bool flag = this.ChildEntity != null;
-			if (flag)
+			if (this.ChildEntity != null)
 			{
 				this.ChildEntity.Destroy();
 				this.ChildEntity = null;
@@ -332,18 +307,16 @@ namespace Stars
 
 		public static bool DoAttach(GameObject attachObj, Transform attach, Transform attached, bool setScale = false)
 		{
-			bool flag = null == attachObj || null == attach || null == attached;
 			bool result;
-			if (flag)
+			if (null == attachObj || null == attach || null == attached)
 			{
 				result = false;
 			}
 			else
 			{
 				Vector3 localScale = attachObj.transform.localScale;
-				bool flag2 = attachObj.transform.parent == attached.transform;
-				bool flag3 = null == STModelAttach.msAttachHelper;
-				if (flag3)
+				bool wasChildOfAttached = attachObj.transform.parent == attached.transform;
+				if (null == STModelAttach.msAttachHelper)
 				{
 					STModelAttach.msAttachHelper = STGameObjectUtil.NewGameObject("AttachHelper");
 				}
@@ -354,8 +327,7 @@ namespace Stars
 				STModelAttach.msAttachHelper.transform.rotation = attached.rotation;
 				STModelAttach.msAttachHelper.transform.position = attached.position;
 				attachObj.transform.parent = attached.transform;
-				bool flag4 = flag2 | setScale;
-				if (flag4)
+				if (wasChildOfAttached | setScale)
 				{
 					attachObj.transform.localScale = localScale;
 				}
@@ -370,9 +342,8 @@ namespace Stars
 
 		internal override List<Renderer> GetActiveRenderer()
 		{
-			bool flag = null != this.CompObject;
 			List<Renderer> result;
-			if (flag)
+			if (null != this.CompObject)
 			{
 				result = STGameObjectUtil.GetGameObjectRenderer(this.CompObject);
 			}
@@ -385,16 +356,14 @@ namespace Stars
 
 		internal Vector3 GetAttachDir()
 		{
-			bool flag = this.mChildEntity != null;
 			Vector3 result;
-			if (flag)
+			if (this.mChildEntity != null)
 			{
 				result = this.mChildEntity.Direction;
 			}
 			else
 			{
-				bool flag2 = null != this.mCompObj;
-				if (flag2)
+				if (null != this.mCompObj)
 				{
 					result = this.mCompObj.transform.rotation.eulerAngles;
 				}
@@ -408,16 +377,14 @@ namespace Stars
 
 		internal Vector3 GetAttachPos()
 		{
-			bool flag = this.mChildEntity != null;
 			Vector3 result;
-			if (flag)
+			if (this.mChildEntity != null)
 			{
 				result = this.mChildEntity.Position;
 			}
 			else
 			{
-				bool flag2 = null != this.mCompObj;
-				if (flag2)
+				if (null != this.mCompObj)
 				{
 					result = this.mCompObj.transform.position;
 				}
@@ -431,9 +398,8 @@ namespace Stars
 
 		public Vector3 GetFloatTargetPos()
 		{
-			bool flag = null == this.mFloatTrans;
 			Vector3 result;
-			if (flag)
+			if (null == this.mFloatTrans)
 			{
 				result = Vector3.zero;
 			}
@@ -446,9 +412,8 @@ namespace Stars
 
 		public Vector3 GetSurroundTargetPos(bool random = false)
 		{
-			bool flag = null == this.mHHTrans;
 			Vector3 result;
-			if (flag)
+			if (null == this.mHHTrans)
 			{
 				result = Vector3.zero;
 			}
@@ -471,28 +436,25 @@ namespace Stars
 
 		internal bool IsTheSameEntityAttach(string hhhang, string cchang, Entity entity)
 		{
-			return entity == null || (!(hhhang != this.mLastParentHangPoint) && !(cchang != this.mLastChildHangPoint) && (object)this.ChildEntity == (object)entity);
+			return entity == null || (!(hhhang != this.mLastParentHangPoint) && !(cchang != this.mLastChildHangPoint) && this.ChildEntity == entity);
 		}
 
 		internal bool IsTheSameHanger(string hangername, string parenthang, string childhang, string pathname, ATTACH_FOLLOW_TYPE type)
 		{
 			bool result;
-			bool flag = this.FollowType != type;
-			if (flag)
+			if (this.FollowType != type)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = string.IsNullOrEmpty(this.mLastHangerName) || null == this.CompObject;
-				if (flag2)
+				if (string.IsNullOrEmpty(this.mLastHangerName) || null == this.CompObject)
 				{
 					result = false;
 				}
 				else
 				{
-					bool flag3 = pathname != this.Name;
-					if (flag3)
+					if (pathname != this.Name)
 					{
 						result = false;
 					}
@@ -507,8 +469,7 @@ namespace Stars
 
 		public override void LateUpdate(uint deltime)
 		{
-			bool flag = this.ChildEntity != null && this.ChildEntity.IsLoaded() && this.ChildEntity.GameObject != null;
-			if (flag)
+			if (this.ChildEntity != null && this.ChildEntity.IsLoaded() && this.ChildEntity.GameObject != null)
 			{
 				STModelAttach.DoAttach(this.ChildEntity.GameObject, this.mCCTrans, this.mHHTrans, false);
 			}
@@ -516,23 +477,20 @@ namespace Stars
 
 		public override bool Load(UEBinaryFile fs, uint version)
 		{
-			bool flag = fs == null || fs.Reader == null;
 			bool result;
-			if (flag)
+			if (fs == null || fs.Reader == null)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = !base.Load(fs, version);
-				if (flag2)
+				if (!base.Load(fs, version))
 				{
 					result = false;
 				}
 				else
 				{
-					bool flag3 = version >= 13U;
-					if (flag3)
+					if (version >= 13U)
 					{
 						this.FloatMoveAcceleration = fs.Reader.ReadSingle();
 					}
@@ -550,8 +508,7 @@ namespace Stars
 		{
 			base.LoadModelPart(OnLoaded, name);
 			base.ModelData.Clear();
-			bool flag = !string.IsNullOrEmpty(name);
-			if (flag)
+			if (!string.IsNullOrEmpty(name))
 			{
 				this.Name = name;
 			}
@@ -560,8 +517,7 @@ namespace Stars
 
 		private void OnLoadedEntityInEditor(STEntityMessageParam param)
 		{
-			bool flag = param.LoadType == STMODEL_TYPE.ENTITY && this.ChildEntity != null && null != this.ChildEntity.GameObject;
-			if (flag)
+			if (param.LoadType == STMODEL_TYPE.ENTITY && this.ChildEntity != null && null != this.ChildEntity.GameObject)
 			{
 				this.AttachToSkeleton(true);
 			}
@@ -569,9 +525,8 @@ namespace Stars
 
 		protected override bool OnLoadModelAsset(string name, UnityEngine.Object obj)
 		{
-			bool flag = !base.OnLoadModelAsset(name, obj);
 			bool result;
-			if (flag)
+			if (!base.OnLoadModelAsset(name, obj))
 			{
 				result = false;
 			}
@@ -585,13 +540,11 @@ namespace Stars
 
 		public override void RemoveFromSkeleton()
 		{
-			bool flag = this.ChildEntity != null;
-			if (flag)
+			if (this.ChildEntity != null)
 			{
 				this.ChildEntity.Parent = null;
 			}
-			bool flag2 = null != this.mCompObj;
-			if (flag2)
+			if (null != this.mCompObj)
 			{
 				this.mCompObj.transform.parent = null;
 				this.mCompObj.SetActive(false);
@@ -600,19 +553,16 @@ namespace Stars
 
 		private void ResetFloatTrans()
 		{
-			STModel stmodel = this.mOwner as STModel;
-			bool flag = stmodel != null;
-			if (flag)
+			STModel ownerModel = this.mOwner as STModel;
+			if (ownerModel != null)
 			{
 				string boneName = "HH_RightHandWeapon";
-				bool flag2 = this.FollowType == ATTACH_FOLLOW_TYPE.FLOAT;
-				if (flag2)
+				if (this.FollowType == ATTACH_FOLLOW_TYPE.FLOAT)
 				{
 					boneName = this.ParentHangPoint;
 				}
-				Transform skeletonTransform = stmodel.GetSkeletonTransform(boneName);
-				bool flag3 = null != skeletonTransform && this.mFloatTrans != skeletonTransform;
-				if (flag3)
+				Transform skeletonTransform = ownerModel.GetSkeletonTransform(boneName);
+				if (null != skeletonTransform && this.mFloatTrans != skeletonTransform)
 				{
 					this.mFloatTrans = skeletonTransform;
 				}
@@ -621,16 +571,14 @@ namespace Stars
 
 		public override bool Save(UEBinaryFile fs)
 		{
-			bool flag = fs == null || fs.Writer == null;
 			bool result;
-			if (flag)
+			if (fs == null || fs.Writer == null)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = !base.Save(fs);
-				if (flag2)
+				if (!base.Save(fs))
 				{
 					result = false;
 				}
@@ -646,15 +594,13 @@ namespace Stars
 		internal void SetAttachDir(Vector3 dir)
 		{
 			this.CurDir = dir;
-			bool flag = this.mChildEntity != null;
-			if (flag)
+			if (this.mChildEntity != null)
 			{
 				this.mChildEntity.Direction = dir;
 			}
 			else
 			{
-				bool flag2 = null != this.mCompObj;
-				if (flag2)
+				if (null != this.mCompObj)
 				{
 					this.mCompObj.transform.localRotation = Quaternion.LookRotation(dir, Vector3.right);
 				}
@@ -663,16 +609,14 @@ namespace Stars
 
 		internal void SetAttachPos(Vector3 pos)
 		{
-			bool flag = this.mChildEntity != null;
-			if (flag)
+			if (this.mChildEntity != null)
 			{
 				this.mChildEntity.Position = pos;
 				this.CurPos = pos;
 			}
 			else
 			{
-				bool flag2 = null != this.mCompObj;
-				if (flag2)
+				if (null != this.mCompObj)
 				{
 					this.mCompObj.transform.position = pos;
 					this.CurPos = pos;
@@ -682,15 +626,13 @@ namespace Stars
 
 		internal void SetAttachRotate(Vector3 axe, float degree)
 		{
-			bool flag = null != this.mCompObj;
-			if (flag)
+			if (null != this.mCompObj)
 			{
 				this.mCompObj.transform.Rotate(axe, degree);
 			}
 			else
 			{
-				bool flag2 = this.mChildEntity != null && null != this.mChildEntity.transform;
-				if (flag2)
+				if (this.mChildEntity != null && null != this.mChildEntity.transform)
 				{
 					this.mChildEntity.transform.Rotate(axe, degree);
 				}
@@ -699,18 +641,16 @@ namespace Stars
 
 		internal override void SetRenderLayer(int layer, string excepthang = "")
 		{
-			bool flag = !string.IsNullOrEmpty(excepthang) && excepthang == this.HangerName;
-			if (!flag)
+			bool isExceptedHanger = !string.IsNullOrEmpty(excepthang) && excepthang == this.HangerName;
+			if (!isExceptedHanger)
 			{
-				bool flag2 = this.ChildEntity != null;
-				if (flag2)
+				if (this.ChildEntity != null)
 				{
 					this.ChildEntity.SetRenderLayer(layer, excepthang);
 				}
 				else
 				{
-					bool flag3 = null != this.CompObject;
-					if (flag3)
+					if (null != this.CompObject)
 					{
 						STGameObjectUtil.SetLayer(this.CompObject, layer, false);
 					}
@@ -720,8 +660,7 @@ namespace Stars
 
 		public override void SetVisible(bool bv)
 		{
-			bool flag = null != this.CompObject;
-			if (flag)
+			if (null != this.CompObject)
 			{
 				this.CompObject.SetActive(bv);
 			}
@@ -729,8 +668,7 @@ namespace Stars
 
 		internal override void Tick(uint deltime)
 		{
-			bool flag = this.mCurTime == 0f;
-			if (flag)
+			if (this.mCurTime == 0f)
 			{
 				this.mCurTime = Time.realtimeSinceStartup;
 			}

@@ -217,14 +217,14 @@ namespace Stars
 			{
 				return false;
 			}
-			float num = GetFixedAngle(mQuatStart.eulerAngles.y);
-			float num2 = GetFixedAngle(mQuatEnd.eulerAngles.y);
-			angleDiff = Mathf.Abs(num2 - num);
+			float startAngle = GetFixedAngle(mQuatStart.eulerAngles.y);
+			float endAngle = GetFixedAngle(mQuatEnd.eulerAngles.y);
+			angleDiff = Mathf.Abs(endAngle - startAngle);
 			if (angleDiff <= 5f)
 			{
 				return false;
 			}
-			if (num2 > num)
+			if (endAngle > startAngle)
 			{
 				spinningDir = SpinningDir.SPINNING_RIGHT;
 				if (angleDiff > 180f)

@@ -57,30 +57,27 @@ namespace Stars
 
 		internal override bool CloneData(STModelComponent comp)
 		{
-			bool flag = !base.CloneData(comp);
 			bool result;
-			if (flag)
+			if (!base.CloneData(comp))
 			{
 				result = false;
 			}
 			else
 			{
 				this.ClipData.Clear();
-				UEModelAnimation uemodelAnimation = comp as UEModelAnimation;
-				bool flag2 = uemodelAnimation == null;
-				if (flag2)
+				UEModelAnimation srcAnimation = comp as UEModelAnimation;
+				if (srcAnimation == null)
 				{
 					result = false;
 				}
 				else
 				{
-					for (int i = 0; i < uemodelAnimation.ClipData.Count; i++)
+					for (int i = 0; i < srcAnimation.ClipData.Count; i++)
 					{
-						STModelAnimationData stmodelAnimationData = new STModelAnimationData(this);
-						bool flag3 = stmodelAnimationData.Clone(uemodelAnimation.ClipData[i]);
-						if (flag3)
+						STModelAnimationData animData = new STModelAnimationData(this);
+						if (animData.Clone(srcAnimation.ClipData[i]))
 						{
-							this.ClipData.Add(stmodelAnimationData);
+							this.ClipData.Add(animData);
 						}
 					}
 					result = true;
@@ -91,9 +88,9 @@ namespace Stars
 
 		public void CreateAnimationData()
 		{
-			STModelAnimationData stmodelAnimationData = new STModelAnimationData(this);
-			stmodelAnimationData.CreateClipData(false);
-			this.ClipData.Add(stmodelAnimationData);
+			STModelAnimationData animData = new STModelAnimationData(this);
+			animData.CreateClipData(false);
+			this.ClipData.Add(animData);
 		}
 
 		internal override void Destroy(bool delobj = true)
@@ -110,7 +107,7 @@ namespace Stars
 			{
 			}
 			this.mLoadNameList.Clear();
-			foreach (KeyValuePair<string, AnimationClip> keyValuePair in this.mAnimDic)
+			foreach (KeyValuePair<string, AnimationClip> animEntry in this.mAnimDic)
 			{
 			}
 			this.mAnimDic.Clear();
@@ -120,8 +117,7 @@ namespace Stars
 		{
 			for (int i = 0; i < this.ClipData.Count; i++)
 			{
-				bool flag = this.ClipData[i].AnimDataClipName.Equals(clipname);
-				if (flag)
+				if (this.ClipData[i].AnimDataClipName.Equals(clipname))
 				{
 					return this.ClipData[i];
 				}
@@ -131,12 +127,11 @@ namespace Stars
 
 		internal Animation GetParasitiferAnimation()
 		{
-			STModel stmodel = this.mOwner as STModel;
-			bool flag = stmodel != null && stmodel.Skeleton != null;
+			STModel ownerModel = this.mOwner as STModel;
 			Animation result;
-			if (flag)
+			if (ownerModel != null && ownerModel.Skeleton != null)
 			{
-				result = stmodel.Skeleton.GetSkeletonAnimation();
+				result = ownerModel.Skeleton.GetSkeletonAnimation();
 			}
 			else
 			{
@@ -152,9 +147,8 @@ namespace Stars
 
 		internal STModelSkeleton GetSkeleton()
 		{
-			bool flag = base.Model != null && base.Model.Skeleton != null;
 			STModelSkeleton result;
-			if (flag)
+			if (base.Model != null && base.Model.Skeleton != null)
 			{
 				result = base.Model.Skeleton;
 			}
@@ -172,9 +166,8 @@ namespace Stars
 
 		public override bool IsLoaded()
 		{
-			bool flag = !this.mResOK;
 			bool result;
-			if (flag)
+			if (!this.mResOK)
 			{
 				result = false;
 			}
@@ -189,13 +182,11 @@ namespace Stars
 		{
 			this.ResetAllClipsInGame();
 			Animation parasitiferAnimation = this.GetParasitiferAnimation();
-			bool flag = null == parasitiferAnimation;
 			bool result;
-			if (flag)
+			if (null == parasitiferAnimation)
 			{
 				this.mResOK = true;
-				bool flag2 = base.Model.Entity != null;
-				if (flag2)
+				if (base.Model.Entity != null)
 				{
 					base.Model.Entity.SendModelLoaded(this.ModelType, this.Name, new STEntityLoadedDelegate(this.OnResLoaded), string.Empty, true);
 				}
@@ -203,26 +194,22 @@ namespace Stars
 			}
 			else
 			{
-				string text = string.Empty;
+				string animName = string.Empty;
 				for (int i = 0; i < this.ClipData.Count; i++)
 				{
-					bool flag3 = !this.ClipData[i].IsClipNameValid(parasitiferAnimation.name);
-					if (flag3)
+					if (!this.ClipData[i].IsClipNameValid(parasitiferAnimation.name))
 					{
-						text = this.ClipData[i].AnimName;
-						bool flag4 = !this.IsAnimClipExist(parasitiferAnimation, this.ClipData[i]);
-						if (flag4)
+						animName = this.ClipData[i].AnimName;
+						if (!this.IsAnimClipExist(parasitiferAnimation, this.ClipData[i]))
 						{
-							text.Contains("JiaYuan_");
+							animName.Contains("JiaYuan_");
 						}
 					}
 				}
 				this.mResOK = true;
-				bool flag5 = this.mLoadNameList.Count == 0;
-				if (flag5)
+				if (this.mLoadNameList.Count == 0)
 				{
-					bool flag6 = base.Model.Entity != null;
-					if (flag6)
+					if (base.Model.Entity != null)
 					{
 						base.Model.Entity.SendModelLoaded(this.ModelType, this.Name, new STEntityLoadedDelegate(this.OnResLoaded), string.Empty, true);
 					}
@@ -238,23 +225,21 @@ namespace Stars
 
 		public override bool Load(UEBinaryFile fs, uint version)
 		{
-			bool flag = fs == null || fs.Reader == null;
 			bool result;
-			if (flag)
+			if (fs == null || fs.Reader == null)
 			{
 				result = false;
 			}
 			else
 			{
 				this.ClipData.Clear();
-				int num = fs.Reader.ReadInt32();
-				for (int i = 0; i < num; i++)
+				int clipCount = fs.Reader.ReadInt32();
+				for (int i = 0; i < clipCount; i++)
 				{
-					STModelAnimationData stmodelAnimationData = new STModelAnimationData(this);
-					bool flag2 = stmodelAnimationData.Load(fs, version);
-					if (flag2)
+					STModelAnimationData animData = new STModelAnimationData(this);
+					if (animData.Load(fs, version))
 					{
-						this.ClipData.Add(stmodelAnimationData);
+						this.ClipData.Add(animData);
 					}
 				}
 				result = true;
@@ -276,13 +261,11 @@ namespace Stars
 
 		private void OnLoadAnimRes(string name, object obj)
 		{
-			bool flag = !this.mAnimDic.ContainsKey(name);
-			if (flag)
+			if (!this.mAnimDic.ContainsKey(name))
 			{
 				this.mAnimDic.Add(name, obj as AnimationClip);
 			}
-			bool flag2 = this.IsLoaded() && base.Model.Entity != null;
-			if (flag2)
+			if (this.IsLoaded() && base.Model.Entity != null)
 			{
 				base.Model.Entity.SendModelLoaded(this.ModelType, this.Name, new STEntityLoadedDelegate(this.OnResLoaded), string.Empty, true);
 			}
@@ -296,11 +279,9 @@ namespace Stars
 				string animName = this.ClipData[i].AnimName;
 			}
 			this.mResOK = true;
-			bool flag = this.mLoadNameList.Count == 0;
-			if (flag)
+			if (this.mLoadNameList.Count == 0)
 			{
-				bool flag2 = base.Model.Entity != null;
-				if (flag2)
+				if (base.Model.Entity != null)
 				{
 					base.Model.Entity.SendModelLoaded(this.ModelType, this.Name, new STEntityLoadedDelegate(this.OnResLoaded), string.Empty, true);
 					return;
@@ -356,34 +337,30 @@ namespace Stars
 		private bool SetAnimDataState()
 		{
 			Animation parasitiferAnimation = this.GetParasitiferAnimation();
-			bool flag = null == parasitiferAnimation;
 			bool result;
-			if (flag)
+			if (null == parasitiferAnimation)
 			{
 				result = false;
 			}
 			else
 			{
 				STModelSkeleton skeleton = this.GetSkeleton();
-				bool flag2 = skeleton == null;
-				if (flag2)
+				if (skeleton == null)
 				{
 					result = false;
 				}
 				else
 				{
-					AnimationClip animationClip = null;
+					AnimationClip clip = null;
 					for (int i = 0; i < this.ClipData.Count; i++)
 					{
-						STModelAnimationData stmodelAnimationData = this.ClipData[i];
-						bool flag3 = !string.IsNullOrEmpty(stmodelAnimationData.AnimName);
-						if (flag3)
+						STModelAnimationData animData = this.ClipData[i];
+						if (!string.IsNullOrEmpty(animData.AnimName))
 						{
-							this.mAnimDic.TryGetValue(stmodelAnimationData.AnimName, out animationClip);
-							bool flag4 = null != animationClip;
-							if (flag4)
+							this.mAnimDic.TryGetValue(animData.AnimName, out clip);
+							if (null != clip)
 							{
-								this.SetAnimationClip(parasitiferAnimation, animationClip, stmodelAnimationData, skeleton);
+								this.SetAnimationClip(parasitiferAnimation, clip, animData, skeleton);
 							}
 						}
 					}
