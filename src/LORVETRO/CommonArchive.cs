@@ -130,11 +130,11 @@ namespace LORVETRO
                 return false;
             }
 
-            foreach (var item in buffDic)
+            foreach (var buffEntry in buffDic)
             {
-                foreach (var item2 in item.Value)
+                foreach (var infoEntry in buffEntry.Value)
                 {
-                    if (item2.Value.table.buffType == 2) //负面buff
+                    if (infoEntry.Value.table.buffType == 2) //负面buff
                     {
                         return true;
                     }
@@ -173,14 +173,14 @@ namespace LORVETRO
 
         public List<BuffInfo> GetBuffStack(EBuff eBuff)
         {
-            List<BuffInfo> list = new List<BuffInfo>();
+            List<BuffInfo> buffStack = new List<BuffInfo>();
             uint targetId = (uint)eBuff;
             if (buffDic.ContainsKey(targetId))
             {
                 Dictionary<string, BuffInfo> buffList = buffDic[targetId];
-                list.AddRange(buffList.Values);
+                buffStack.AddRange(buffList.Values);
             }
-            return list;
+            return buffStack;
         }
 
         public BuffInfo AddBuff(EBuff eBuff, RoleCharacter roleCharacter, Character releaser, int stackCount, params object[] buffData)
@@ -282,16 +282,16 @@ namespace LORVETRO
             }
 
             List<uint> buffIdList = new List<uint>();
-            foreach (var item in buffDic)
+            foreach (var buffEntry in buffDic)
             {
                 bool remove = false;
-                uint buffId = item.Key;
-                foreach (var item2 in item.Value)
+                uint buffId = buffEntry.Key;
+                foreach (var infoEntry in buffEntry.Value)
                 {
-                    if (item2.Value.table.buffType == 2) //负面buff
+                    if (infoEntry.Value.table.buffType == 2) //负面buff
                     {
                         remove = true;
-                        var goName = item2.Key;
+                        var goName = infoEntry.Key;
                         roleCharacter.RemoveBuffUI(buffId, goName);
                     }
                 }
@@ -317,16 +317,16 @@ namespace LORVETRO
             }
 
             List<uint> buffIdList = new List<uint>();
-            foreach (var item in buffDic)
+            foreach (var buffEntry in buffDic)
             {
-                uint buffId = item.Key;
+                uint buffId = buffEntry.Key;
                 if (buffId == 12 || buffId == 11 || buffId == 16 || buffId == 18)
                     //中毒、流血
                 {
                     buffIdList.Add(buffId);
-                    foreach (var item2 in item.Value)
+                    foreach (var infoEntry in buffEntry.Value)
                     {
-                        var goName = item2.Key;
+                        var goName = infoEntry.Key;
                         roleCharacter.RemoveBuffUI(buffId, goName);
                     }
                 }
@@ -344,14 +344,14 @@ namespace LORVETRO
             float result = 0;
             if (buffDic.Count > 0)
             {
-                foreach (var item in buffDic.Values)
+                foreach (var buffList in buffDic.Values)
                 {
-                    foreach (var item2 in item.Values)
+                    foreach (var buffInfo in buffList.Values)
                     {
-                        result += item2.attackBuff;
-                        if (item2.table.atkBuff != 0)
+                        result += buffInfo.attackBuff;
+                        if (buffInfo.table.atkBuff != 0)
                         {
-                            result += item2.table.atkBuff;
+                            result += buffInfo.table.atkBuff;
                         }
                     }
                 }
@@ -364,14 +364,14 @@ namespace LORVETRO
             float result = 0;
             if (buffDic.Count > 0)
             {
-                foreach (var item in buffDic.Values)
+                foreach (var buffList in buffDic.Values)
                 {
-                    foreach (var item2 in item.Values)
+                    foreach (var buffInfo in buffList.Values)
                     {
-                        result += item2.defBuff;
-                        if (item2.table.defBuff != 0)
+                        result += buffInfo.defBuff;
+                        if (buffInfo.table.defBuff != 0)
                         {
-                            result += item2.table.defBuff;
+                            result += buffInfo.table.defBuff;
                         }
                     }
                 }

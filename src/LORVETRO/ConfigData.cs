@@ -79,17 +79,17 @@ namespace LORVETRO
         /// <returns></returns>
         public int GetOrnamentEntryNum(uint entryId)
         {
-            int num = 0;
+            int count = 0;
 
             foreach (var variable in ornamentStrengthens.Values)
             {
                 if (variable.entrySetId == entryId)
                 {
-                    num++;
+                    count++;
                 }
             }
 
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -122,8 +122,8 @@ namespace LORVETRO
                 int oldSetType = orS.entrySetType;
                 uint oldSetId = orS.entrySetId;
                 orS.entrySetId = entryId;
-                var num = GetOrnamentEntryNum(entryId);
-                bool open = num >= 3;
+                var entryCount = GetOrnamentEntryNum(entryId);
+                bool open = entryCount >= 3;
                 var evt = TableService.GetOrnamentEntryTable(entryId);
                 orS.entrySetType = evt.vType;
                 switch (orS.entrySetType)
@@ -478,9 +478,9 @@ namespace LORVETRO
 
         public override object DepthClone()
         {
-            object obj = base.DepthClone();
-            (obj as PlayerConfigItem).playerLevelTables = this.playerLevelTables;
-            return obj;
+            object clone = base.DepthClone();
+            (clone as PlayerConfigItem).playerLevelTables = this.playerLevelTables;
+            return clone;
         }
     }
 
@@ -624,9 +624,9 @@ namespace LORVETRO
 
         public override object DepthClone()
         {
-            object obj = base.DepthClone();
-            (obj as EnemyConfigItem).enemyTable = this.enemyTable;
-            return obj;
+            object clone = base.DepthClone();
+            (clone as EnemyConfigItem).enemyTable = this.enemyTable;
+            return clone;
         }
     }
 
@@ -937,13 +937,13 @@ namespace LORVETRO
         public List<WildlifePosition> GetWildlifePos(EGameMap mapId, ETimePeriod timePeriod)
         {
             List<WildlifePosition> lst = new List<WildlifePosition>();
-            foreach (var item in data.Values)
+            foreach (var wildlife in data.Values)
             {
-                foreach (var item2 in item.pos)
+                foreach (var position in wildlife.pos)
                 {
-                    if (item2.mapId == mapId && item2.timePeriod == timePeriod)
+                    if (position.mapId == mapId && position.timePeriod == timePeriod)
                     {
-                        lst.Add(item2);
+                        lst.Add(position);
                     }
                 }
             }

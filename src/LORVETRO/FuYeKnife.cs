@@ -52,18 +52,18 @@ namespace LORVETRO
         public override BasicAttack GetAttackData(ERoleState RoleState, uint weaponItemId = 0u)
         {
             var playerConfigItem = FTConfig.GetPlayerConfigItem(CharacterId);
-            foreach (var item in playerConfigItem.physics)
+            foreach (var physicsAttack in playerConfigItem.physics)
             {
-                if (item.roleState == RoleState)
+                if (physicsAttack.roleState == RoleState)
                 {
-                    return item;
+                    return physicsAttack;
                 }
             }
-            foreach (var item2 in playerConfigItem.skills)
+            foreach (var skill in playerConfigItem.skills)
             {
-                if (item2.roleState == RoleState)
+                if (skill.roleState == RoleState)
                 {
-                    return item2;
+                    return skill;
                 }
             }
             return null;

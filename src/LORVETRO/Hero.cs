@@ -167,12 +167,12 @@ namespace LORVETRO
 
         public override bool AddHP(int value, RoleCharacter releaser, bool showEffect = true, GameObject effectGo = null)
         {
-            var flag = base.AddHP(value, releaser, showEffect, effectGo);
-            if (flag)
+            var added = base.AddHP(value, releaser, showEffect, effectGo);
+            if (added)
             {
                 UIGameMaskChange();
             }
-            return flag;
+            return added;
         }
 
         public override void FullHP()
@@ -267,23 +267,23 @@ namespace LORVETRO
 
         public void UIGameMaskChange()
         {
-            float flag = 0.25f;
+            float maskSpeed = 0.25f;
             bool active = true;
             float hpRate = this.GetHpRate();
             if (hpRate > 0.3)
             {
                 active = false;
-                flag = 0f;
+                maskSpeed = 0f;
             }
             else if (hpRate > 0.2f)
             {
-                flag = 1.5f;
+                maskSpeed = 1.5f;
             }
             else if (hpRate > 0.1f)
             {
-                flag = 0.5f;
+                maskSpeed = 0.5f;
             }
-            Game.Get().SendNotification("CV_UIMASK", new object[] { active, EMaskTyple.受伤, flag });
+            Game.Get().SendNotification("CV_UIMASK", new object[] { active, EMaskTyple.受伤, maskSpeed });
         }
 
         public override BeAttackParam CalculateHarm(AttackParam attackParam)
@@ -491,12 +491,12 @@ namespace LORVETRO
             }
             var str = "";
             var perNumber = 0;
-            foreach (var item2 in rotationList)
+            foreach (var quadrant in rotationList)
             {
-                if (item2 != perNumber)
+                if (quadrant != perNumber)
                 {
-                    str += item2.ToString();
-                    perNumber = item2;
+                    str += quadrant.ToString();
+                    perNumber = quadrant;
                 }
             }
             var clockwise = str.Contains("12341234") || str.Contains("23412341") || str.Contains("34123412") || str.Contains("41234123");

@@ -95,33 +95,33 @@ namespace LORVETRO
 
         public string[] GetGroupNameArr()
         {
-            List<string> list = new List<string>();
+            List<string> groupNames = new List<string>();
             for (int i = 0; i < group.Count; i++)
             {
-                list.Add("【" + group[i].missionType.ToString() + "】" + group[i].name);
+                groupNames.Add("【" + group[i].missionType.ToString() + "】" + group[i].name);
             }
 
-            List<string> list2 = new List<string>();
-            for (int i = 0; i < list.Count; i++)
+            List<string> displayNames = new List<string>();
+            for (int i = 0; i < groupNames.Count; i++)
             {
                 int amount = 0;
 
-                foreach (var item in list)
+                foreach (var item in groupNames)
                 {
-                    if (item == list[i])
+                    if (item == groupNames[i])
                     {
                         amount++;
                     }
                 }
 
-                string name = list[i];
+                string name = groupNames[i];
                 if (amount > 1)
                 {
                     name += "【重复" + i + "】";
                 }
-                list2.Add(name);
+                displayNames.Add(name);
             }
-            return list2.ToArray();
+            return displayNames.ToArray();
         }
 
         public Mission GetMission(int groupId, int missionId)
@@ -130,12 +130,12 @@ namespace LORVETRO
             {
                 return null;
             }
-            List<Mission> list = mission[groupId].missionList;
-            for (int i = 0; i < list.Count; i++)
+            List<Mission> missionList = mission[groupId].missionList;
+            for (int i = 0; i < missionList.Count; i++)
             {
-                if (list[i].id == missionId)
+                if (missionList[i].id == missionId)
                 {
-                    return list[i];
+                    return missionList[i];
                 }
             }
             return null;
@@ -148,13 +148,13 @@ namespace LORVETRO
                 return null;
             }
             //先尝试获取
-            foreach (var item in mission.Values)
+            foreach (var missionConfig in mission.Values)
             {
-                foreach (var item2 in item.missionList)
+                foreach (var missionItem in missionConfig.missionList)
                 {
-                    if (item2.id == missionId)
+                    if (missionItem.id == missionId)
                     {
-                        return item2;
+                        return missionItem;
                     }
                 }
             }

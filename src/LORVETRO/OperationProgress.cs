@@ -63,15 +63,15 @@ namespace LORVETRO
         {
             if (FTConfig.MobileMode)
             {
-                bool flag = Input.touchCount > 0;
-                if (flag)
+                bool leaving = Input.touchCount > 0;
+                if (leaving)
                 {
                     if (UIService.CheckUIOver(Input.GetTouch(0).position))
                     {
-                        flag = false;
+                        leaving = false;
                     }
                 }
-                return flag;
+                return leaving;
             }
             else if (FTConfig.handlerActive)
             {
@@ -105,7 +105,7 @@ namespace LORVETRO
             at.Init("OperationProgress", 25, 25);
 
             float offsetX = 0;
-            bool flag1 = true;
+            bool showLabel1 = true;
             switch (SaveService.Language)
             {
                 case ELanguageName.简体中文:
@@ -114,13 +114,13 @@ namespace LORVETRO
                     break;
                 case ELanguageName.日语:
                     offsetX = -65;
-                    flag1 = false;
+                    showLabel1 = false;
                     break;
                 case ELanguageName.英语:
                     offsetX = -68;
                     break;
             }
-            FTHelper.FindChildNode(at.tipGo, "label1").gameObject.SetActive(flag1);
+            FTHelper.FindChildNode(at.tipGo, "label1").gameObject.SetActive(showLabel1);
             leaveObj.transform.localPosition = new Vector3(offsetX, 0, 0);
             allowLeaving = true;
             leaveClicked = false;

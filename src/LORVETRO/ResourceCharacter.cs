@@ -484,16 +484,16 @@ namespace LORVETRO
                                     dropItems.Add(new ItemData(106, 1, EItemType.材料));
                                     break;
                                 case EBrokenMaterial.酒桶群:
-                                    ItemData itemDddd;
+                                    ItemData wineBarrelDrop;
                                     if (Random.Range(0, 100) >= 70)
                                     {
-                                        itemDddd = new ItemData(143, 1, EItemType.材料);
+                                        wineBarrelDrop = new ItemData(143, 1, EItemType.材料);
                                     }
                                     else
                                     {
-                                        itemDddd = new ItemData(144, 1, EItemType.材料);
+                                        wineBarrelDrop = new ItemData(144, 1, EItemType.材料);
                                     }
-                                    dropItems.Add(itemDddd);
+                                    dropItems.Add(wineBarrelDrop);
                                     break;
                                 case EBrokenMaterial.木桶:
                                     //50%概率获得1个随机厨具
@@ -528,16 +528,16 @@ namespace LORVETRO
                                     exLb.transform.localPosition = Vector3.zero;
                                     exLb.transform.localScale = Vector3.one * 0.6f;
                                     waitTime = 0.1f;
-                                    ItemData item30;
+                                    ItemData oilBarrelDrop;
                                     if (Random.Range(0, 100) >= 80)
                                     {
-                                        item30 = new ItemData(42, 1, EItemType.材料);
+                                        oilBarrelDrop = new ItemData(42, 1, EItemType.材料);
                                     }
                                     else
                                     {
-                                        item30 = new ItemData(43, 1, EItemType.材料);
+                                        oilBarrelDrop = new ItemData(43, 1, EItemType.材料);
                                     }
-                                    dropItems.Add(item30);
+                                    dropItems.Add(oilBarrelDrop);
                                     break;
                                 case EBrokenMaterial.干草堆尖顶:
                                     SetBurnFlame(2);
@@ -555,28 +555,28 @@ namespace LORVETRO
                                     dropItems.Add(new ItemData(136, 1, EItemType.材料));
                                     break;
                                 case EBrokenMaterial.陆珊瑚小石头:
-                                    ItemData item11;
+                                    ItemData smallStoneDrop;
                                     if (Random.Range(0, 100) >= 50)
                                     {
-                                        item11 = new ItemData(70, 1, EItemType.材料);
+                                        smallStoneDrop = new ItemData(70, 1, EItemType.材料);
                                     }
                                     else
                                     {
-                                        item11 = new ItemData(43, 1, EItemType.材料);
+                                        smallStoneDrop = new ItemData(43, 1, EItemType.材料);
                                     }
-                                    dropItems.Add(item11);
+                                    dropItems.Add(smallStoneDrop);
                                     break;
                                 case EBrokenMaterial.陆珊瑚大石头散:
-                                    ItemData item12;
+                                    ItemData bigStoneDrop;
                                     if (Random.Range(0, 100) >= 70)
                                     {
-                                        item12 = new ItemData(81, 1, EItemType.材料);
+                                        bigStoneDrop = new ItemData(81, 1, EItemType.材料);
                                     }
                                     else
                                     {
-                                        item12 = new ItemData(43, 1, EItemType.材料);
+                                        bigStoneDrop = new ItemData(43, 1, EItemType.材料);
                                     }
-                                    dropItems.Add(item12);
+                                    dropItems.Add(bigStoneDrop);
                                     break;
                                 case EBrokenMaterial.红杉林树:
                                     dropItems.Add(new ItemData(125, 1, EItemType.消耗));
@@ -588,16 +588,16 @@ namespace LORVETRO
                                     dropItems.Add(new ItemData(130, 1, EItemType.材料));
                                     break;
                                 case EBrokenMaterial.沼泽树:
-                                    ItemData item13;
+                                    ItemData swampTreeDrop;
                                     if (Random.Range(0, 100) >= 60)
                                     {
-                                        item13 = new ItemData(130, 1, EItemType.材料);
+                                        swampTreeDrop = new ItemData(130, 1, EItemType.材料);
                                     }
                                     else
                                     {
-                                        item13 = new ItemData(108, 1, EItemType.材料);
+                                        swampTreeDrop = new ItemData(108, 1, EItemType.材料);
                                     }
-                                    dropItems.Add(item13);
+                                    dropItems.Add(swampTreeDrop);
                                     break;
                             }
                             if (breakableBox)
@@ -622,8 +622,8 @@ namespace LORVETRO
                             {
                                 var dir = (beAttackParam.attacker.transform.position - charPos).normalized;
                                 var backPos = charPos + dir * 0.5f;
-                                bool f0 = FTGraphic.CastCircleBlock(this, targetPos, 0.1f, new string[] { "Map" });
-                                if (!f0)
+                                bool blocked = FTGraphic.CastCircleBlock(this, targetPos, 0.1f, new string[] { "Map" });
+                                if (!blocked)
                                 {
                                     targetPos = backPos;
                                 }
@@ -638,11 +638,11 @@ namespace LORVETRO
 
         private void SetBurnFlame(float scale)
         {
-            var obj = Stars.SingletonMonoBehaviour<GoCacheService>.Instance.BurnFlame;
-            obj.SetActive(true);
-            obj.transform.SetParent(modelHead);
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one * scale;
+            var burnFlame = Stars.SingletonMonoBehaviour<GoCacheService>.Instance.BurnFlame;
+            burnFlame.SetActive(true);
+            burnFlame.transform.SetParent(modelHead);
+            burnFlame.transform.localPosition = Vector3.zero;
+            burnFlame.transform.localScale = Vector3.one * scale;
         }
 
         private IEnumerator DropItem(Vector3 dropStartPos, Vector3 dropTargetPos, List<ItemData> dropItems, float waitTime)

@@ -139,20 +139,20 @@ namespace LORVETRO
 
         private void GUIPanel()
         {
-            float num = (float)mpos.x;
-            float num2 = (float)mpos.y;
+            float posX = mpos.x;
+            float posY = mpos.y;
             float x = windowSize.x;
             float y = windowSize.y;
             Vector2 screenSize = FTHelper.GetScreenSize();
             if (mpos.x + windowSize.x > screenSize.x)
             {
-                num -= x;
+                posX -= x;
             }
             if (mpos.y < windowSize.y)
             {
-                num2 += y;
+                posY += y;
             }
-            GUILayout.BeginArea(new Rect(num, screenSize.y - num2, windowSize.x, windowSize.y), buttonstyle);
+            GUILayout.BeginArea(new Rect(posX, screenSize.y - posY, windowSize.x, windowSize.y), buttonstyle);
             GUILayout.BeginHorizontal(new GUILayoutOption[0]);
             GUILayout.Label("编辑路线", labelstyle, new GUILayoutOption[0]);
             GUILayout.Space(160f);
@@ -164,7 +164,7 @@ namespace LORVETRO
             GUILayout.Space(30f);
             GUILayout.BeginHorizontal(new GUILayoutOption[0]);
             GUILayout.Label("贴图" + secondMapLine.icoid, labelstyle, new GUILayoutOption[0]);
-            secondMapLine.icoid = Mathf.RoundToInt(GUILayout.HorizontalSlider((float)secondMapLine.icoid, 0f, (float)(uiSecondMap.LineIcos.Length - 1), new GUILayoutOption[0]));
+            secondMapLine.icoid = Mathf.RoundToInt(GUILayout.HorizontalSlider(secondMapLine.icoid, 0f, uiSecondMap.LineIcos.Length - 1, new GUILayoutOption[0]));
             if (oldico != secondMapLine.icoid)
             {
                 pathtexture.enabled = true;
@@ -215,15 +215,15 @@ namespace LORVETRO
         {
             obj.position = start;
             obj.localPosition = new Vector3(obj.localPosition.x, obj.localPosition.y, 0f);
-            float num = (end - start).magnitude * 540f * (1f / base.transform.parent.parent.localScale.x) - 20f;
-            float num2 = Vector2.SignedAngle(end - start, Vector2.right);
-            num2 = ((num2 <= 0f) ? (360f + num2) : num2);
-            obj.localRotation = Quaternion.Euler(0f, 0f, -num2);
-            base.transform.GetComponent<UITexture>().width = (int)num;
-            BoxCollider2D component = obj.GetComponent<BoxCollider2D>();
-            component.enabled = true;
-            component.offset = new Vector2(num / 2f, component.offset.y);
-            component.size = new Vector2(num, component.size.y);
+            float length = (end - start).magnitude * 540f * (1f / base.transform.parent.parent.localScale.x) - 20f;
+            float angle = Vector2.SignedAngle(end - start, Vector2.right);
+            angle = ((angle <= 0f) ? (360f + angle) : angle);
+            obj.localRotation = Quaternion.Euler(0f, 0f, -angle);
+            base.transform.GetComponent<UITexture>().width = (int)length;
+            BoxCollider2D boxCollider = obj.GetComponent<BoxCollider2D>();
+            boxCollider.enabled = true;
+            boxCollider.offset = new Vector2(length / 2f, boxCollider.offset.y);
+            boxCollider.size = new Vector2(length, boxCollider.size.y);
         }
     }
 }

@@ -36,9 +36,9 @@ namespace LORVETRO
 			}
 			this.scrollView = FTHelper.FindChildNodeComponent<UIScrollView>(base.gameObject, "ScrollView");
 			this.scrollBar = FTHelper.FindChildNodeComponent<UIScrollBar>(base.gameObject, "ScrollBar");
-			UIPanel component = this.scrollView.transform.GetComponent<UIPanel>();
-			component.depth = panelDepth + 1;
-			component.clipSoftness = new Vector2(0f, 25f);
+			UIPanel panel = this.scrollView.transform.GetComponent<UIPanel>();
+			panel.depth = panelDepth + 1;
+			panel.clipSoftness = new Vector2(0f, 25f);
 			this.dragCollider = FTHelper.FindChildNodeComponent<BoxCollider2D>(base.gameObject, "dragBox");
 			this.dragCollider.transform.localPosition = new Vector3(0f, 0f, 0.001f);
 			this.closeBtn.SetActive(this.hasClose);
@@ -56,54 +56,54 @@ namespace LORVETRO
 		{
 			this.bgWidth = (ignoreScale ? _bgWidth : FTConfig.GetScaleSize(_bgWidth, 0f));
 			this.bgHeight = (ignoreScale ? _bgHeight : FTConfig.GetScaleSize(_bgHeight, 0f));
-			int num = this.bgWidth - (this.borderSpace + this.scrollSpaceX) * 2;
-			int a = this.bgHeight - (this.borderSpace + this.scrollSpaceY) * 2 - this.titleHeight - this.bottomHeight;
+			int contentWidth = this.bgWidth - (this.borderSpace + this.scrollSpaceX) * 2;
+			int contentHeight = this.bgHeight - (this.borderSpace + this.scrollSpaceY) * 2 - this.titleHeight - this.bottomHeight;
 			this.bgTexture.width = this.bgWidth;
 			this.bgTexture.height = this.bgHeight;
 			if (this.hasTitle)
 			{
-				this.titleLabel.transform.localPosition = new Vector3(0f, (float)(this.bgHeight / 2 - this.borderSpace - this.titleHeight / 2), 0f);
-				this.splitTop.transform.localPosition = new Vector3(0f, (float)(this.bgHeight / 2 - this.borderSpace - this.titleHeight), 0f);
-				this.splitTop.width = num;
+				this.titleLabel.transform.localPosition = new Vector3(0f, this.bgHeight / 2 - this.borderSpace - this.titleHeight / 2, 0f);
+				this.splitTop.transform.localPosition = new Vector3(0f, this.bgHeight / 2 - this.borderSpace - this.titleHeight, 0f);
+				this.splitTop.width = contentWidth;
 			}
-			this.describeLabel.width = num;
-			this.describeLabel.transform.localPosition = new Vector3((float)(-num / 2), 0f, 0f);
+			this.describeLabel.width = contentWidth;
+			this.describeLabel.transform.localPosition = new Vector3(-contentWidth / 2, 0f, 0f);
 			if (this.hasButton)
 			{
-				float num2 = (float)(-this.bgHeight / 2 + this.borderSpace + this.bottomHeight);
-				this.splitBottom.transform.localPosition = new Vector3(0f, num2, 0f);
-				this.splitBottom.width = num;
+				float splitBottomY = -this.bgHeight / 2 + this.borderSpace + this.bottomHeight;
+				this.splitBottom.transform.localPosition = new Vector3(0f, splitBottomY, 0f);
+				this.splitBottom.width = contentWidth;
 				this.buttonGrid.cellWidth = this.bgWidth / 2;
-				this.buttonGrid.transform.localPosition = new Vector3(0f, num2 - (float)(this.bottomHeight / 2), 0f);
+				this.buttonGrid.transform.localPosition = new Vector3(0f, splitBottomY - this.bottomHeight / 2, 0f);
 			}
 			if (this.iconSize > 0)
 			{
-				float num3 = (float)((this.bgWidth - this.iconSize) / 2 - this.borderSpace);
-				float num4 = (float)(-(this.bgHeight - this.iconSize) / 2 + this.borderSpace + this.bottomHeight);
-				this.iconPos = new Vector3(num3, num4, 0f);
+				float iconX = (this.bgWidth - this.iconSize) / 2 - this.borderSpace;
+				float iconY = -(this.bgHeight - this.iconSize) / 2 + this.borderSpace + this.bottomHeight;
+				this.iconPos = new Vector3(iconX, iconY, 0f);
 				this.iconTexture.transform.localPosition = this.iconPos;
 				this.iconSprite.transform.localPosition = this.iconPos;
 			}
 			this.scrollView.transform.localPosition = Vector3.zero;
-			int num5 = (this.bottomHeight - this.titleHeight) / 2;
-			UIPanel component = this.scrollView.transform.GetComponent<UIPanel>();
-			component.clipOffset = new Vector2(0f, (float)num5);
-			component.baseClipRegion = new Vector4(0f, 0f, (float)num, (float)a);
-			this.dragCollider.size = new Vector2((float)num, (float)a);
-			this.dragCollider.offset = new Vector2(0f, (float)num5);
-			int num6 = this.bgWidth / 2 - this.borderSpace + 1;
-			int num7 = (this.bottomHeight - this.titleHeight) / 2;
-			this.scrollBar.transform.localPosition = new Vector3((float)num6, (float)num7, 0f);
-			int y = this.bgHeight - this.titleHeight - this.bottomHeight - this.borderSpace * 2 - this.scrollSpaceY * 2;
-			foreach (UISprite uisprite in this.scrollBar.transform.GetComponentsInChildren<UISprite>(true))
+			int clipOffsetY = (this.bottomHeight - this.titleHeight) / 2;
+			UIPanel panel = this.scrollView.transform.GetComponent<UIPanel>();
+			panel.clipOffset = new Vector2(0f, clipOffsetY);
+			panel.baseClipRegion = new Vector4(0f, 0f, contentWidth, contentHeight);
+			this.dragCollider.size = new Vector2(contentWidth, contentHeight);
+			this.dragCollider.offset = new Vector2(0f, clipOffsetY);
+			int scrollBarX = this.bgWidth / 2 - this.borderSpace + 1;
+			int scrollBarY = (this.bottomHeight - this.titleHeight) / 2;
+			this.scrollBar.transform.localPosition = new Vector3(scrollBarX, scrollBarY, 0f);
+			int scrollBarHeight = this.bgHeight - this.titleHeight - this.bottomHeight - this.borderSpace * 2 - this.scrollSpaceY * 2;
+			foreach (UISprite sprite in this.scrollBar.transform.GetComponentsInChildren<UISprite>(true))
 			{
-				uisprite.height = y;
+				sprite.height = scrollBarHeight;
 			}
 			if (this.hasClose)
 			{
-				int x = this.bgWidth / 2 - this.borderSpace - this.titleHeight / 2;
-				int y2 = this.bgHeight / 2 - this.borderSpace - this.titleHeight / 2;
-				this.closeBtn.transform.localPosition = new Vector3((float)x, (float)y2, -0.001f);
+				int closeX = this.bgWidth / 2 - this.borderSpace - this.titleHeight / 2;
+				int closeY = this.bgHeight / 2 - this.borderSpace - this.titleHeight / 2;
+				this.closeBtn.transform.localPosition = new Vector3(closeX, closeY, -0.001f);
 			}
 		}
 
@@ -165,19 +165,19 @@ namespace LORVETRO
 		public void SetAnchorGo(Transform goTrans, Vector3 offset, UIAnchor.Side alignment)
 		{
 			goTrans.SetParent(base.transform);
-			Vector3 vector = Vector3.zero;
+			Vector3 anchorPos = Vector3.zero;
 			if (alignment != UIAnchor.Side.TopLeft)
 			{
 				if (alignment == UIAnchor.Side.BottomRight)
 				{
-					vector = new Vector3((float)(this.bgWidth / 2 - this.borderSpace), (float)(-(this.bgHeight - this.bottomHeight) / 2 + this.borderSpace), 0f);
+					anchorPos = new Vector3(this.bgWidth / 2 - this.borderSpace, -(this.bgHeight - this.bottomHeight) / 2 + this.borderSpace, 0f);
 				}
 			}
 			else
 			{
-				vector = new Vector3((float)(-this.bgWidth / 2 + this.borderSpace), (float)(this.bgHeight / 2 - this.borderSpace), 0f);
+				anchorPos = new Vector3(-this.bgWidth / 2 + this.borderSpace, this.bgHeight / 2 - this.borderSpace, 0f);
 			}
-			goTrans.localPosition = vector + offset;
+			goTrans.localPosition = anchorPos + offset;
 		}
 
 		public void RefitGo(Transform goTrans)
@@ -219,7 +219,7 @@ namespace LORVETRO
 		{
 			FTConfig.SetItemTexture(this.iconTexture, itemId, itemTable, null);
 			this.iconTexture.gameObject.SetActive(true);
-			this.iconTexture.transform.localPosition = this.iconPos - new Vector3(0f, (float)this.iconSize * 0.1f, 0f);
+			this.iconTexture.transform.localPosition = this.iconPos - new Vector3(0f, this.iconSize * 0.1f, 0f);
 		}
 
 		public void AddBgAlpha(bool onlyHandheld = false)

@@ -52,16 +52,16 @@ namespace LORVETRO
 			{
 				bool existsMainLine = false;
 				bool existsBranc = false;
-				foreach (var item in mapInfoList)
+				foreach (var mapInfo in mapInfoList)
 				{
-					foreach (var item2 in item.npcInfo.Values)
+					foreach (var npcInfo in mapInfo.npcInfo.Values)
 					{
-						if (item2.missionMainLine)
+						if (npcInfo.missionMainLine)
 						{
 							existsMainLine = true;
 							break;
 						}
-						if (item2.missionBranch)
+						if (npcInfo.missionBranch)
 						{
 							existsBranc = true;
 						}

@@ -99,20 +99,20 @@ namespace LORVETRO
             {
                 NewNode(tmp.pos.V3, tmp);
             }
-            foreach (var item in mapConfig.all)
+            foreach (var mapNode in mapConfig.all)
             {
-                foreach (var item1 in item.masks)
+                foreach (var nodeMask in mapNode.masks)
                 {
-                    NewMask(item, item1);
+                    NewMask(mapNode, nodeMask);
                 }
             }
-            foreach (var item in mapConfig.all)
+            foreach (var mapNode in mapConfig.all)
             {
-                foreach (var item1 in item.lines)
+                foreach (var mapLine in mapNode.lines)
                 {
-                    if (item1.selfNode == item)
+                    if (mapLine.selfNode == mapNode)
                     {
-                        ReSaveLine(item1);
+                        ReSaveLine(mapLine);
                     }
                 }
             }
@@ -630,7 +630,7 @@ namespace LORVETRO
             Vector4 outVector4 = uiCanReverse * (Vector4)Vector3.right;
             var rotateUI = Quaternion.FromToRotation(Vector3.right, outVector4);
 
-            int num = 0;
+            int pointIndex = 0;
             foreach (var item in lt)
             {
                 Vector4 pTemp = new Vector4(item.localPosition.x, item.localPosition.y, item.localPosition.z, 1);
@@ -640,7 +640,7 @@ namespace LORVETRO
             foreach (var item in lt)
             {
                 item.SetParent(content.transform);
-                line.roadPoss[num++] = new SVector3(item.localPosition);
+                line.roadPoss[pointIndex++] = new SVector3(item.localPosition);
                 item.SetParent(t);
             }
             var uiLine = FTHelper.FindChildNode(_line.Obj, "realPath");
