@@ -64,14 +64,14 @@ namespace Stars
 
         public void update(float deltaTime)
         {
-            for (int i = 0; i < _objectsRemoveList.Count; i ++)
-            {
-                _objects.Remove(_objectsRemoveList[i]);
-            }
-
             for (int i = 0; i < _objectsAddList_.Count; i++)
             {
                 _objects.Add(_objectsAddList_[i]);
+            }
+
+            for (int i = 0; i < _objectsRemoveList.Count; i ++)
+            {
+                _objects.Remove(_objectsRemoveList[i]);
             }
 
             _objectsRemoveList.Clear();
